@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class MaskZoomScene : MonoBehaviour {
+
+	void Start () {
+	}
+
+	void Update () {
+	}
+}
