@@ -191,7 +191,7 @@ public class BattleHistoryItem : MonoBehaviour{
 		// gets its labels and image filled.
 		if(cardCompo != null && cardCompo.evolutionPhase > 0){ 
 			//card
-			if(cardCompo.information[cardCompo.evolutionPhase].type == GameElements.en_category.card){
+			if(cardCompo.information[cardCompo.evolutionPhase].type != CardElements.en_type.none){
 				cardFront.FindChild("02_card_attribute/02_cost").GetComponent<UILabel>().text = cardCompo.information[cardCompo.evolutionPhase].cost.ToString();
 				cardFront.FindChild("02_card_attribute/01_card_name").GetComponent<UILabel>().text = cardCompo.information[cardCompo.evolutionPhase].cardName;
 

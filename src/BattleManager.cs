@@ -86,7 +86,6 @@ public class BattleManager : Singleton<BattleManager>
 
     static public bool _validationFlag = true;
 
-    public Game game;
 
     public static bool isDisconnectServer = false;
 
@@ -1124,9 +1123,9 @@ public class BattleManager : Singleton<BattleManager>
 			{
 				string getData = NetworkManager.GetInstance.compo_Game.q_Receive.Dequeue();
 				Delegate dg;
-				BattleCommandLib.dic_BattleCommand.TryGetValue(
-					JsonParser.GetInstance.GetValueFromJson(getData, "subcmd"), out dg);
-				yield return StartCoroutine((IEnumerator)dg.DynamicInvoke(getData));
+				if (BattleCommandLib.dic_BattleCommand.TryGetValue(
+					NetworkManager.GetInstance.compo_Game.GetValueFromJson(getData, "subcmd") ?? NetworkManager.GetInstance.compo_Game.GetValueFromJson(getData, "cmd"), out dg))
+					yield return StartCoroutine((IEnumerator)dg.DynamicInvoke(getData));
 			}
 			yield return null;
 

@@ -542,7 +542,7 @@ public class Card : MonoBehaviour
 				// Only the first action of a skill picks the icon.
 				SkillElements.en_SkillEffect effect = GameUtiles.ParseEnum<SkillElements.en_SkillEffect>(skill[i]._skill.action[0].effect.seq.ToString());
 				
-				if(skill[i]._skill.action[0].type == SkillElements.en_type_Action.skillEffect)
+				if(skill[i]._skill.action[0].type == SkillElements.en_type_Action.castEffect)
 				{
 					switch(effect)
 					{
@@ -2634,7 +2634,7 @@ public class Card : MonoBehaviour
 			Singleton<AudioManager>.GetInstance.SetAudioClip("Effect_Battle_DeathSummon", 0.001f, 1));
 		
 		//드래그하거나 핸드에서 취소 될때
-		if(zoneIndex == BattleBoard.en_zoneIndex.ZoneMyHand || zoneIndex == BattleBoard.en_zoneIndex.ZoneMyDragParent
+		if(zoneIndex == BattleBoard.en_zoneIndex.ZoneMyHand || zoneIndex == BattleBoard.en_zoneIndex.none
 			|| zoneIndex == BattleBoard.en_zoneIndex.ZoneOpHand || zoneIndex == BattleBoard.en_zoneIndex.ZoneOpDeck)
 		{
 			// Cancelled hand or drag cards play the discard animation unless already used.

@@ -2045,7 +2045,7 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 		
 		yield return new WaitForSeconds(_delay);
 		
-		if (Singleton<GameUtiles>.GetInstance.beforeScene == GameElements.en_subScene.MainSelect
+		if (Singleton<GameUtiles>.GetInstance.beforeScene == GameElements.en_subScene.Lobby
 		    || Singleton<GameUtiles>.GetInstance.beforeScene == GameElements.en_subScene.BattleSet)
 		{
 			Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_scene.Lobby));

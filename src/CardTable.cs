@@ -108,7 +108,7 @@ public class CardTable {
 
 		// Compares against the enum name as text, so _language must hold exactly "Korean" or
 		// "English" with matching case.
-		if (Singleton<GameData>.GetInstance._language.Equals (GameData.en_language.Korean.ToString())) {
+		if (Singleton<GameData>.GetInstance._language.Equals (GameElements.en_language.Korean.ToString())) {
 
 			switch (card_type) {
 			case CardTable.en_type.none:
@@ -141,7 +141,7 @@ public class CardTable {
 
 		// A second independent check rather than else-if; the two language names differ, so at
 		// most one block assigns.
-		if (Singleton<GameData>.GetInstance._language.Equals (GameData.en_language.English.ToString())) {
+		if (Singleton<GameData>.GetInstance._language.Equals (GameElements.en_language.English.ToString())) {
 
 			switch (card_type) {
 			case CardTable.en_type.none:
@@ -247,7 +247,7 @@ public class CardTable {
 		
 		// Color tags in [RRGGBB]...[-] form wrap each label, so the result is markup for a
 		// rich-text label, not plain text.
-		if (Singleton<GameData>.GetInstance._language == GameData.en_language.Korean.ToString()) {
+		if (Singleton<GameData>.GetInstance._language == GameElements.en_language.Korean.ToString()) {
 			switch (card_attribute) {
 				
 			case -1:
@@ -285,7 +285,7 @@ public class CardTable {
 			}
 		} 
 
-		if (Singleton<GameData>.GetInstance._language == GameData.en_language.English.ToString()) {
+		if (Singleton<GameData>.GetInstance._language == GameElements.en_language.English.ToString()) {
 			switch (card_attribute) {
 				
 			case -1:

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SocketIO;
 using System.Text;
 using System.Collections.Generic;
 using MiniJSON;

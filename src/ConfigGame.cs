@@ -25,8 +25,8 @@ public class ConfigGame {
     public static readonly ConfigGame.en_loadCsv TABLE_LOAD_FROM = ConfigGame.en_loadCsv.patch;
 
     public static readonly string MY_TOKEN = "YOUR_TOKEN_HERE";
-    public static readonly string SERVER_ADDRESS = "ws://game.example:9005";
-    public static readonly string URL_VERSION = "http://version.example/app/serverInfo.php";
+    public static readonly string SERVER_ADDRESS = System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "ws://game.example:9005";
+    public static readonly string URL_VERSION = System.Environment.GetEnvironmentVariable("VERSION_URL") ?? "http://version.example/app/serverInfo.php";
     public static readonly int DEV_REAL = 2;
     public static readonly string URL_DLC = "http://dlc.example/real/Android/DLCListAndroid";
     
@@ -59,6 +59,6 @@ public class ConfigGame {
     /// </summary>
     public static readonly float LIMITTIME = 90.0f;
 
-    public static string ChatserverAddress = "http://chat.example:20090";
+    public static string ChatserverAddress = System.Environment.GetEnvironmentVariable("CHAT_SERVER") ?? "http://chat.example:20090";
 	
 }

@@ -235,25 +235,25 @@ public class Control_BattleSetSroll : MonoBehaviour {
 			
 			
 
-			_ItemInfo._Name 		= skillInfo[(int)GameElements.en_tamerSkill.skil_name];
+			_ItemInfo._Name 		= skillInfo[(int)CardElements.en_tamerSkillTable.skill_name];
 			
 			_ItemInfo._SSN 			= i;
-			_ItemInfo.limit_Level 	= Convert.ToInt32(skillInfo[(int)GameElements.en_tamerSkill.user_level]);
-			_ItemInfo._Mana = Convert.ToInt32((Singleton<AssetManager>.GetInstance._tamerSkillDictionary[i][(int)GameElements.en_tamerSkill.mana]).ToString());
+			_ItemInfo.limit_Level 	= Convert.ToInt32(skillInfo[(int)CardElements.en_tamerSkillTable.level]);
+			_ItemInfo._Mana = Convert.ToInt32((Singleton<AssetManager>.GetInstance._tamerSkillDictionary[i][(int)CardElements.en_tamerSkillTable.mana]).ToString());
 
 
 
-			int skill_idx = Convert.ToInt32((Singleton<AssetManager>.GetInstance._tamerSkillDictionary[i][(int)GameElements.en_tamerSkill.skill_idx]).ToString());
+			int skill_idx = Convert.ToInt32((Singleton<AssetManager>.GetInstance._tamerSkillDictionary[i][(int)CardElements.en_tamerSkillTable.skill_seq]).ToString());
 
-			_ItemInfo._Comment		= (Singleton<AssetManager>.GetInstance._skillDictionary[skill_idx][(int)GameElements.en_skill.description]).ToString();
-
-
+			_ItemInfo._Comment		= (Singleton<AssetManager>.GetInstance._skillDictionary[skill_idx][(int)SkillElements.en_skillTable.comment]).ToString();
 
 
 
 
 
-			_ItemInfo._Image2D 		= skillInfo[(int)GameElements.en_tamerSkill.icon_img2d];
+
+
+			_ItemInfo._Image2D 		= skillInfo[(int)CardElements.en_tamerSkillTable.image];
 
 
 			benable = true;

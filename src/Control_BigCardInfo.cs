@@ -68,7 +68,7 @@ public class Control_BigCardInfo : MonoBehaviour
 			{
 				// Skill effects with no action type are not listed here. Their text already comes
 				// from the skill table in SetUI.
-				if (card.skillEffectList[i].actionType != SkillElements.en_type_Action.None)
+				if (card.skillEffectList[i].actionType != SkillElements.en_type_Action.none)
 				{
 					string comment = card.skillEffectList[i].effectInfo.comment;
 					for (int j = 0; j < card.skillEffectList[i].valueSign.Length; j++)
@@ -255,7 +255,7 @@ public class Control_BigCardInfo : MonoBehaviour
 				// Skills with no action are passive keywords, so they get a keyword icon. Action
 				// skills get an icon by their trigger type instead. If nothing matches, iconName
 				// stays empty.
-				if (actionType_0 == SkillElements.en_type_Action.None)
+				if (actionType_0 == SkillElements.en_type_Action.none)
 				{
 					for (int j = 0; j < skillEffect.Count; j++)
 					{

@@ -152,7 +152,7 @@ public class Control_Boosterpack_Card : MonoBehaviour {
             {
                 maintexString = "02_Super";
             }
-            else if(_grade >= CardElements.en_grade.legend)
+            else if(_grade >= CardElements.en_grade.legendary)
             {
                 maintexString = "02_Hyper";
             }
@@ -222,7 +222,7 @@ public class Control_Boosterpack_Card : MonoBehaviour {
                 StartCoroutine(Singleton<AudioManager>.GetInstance.SetAudioClip("CardOpen_Epic", 0.001f, 1.0f));
                 soundString = "cardpack_epic";
             }
-			else if(_grade >= CardElements.en_grade.legend)
+			else if(_grade >= CardElements.en_grade.legendary)
             {
 				StartCoroutine(Singleton<AudioManager>.GetInstance.SetAudioClip("CardOpen_Legendary", 0.001f, 1.0f));
                 soundString = "cardpack_legendary";

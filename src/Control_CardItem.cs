@@ -139,7 +139,7 @@ public class Control_CardItem : MonoBehaviour
         // 카드 이름
         _cardName = cardinfo._cardName;
 
-        if (cardinfo._type == CardElements.en_type.ac)
+        if (cardinfo._type == CardElements.en_type.item)
         {
             _cardName = cardinfo._cardName;
         }

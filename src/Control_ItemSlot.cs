@@ -85,7 +85,7 @@ public class Control_ItemSlot : MonoBehaviour
 
         // The product id comes from _PID or _TID depending on the store build; with any other
         // store _pid stays as it was.
-        if(ConfigGame.STORE == ConfigGame.en_store.android)
+        if(ConfigGame.STORE == ConfigGame.en_store.googleplay)
         {
             _pid = pItemInfo._PID;
         }

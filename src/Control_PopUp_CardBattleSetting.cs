@@ -189,7 +189,7 @@ public class Control_PopUp_CardBattleSetting : MonoBehaviour {
 			
 			BattleModeExplaintxt.text = Singleton<LocalizationManager>.GetInstance.GetLanguageValue("flagMsg3");
 		}
-		else if (GameData.GameMode == GameElements.en_mode.NONE)
+		else if (GameData.GameMode == GameElements.en_mode.none)
 		{
 			Button_readytxt.text = Singleton<LocalizationManager>.GetInstance.GetLanguageValue("startBattle");
 			

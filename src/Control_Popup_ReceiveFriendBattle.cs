@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using DRAGON.Lobby.Battle;
-using DRAGON.Lobby;
 using System.Collections.Generic;
-using DRAGON.CardDeck;
-using DRAGON.Chatting;
-using Json.Check;	
 
 /// <summary>
 /// Popup for an incoming friend battle challenge. It lives across scene loads, sends the player's

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.PSNet;
 
 /// <summary>
 /// Drives the end-of-match result popup as a chain of tweens, Invoke calls and coroutines. Each

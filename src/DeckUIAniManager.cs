@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// on through NGUI's callWhenFinished, which calls a method of this object by name, so renaming
 /// those private methods breaks the chain without a compile error.
 /// </summary>
-public class DeckUIAniManager : Singleton<DeckUIAniManager> {
+public partial class DeckUIAniManager : Singleton<DeckUIAniManager> {
 
 
 	private CardDeckSetScene		pCardDeckSetScene;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DRAGON.CardDeck;
 using System.Collections.Generic;
 
 /// <summary>

@@ -22,6 +22,16 @@ public class GameElements {
     /// </summary>
     public enum en_character { Ellun, Ruby, Stony, Kir };
     public enum en_language { Korean, English };
+
+	/// <summary>
+	/// VideoAd request states: check asks the server for the reward state, reward claims it.
+	/// </summary>
+	public enum en_video_ad_status { check = 0, reward = 1 }
+
+	/// <summary>
+	/// user.tutorial from TurnEnd on means the tutorial is over.
+	/// </summary>
+	public enum en_TutorialSubState { TurnEnd = 5 }
 	
 	#region status
 	//게임 실행모드

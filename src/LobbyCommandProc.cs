@@ -385,6 +385,7 @@ internal class LobbyCommandProc : LobbyCommandLib
         CustomDialog custom = Singleton<DialogManager>.GetInstance.CreateDialog(Singleton<LocalizationManager>.GetInstance.GetLanguageValue("NoticeTitle"), _comment, false);
         custom.AddButton(Singleton<LocalizationManager>.GetInstance.GetLanguageValue("BtnConfirm"), new EventDelegate(Singleton<GameUtiles>.GetInstance.RestartGame), ButtonColorType.GRAY);
         yield return null;
+        Singleton<NetworkManager>.GetInstance.compo_Lobby.isNextDo = true;
     }
 
     private void LoadGoogleAccount()
@@ -1165,6 +1166,7 @@ internal class LobbyCommandProc : LobbyCommandLib
         }
 
         yield return null;
+        Singleton<NetworkManager>.GetInstance.compo_Lobby.isNextDo = true;
     }
 
     /// <summary>
@@ -1304,6 +1306,6 @@ internal class LobbyCommandProc : LobbyCommandLib
             }
         }
         yield return null;
-        Singleton<NetworkManager>.GetInstance.compo_Game.isNextDo = true;
+        Singleton<NetworkManager>.GetInstance.compo_Lobby.isNextDo = true;
     }
 }

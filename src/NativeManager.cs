@@ -104,7 +104,7 @@ public class NativeManager : Singleton<NativeManager> {
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 
-		if (ConfigGame.STORE == ConfigGame.en_store.google)
+		if (ConfigGame.STORE == ConfigGame.en_store.googleplay)
 		{
 			// The JSON is built by concatenation without quotes, so productId and payload must
 			// arrive already quoted as JSON strings.

@@ -2,10 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using MiniJSON;
-using Thrift;
-using Thrift.Protocol;
-using Scoz.Func;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Builds JSON commands and sends them to the lobby or battle socket. Battle actions are queued

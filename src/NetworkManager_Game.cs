@@ -4,8 +4,6 @@ using System;
 using WebSocketSharp;
 using MiniJSON;
 using System.Collections.Generic;
-using Thrift;
-using Thrift.Protocol;
 
 /// <summary>
 /// Network manager_ game.
@@ -155,10 +153,11 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 					Delegate dg ;
 					if (dataJson != null && dataJson != string.Empty) 
 					{
-						isNextDo = false;
 						// A subcmd takes priority over cmd as the lookup key for the handler.
-						BattleCommandLib.dic_BattleCommand.TryGetValue(GetValueFromJson(getData, "subcmd"), out dg);
-						StartCoroutine((IEnumerator)dg.DynamicInvoke(new object[] {getData}));
+						if (BattleCommandLib.dic_BattleCommand.TryGetValue(GetValueFromJson(getData, "subcmd"), out dg)) {
+							isNextDo = false;
+							StartCoroutine((IEnumerator)dg.DynamicInvoke(new object[] {getData}));
+						}
 					}
 					else
 					{
@@ -166,9 +165,10 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 						string cmd = GetValueFromJson(getData, "cmd");
 						if (cmd != null && cmd != string.Empty) 
 						{
-							isNextDo = false;
-							BattleCommandLib.dic_BattleCommand.TryGetValue(GetValueFromJson(getData, "cmd"), out dg);
-							StartCoroutine((IEnumerator)dg.DynamicInvoke(new object[] {getData}));
+							if (BattleCommandLib.dic_BattleCommand.TryGetValue(GetValueFromJson(getData, "cmd"), out dg)) {
+								isNextDo = false;
+								StartCoroutine((IEnumerator)dg.DynamicInvoke(new object[] {getData}));
+							}
 						}
 					}
 				}
@@ -232,7 +232,7 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 				yield return new WaitForSeconds (0.5f);
 				break;
 			} else {
-				Singleton<DialogManager>.GetInstance.EnabledLoadingDialog (DialogManager.en_loadingState.smallCircle);
+				Singleton<DialogManager>.GetInstance.EnabledLoadingDialog ((int)DialogManager.en_loadingType.loadingPopup);
 				yield return StartCoroutine (SocketConnect ());
 				
 				if (ws_Game.ReadyState == WebSocketState.Open) {

@@ -114,7 +114,7 @@ public class Skill : MonoBehaviour
 						{
 							// Highlights are drawn only on my turn; the selection wait below runs
 							// on either turn.
-							BattleManager.GetInstance.drawHighlight.EnableHighlightCreature(gameObject, targetCardList);
+							BattleManager.GetInstance.drawHighlight.EnableHighlightCreature(gameObject, targetCardList, true);
 						}
 
 						yield return StartCoroutine(BattleManager.GetInstance.SelectSkillTarget(_skill.comment));
@@ -317,7 +317,7 @@ public class Skill : MonoBehaviour
 				Struct_SkillEffectInfo effectInfo = BattleUtils.GetInstance.MakeSkillEffect(seq[j]);
                 tSkillEffect.InitData(gameObject, SkillElements.en_type_Action.castEffect, action.cacelCondition, effectInfo, TurnManager.GetInstance._turnCount, valueSign, value);
                 _cardComponent.skillEffectList.Add(tSkillEffect);
-                yield return StartCoroutine(tSkillEffect.RegSkillEffect());
+                yield return StartCoroutine(tSkillEffect.RegSkillEffect(true));
             } else
             {
                 switch (action.effect.duplication)
@@ -325,7 +325,7 @@ public class Skill : MonoBehaviour
                     case SkillElements.en_duplication.none:
                         break;
 
-                    case SkillElements.en_duplication.cannot:
+                    case SkillElements.en_duplication.Impossible:
                         continue;
                 }
                 SkillEffect tSkillEffect = gameObject.AddComponent<SkillEffect>();
@@ -334,7 +334,7 @@ public class Skill : MonoBehaviour
                 Struct_SkillEffectInfo effectInfo = BattleUtils.GetInstance.MakeSkillEffect(seq[j]);
                 tSkillEffect.InitData(gameObject, SkillElements.en_type_Action.castEffect, action.cacelCondition, effectInfo, TurnManager.GetInstance._turnCount, valueSign, value);
                 _cardComponent.skillEffectList.Add(tSkillEffect);
-                yield return StartCoroutine(tSkillEffect.RegSkillEffect());
+                yield return StartCoroutine(tSkillEffect.RegSkillEffect(true));
             }
         }
 	}
@@ -362,13 +362,13 @@ public class Skill : MonoBehaviour
 			SkillElements.en_valueSign[] valueSign = {SkillElements.en_valueSign.none, SkillElements.en_valueSign.none};
             tSkillEffect.InitData(gameObject, SkillElements.en_type_Action.castEffect, action.cacelCondition, action.effect, TurnManager.GetInstance._turnCount, valueSign, value);
             _cardComponent.skillEffectList.Add(tSkillEffect);
-            yield return StartCoroutine(tSkillEffect.RegSkillEffect());
+            yield return StartCoroutine(tSkillEffect.RegSkillEffect(true));
         } else {
             switch (action.effect.duplication) {
                 case SkillElements.en_duplication.none:
                     break;
 
-				case SkillElements.en_duplication.cannot:
+				case SkillElements.en_duplication.Impossible:
 					// With "cannot", an effect that is already there blocks the copy completely.
 					yield break;
             }
@@ -377,7 +377,7 @@ public class Skill : MonoBehaviour
 			SkillElements.en_valueSign[] valueSign = {SkillElements.en_valueSign.none, SkillElements.en_valueSign.none};
             tSkillEffect.InitData(gameObject, SkillElements.en_type_Action.castEffect, action.cacelCondition, action.effect, TurnManager.GetInstance._turnCount, valueSign, value);
             _cardComponent.skillEffectList.Add(tSkillEffect);
-            yield return StartCoroutine(tSkillEffect.RegSkillEffect());
+            yield return StartCoroutine(tSkillEffect.RegSkillEffect(true));
         }
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SkillElements;
+using static SkillElements;
 
 /// <summary>
 /// Applies one skill effect to the card or tamer on this GameObject and, when a cancel timing is

@@ -786,7 +786,7 @@ public class SkillUtils : Singleton<SkillUtils>
                 {
                     if (targetCardList[i].CompareTag(BattleManager.en_tag.card.ToString()))
                     {
-                        if (targetCardList[i].GetComponent<Card>().GetAttribute() != CardElements.en_attribute.non)
+                        if (targetCardList[i].GetComponent<Card>().GetAttribute() != CardElements.en_attribute.non_Attribute)
                         {
                             targetCardList.Remove(targetCardList[i--]);
                         }

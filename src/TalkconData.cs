@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameElements;
+using static GameElements;
 
 public class TalkconData : MonoBehaviour 
 {

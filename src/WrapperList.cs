@@ -21,7 +21,7 @@ public class WrapperList : MonoBehaviour {
         {
             // Relies on enum order: every zone declared before opponentDeck belongs to this
             // player, every later one to the opponent.
-            if (_index < BattleBoard.en_zoneIndex.opponentDeck)
+            if (_index < BattleBoard.en_zoneIndex.ZoneOpDeck)
                 _owner = BattleManager.en_tamer.myTamer;
             else
                 _owner = BattleManager.en_tamer.opponentTamer;

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MyInfos : MonoBehaviour
+{
+	public void HideMyProfile()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SceneChangeManager : MonoBehaviour
+{
+	public void NoneAniEnterSceneAni()
+	{
+	}
+}

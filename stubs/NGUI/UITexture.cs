@@ -1,0 +1,11 @@
+// Stand-in for NGUI's UITexture: a widget showing a texture with a shader.
+using UnityEngine;
+
+public class UITexture : UIWidget
+{
+	[SerializeField] Texture mTexture;
+	[SerializeField] Shader mShader;
+
+	public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+	public Shader shader { get { return mShader; } set { mShader = value; } }
+}

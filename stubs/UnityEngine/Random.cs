@@ -1,0 +1,23 @@
+// Stands in for UnityEngine.Random.
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static readonly System.Random rng = new System.Random();
+
+		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				Vector3 v;
+				do
+					v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+				while (v.sqrMagnitude > 1f);
+				return v;
+			}
+		}
+	}
+}
