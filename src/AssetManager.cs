@@ -87,7 +87,7 @@ public class AssetManager : Singleton<AssetManager> {
 	/// isWorldPosition; world when there is no parent), shown or hidden by isActive. A one-shot
 	/// effect removes itself after it has played.
 	/// </summary>
-	public GameObject LoadEffect(string name, Transform parent, Vector3 pos, bool isWorldPosition,
+	public GameObject LoadEffect(string name, Transform parent, Vector3 pos, bool isWorldPosition = false,
 		bool isOneShot = false, bool isActive = true, GameUtiles.en_layer layer = GameUtiles.en_layer.none)
 	{
 		GameObject effect = Instantiate(Resources.Load("Prefabs/Effect/" + name)) as GameObject;

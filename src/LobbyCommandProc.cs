@@ -119,6 +119,8 @@ internal class LobbyCommandProc : LobbyCommandLib
                 if (GameObject.Find("SceneLoading") != null)
                     GameObject.Destroy(GameObject.Find("SceneLoading"));
                 Singleton<NetworkManager>.GetInstance.compo_Lobby.isConnected = true;
+                if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Login + GameElements.en_scene.Login.ToString()))
+                    LoginManager.GetInstance.StartCoroutine(LoginManager.GetInstance.HidePrologue());
                 break;
             case 2:
                 //로그인 실패

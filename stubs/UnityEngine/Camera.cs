@@ -106,6 +106,11 @@ namespace UnityEngine
 		}
 	}
 
+	public class Light : Behaviour
+	{
+		public float intensity = 1f;
+	}
+
 	public abstract class Renderer : Component
 	{
 		[SerializeField] bool m_Enabled = true;

@@ -531,6 +531,8 @@ namespace UnityEngine
 				Type ft = f.FieldType;
 				if (f.DeclaringType.Assembly == stubs || f.IsDefined(typeof(HideInInspector), false))
 					continue;
+				if (ft.IsArray && f.GetValue(c) == null)
+					f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
 				if (ft != typeof(GameObject) && ft != typeof(Transform) && !CanMakeUp(ft))
 					continue;
 				if (f.GetValue(c) as Object)
