@@ -96,7 +96,7 @@ public class BattleResultAction : MonoBehaviour {
         // FinalAction already ran ReadyAction, which turned Sky on, so the Sky check keeps the
         // lock-down from repeating; GameObject.Find skips inactive objects, so the board must
         // still be active here.
-        if (GameObject.Find("3D_GameBoard").transform.FindChild("Sky") != null)
+        if (!GameObject.Find("3D_GameBoard").transform.FindChild("Sky").gameObject.activeSelf)
         {
             ReadyAction();
         }

@@ -1420,7 +1420,7 @@ public class Card : MonoBehaviour
 		// 공격 대사 데미지 계산. 반피 화염 이펙트 등 데미지 타입에 따른 데미지 딜.
 		yield return StartCoroutine(targetCompo.UnderAttack(gameObject, attackPoint, BattleManager.en_damageType.physicalDamage));
 		
-		if(targetCompo.currentAttackPoint != BattleManager.NONE || targetCompo.currentAttackPoint != 0)
+		if(targetCompo.currentAttackPoint != BattleManager.NONE && targetCompo.currentAttackPoint != 0)
 		{
 			if(!CheckImmuneDamage(BattleManager.en_damageType.physicalDamage))
 			{
@@ -2040,7 +2040,7 @@ public class Card : MonoBehaviour
 		SetCardViewState(CardElements.en_cardview.card_creature);
 		
 		//사운드- 드래곤 포효
-		if(information[evolutionPhase].type == CardElements.en_type.monster)
+		if(information[evolutionPhase].type == CardElements.en_type.dragon)
 		{
 			Singleton<AudioManager>.GetInstance.StartCoroutine(
 				Singleton<AudioManager>.GetInstance.SetAudioClip("Summon_Dragon_01", 0.001f, 1));
@@ -2179,7 +2179,7 @@ public class Card : MonoBehaviour
 		Singleton<BattleManager>.GetInstance.spritel_evolution.GetComponent<TweenPosition>().PlayForward();
 		
 		//사운드- 드래곤 포효
-		if(information[evolutionPhase].type == CardElements.en_type.monster)
+		if(information[evolutionPhase].type == CardElements.en_type.dragon)
 		{
 			Singleton<AudioManager>.GetInstance.StartCoroutine(
 				Singleton<AudioManager>.GetInstance.SetAudioClip("Summon_Dragon_01", 0.001f, 1));
@@ -2611,7 +2611,7 @@ public class Card : MonoBehaviour
 		
 		// Checks whether the evolved card should be removed, since stat changes can leave it at
 		// zero.
-		Singleton<BattleManager>.GetInstance.ExtinctionProc(gameObject);
+		yield return StartCoroutine(Singleton<BattleManager>.GetInstance.ExtinctionProc(gameObject));
 		isEvolutionShowing = false;
 	}
 	

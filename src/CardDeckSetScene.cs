@@ -1438,7 +1438,7 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 			pDeckGrid.GetChild(i).GetComponent<Control_Deck_Slot_Item>().cardCount.text =
 				"x" + mycardList[i].Cnt;
 			
-			pDeckGrid.GetChild(i).GetComponent<Control_Deck_Slot_Item>().RefreshInfo(mycardList[i]);
+			StartCoroutine(pDeckGrid.GetChild(i).GetComponent<Control_Deck_Slot_Item>().RefreshInfo(mycardList[i]));
 			
 			string temp = "Deck_Slot_item(Clone)";
 			if (pDeckGrid.GetChild(i).GetComponent<Control_Deck_Slot_Item>().pCardinfo._mana > 9)
@@ -2216,7 +2216,7 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 			
 			Singleton<DeckUIAniManager>.GetInstance.bBookEditMode = DeckUIAniManager.BookMode.BOOK;
 		}
-		else if (result == 2)
+		else
 		{
 			CustomDialog _dialog = Singleton<DialogManager>.GetInstance.CreateDialog(Singleton<LocalizationManager>.GetInstance.GetLanguageValue("SaveFailTitle"),
 			                                                                         Singleton<LocalizationManager>.GetInstance.GetLanguageValue("SaveFailed"), false);

@@ -11,7 +11,7 @@ public class CardUtils : MonoBehaviour
 	//-----------------------------------------------------------------------------------------------------
 	public enum en_threshold { handZone, battleZone, tombZone}
 
-	private CreatureUtils creatureUtilsCompo;
+	private CreatureUtils creatureUtilsCompo { get { return GetComponent<CreatureUtils>(); } }
 	public GameObject _currentDragCard;
 
 	//-----------------------------------------------------------------------------------------------------

@@ -348,10 +348,8 @@ public class ChattingControl : MonoBehaviour
             tScale.method = UITweener.Method.Linear;
             tScale.animationCurve = curve;
             tScale.eventReceiver = gameObject;
+            _Input_Channel.text = "숫자만 입력 가능합니다.";
         }
-        // This runs on both branches, so the field is overwritten with the numbers-only hint even
-        // after a successful switch.
-        _Input_Channel.text = "숫자만 입력 가능합니다.";
 
     }
 

@@ -27,6 +27,7 @@ public class ConfigGame {
     public static readonly string MY_TOKEN = "YOUR_TOKEN_HERE";
     public static readonly string SERVER_ADDRESS = System.Environment.GetEnvironmentVariable("GAME_SERVER") ?? "ws://game.example:9005";
     public static readonly string URL_VERSION = System.Environment.GetEnvironmentVariable("VERSION_URL") ?? "http://version.example/app/serverInfo.php";
+    public static readonly string URL_NOTICE = System.Environment.GetEnvironmentVariable("NOTICE_URL") ?? "http://notice.example/notice_test.html";
     public static readonly int DEV_REAL = 2;
     public static readonly string URL_DLC = "http://dlc.example/real/Android/DLCListAndroid";
     

@@ -374,7 +374,7 @@ public class Control_BigCardInfo : MonoBehaviour
 		// The model loads only when the base stage has a creature, that is, when the creature
 		// column is not "-1".
 		if (!_cardInfo[0].creature.Equals("-1") && (
-			transform.FindChild("04_Card_Creature/Creature") == null))
+			transform.FindChild("01_Card_Creature/Creature/Creature") == null))
 		{
 			yield return StartCoroutine(Singleton<AssetManager>.GetInstance.LoadModel(_cardInfo, _3Dcreature, GameObject.Find("01_Card_Creature/Creature").transform, subSeq, Vector3.zero, Vector3.up * 135f, Vector3.one * 650f));
 			GameObject creature = GameObject.Find("01_Card_Creature/Creature");

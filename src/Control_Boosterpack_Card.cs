@@ -487,7 +487,7 @@ public class Control_Boosterpack_Card : MonoBehaviour {
             _positiony = -_positiony;     
         }
 
-        float _leftright = Mathf.Abs(gameObject.transform.localPosition.x + _positionx);
+        float _leftright = gameObject.transform.localPosition.x + _positionx;
 
         if (_leftright > _position.x + 2f)
         {

@@ -992,7 +992,7 @@ public class Control_CardDestroy : MonoBehaviour {
 		{
 			cnt = 0;
 			// 덱이 비어있는지 확인
-			if(Singleton<GameData>.GetInstance.characterList[tamer].deckList[i].card.Trim() == string.Empty) break;
+			if(Singleton<GameData>.GetInstance.characterList[tamer].deckList[i].card.Trim() == string.Empty) continue;
 			
 			string[]	cards = Singleton<GameData>.GetInstance.characterList[tamer].deckList[i].card.Trim().Split(',');
 			for(int j=0; j<cards.Length; j++)

@@ -358,6 +358,35 @@ public class Control_CardItem : MonoBehaviour
         }
     }
 
+    void OnClick()
+    {
+        if (CardDeckSetScene.instance != null && pCardinfo != null)
+            CardDeckSetScene.instance.pCardDeckSetUtil.ShowCardBigInfo(_seq, _subSeq);
+    }
+
+    /// <summary>
+    /// In deck edit, a card dropped over the deck list goes into the deck.
+    /// </summary>
+    void OnDragStart()
+    {
+        if (!IsEditing() || pCardinfo.Cnt < 1) return;
+        CardDeckSetScene.instance.SetMovingCard(gameObject);
+        CardDeckSetScene.instance.StartCoroutine(CardDeckSetScene.instance.DragCard(pCardinfo));
+    }
+
+    void OnDragEnd()
+    {
+        if (!IsEditing()) return;
+        if (pCardinfo.Cnt > 0 && NGUITools.FindInParents<UIScrollView>(UICamera.hoveredObject) == CardDeckSetScene.instance.MyDeckpScroll)
+            CardDeckSetScene.instance.StartCoroutine(CardDeckSetScene.instance.OutputCard(pCardinfo, false));
+        CardDeckSetScene.instance.DragCardFisnish();
+    }
+
+    bool IsEditing()
+    {
+        return CardDeckSetScene.instance != null && pCardinfo != null && Singleton<DeckUIAniManager>.GetInstance.bBookEditMode == BookMode.EDIT;
+    }
+
     public bool CheckNewCard()
     {
         return _bNew;

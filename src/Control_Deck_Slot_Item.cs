@@ -142,6 +142,36 @@ public class Control_Deck_Slot_Item : MonoBehaviour
         yield return null;
     }
 
+    void OnClick()
+    {
+        if (CardDeckSetScene.instance != null && pCardinfo != null)
+            CardDeckSetScene.instance.pCardDeckSetUtil.ShowCardBigInfo(_seq, _subSeq);
+    }
+
+    /// <summary>
+    /// In deck edit, a slot dropped outside the deck list leaves the deck.
+    /// </summary>
+    void OnDragStart()
+    {
+        if (!IsEditing()) return;
+        PickUped(true);
+        CardDeckSetScene.instance.SetMovingCard(gameObject);
+        CardDeckSetScene.instance.StartCoroutine(CardDeckSetScene.instance.DragCard(pCardinfo));
+    }
+
+    void OnDragEnd()
+    {
+        if (!IsEditing()) return;
+        if (NGUITools.FindInParents<UIScrollView>(UICamera.hoveredObject) != CardDeckSetScene.instance.MyDeckpScroll)
+            CardDeckSetScene.instance.StartCoroutine(CardDeckSetScene.instance.OutputCard(pCardinfo, true));
+        CardDeckSetScene.instance.DragCardFisnish();
+    }
+
+    bool IsEditing()
+    {
+        return CardDeckSetScene.instance != null && pCardinfo != null && Singleton<DeckUIAniManager>.GetInstance.bBookEditMode == BookMode.EDIT;
+    }
+
     /// <summary>
     /// 드래그 시작시 투명도 처리.
     /// </summary>

@@ -631,7 +631,7 @@ public class Control_PopUp_CardBattleSetting : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A deck counts as complete only with at least 30 comma-separated entries. For example,
+	/// A deck counts as complete only with exactly 30 comma-separated entries. For example,
 	/// "1,2,3" gives 3 and fails. An empty string still splits into one entry, so it fails as well.
 	/// </summary>
 	bool CheckDeckEnable()
@@ -639,7 +639,7 @@ public class Control_PopUp_CardBattleSetting : MonoBehaviour {
 		int _tameridx = (int)Singleton<GameData>.GetInstance.tamerIndex;
 		var _deckcard = Singleton<GameData>.GetInstance.characterList[_tameridx].deckList[_usedDeckIdx].card.Trim().Split(','); 
 		
-		if(_deckcard.Length < 30)
+		if(_deckcard.Length != 30)
 		{
 			return false;
 		}
@@ -888,10 +888,9 @@ public class Control_PopUp_CardBattleSetting : MonoBehaviour {
 		else if (GameData.GameMode == GameElements.en_mode.multiPlay_friend)
 		{
 			Dictionary<string, object> param = new Dictionary<string, object>();
-			// Here si carries the numeric game mode and f_usn the player's own usn, unlike
-			// WaitFriendMatch and BreakRoom.
+			// Here si carries the numeric game mode, unlike WaitFriendMatch and BreakRoom.
 			param.Add("si", _battletype);
-			param.Add("f_usn", Singleton<GameData>.GetInstance.user.usn);
+			param.Add("f_usn", Singleton<GameUtiles>.GetInstance.friend_usn);
 
 			Dictionary<string, object> req_msg = new Dictionary<string, object>();
 			req_msg.Add("cmd", "req_fmr");

@@ -497,7 +497,7 @@ public class Control_PopUp_Setting : MonoBehaviour
         {
             form.AddField(post_arg.Key, post_arg.Value);
         }
-        WWW www = new WWW("http://tcg.game.example/app/serverInfo.php", form);
+        WWW www = new WWW(ConfigGame.URL_VERSION, form);
 
         yield return www;
         CustomDialog custom = Singleton<DialogManager>.GetInstance.CreateDialog(

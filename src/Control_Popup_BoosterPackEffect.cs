@@ -72,10 +72,9 @@ public class Control_Popup_BoosterPackEffect : MonoBehaviour
 	{
 		string[] arrCardList = Singleton<GameData>.GetInstance.cards._allCard.Split(',');
 		
-		// Starts at index 1, so the first comma-separated entry of _allCard is never read. Empty
-		// entries, such as the one after a trailing comma, are skipped. A non-numeric entry makes
-		// Convert.ToInt32 throw.
-		for(int i=1; i<arrCardList.Length; i++)
+		// Empty entries, such as the one after a trailing comma, are skipped. A non-numeric entry
+		// makes Convert.ToInt32 throw.
+		for(int i=0; i<arrCardList.Length; i++)
 		{
 			if(!string.IsNullOrEmpty(arrCardList[i]))
 			{
@@ -329,7 +328,7 @@ public class Control_Popup_BoosterPackEffect : MonoBehaviour
 				{
 					_recieveDone_label.text = Singleton<LocalizationManager>.GetInstance.GetLanguageValue("Done");
 					_repurchaseButtonGroup.SetActive(true);
-					int _price = Singleton<ShopUI>.GetInstance.purchaseItemInfo._Price;
+					int _price = Singleton<ShopUI>.GetInstance.purchaseItemInfo._EventType == 2 ? Singleton<ShopUI>.GetInstance.purchaseItemInfo._Sale_Price : Singleton<ShopUI>.GetInstance.purchaseItemInfo._Price;
 					_rePurchasePrice.text = _price.ToString();
 					moneyType.spriteName = "icon_gem";
 				}
@@ -337,7 +336,7 @@ public class Control_Popup_BoosterPackEffect : MonoBehaviour
 			else if(Singleton<ShopUI>.GetInstance.purchaseItemInfo._PayType == en_payType.gold)
 			{
 				_repurchaseButtonGroup.SetActive(true);
-				int _price = Singleton<ShopUI>.GetInstance.purchaseItemInfo._Price;
+				int _price = Singleton<ShopUI>.GetInstance.purchaseItemInfo._EventType == 2 ? Singleton<ShopUI>.GetInstance.purchaseItemInfo._Sale_Price : Singleton<ShopUI>.GetInstance.purchaseItemInfo._Price;
 				_rePurchasePrice.text = _price.ToString();
 				moneyType.spriteName = "icon_coin";
 			}

@@ -585,6 +585,7 @@ public class Control_Popup_MsgDetail : MonoBehaviour {
                         OnButtonDown_PopupClose();
                     }
                 ), ButtonColorType.GRAY);
+                yield break;
             }
             // Because Box is 5, this test needs _receiveType below Box; with _openType set only
             // for Box mails in InitializeUI, the generic gift effect plays when a Box mail yields

@@ -27,16 +27,15 @@ public class Control_Popup_Notice : MonoBehaviour
 		// Kept at zero scale so nothing shows until the JSON yields at least one section;
 		// GetNoticeJsonScrollType restores it to one.
 		base.transform.localScale = Vector3.zero;
-		this.noticeUrl = "http://notice.example/notice_test.html";
-		// The English setting picks the lang=KO query and Korean picks lang=EN; any other language
-		// keeps the URL without a query.
+		this.noticeUrl = ConfigGame.URL_NOTICE;
+		// Any language other than English or Korean keeps the URL without a query.
 		if (PlayerPrefs.GetString("DeviceLanguage", "Korean").Trim() == "English")
 		{
-			this.noticeUrl = "http://notice.example/notice_test.html?lang=KO";
+			this.noticeUrl = ConfigGame.URL_NOTICE + "?lang=EN";
 		}
 		if (PlayerPrefs.GetString("DeviceLanguage", "Korean").Trim() == "Korean")
 		{
-			this.noticeUrl = "http://notice.example/notice_test.html?lang=EN";
+			this.noticeUrl = ConfigGame.URL_NOTICE + "?lang=KO";
 		}
 		this.bannerPrefab = (Resources.Load("Prefabs/Lobby/notice_slot") as GameObject);
 		this.scroll_notice.SetActive(false);

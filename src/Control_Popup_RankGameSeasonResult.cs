@@ -96,7 +96,7 @@ public class Control_Popup_RankGameSeasonResult : MonoBehaviour {
 
         // The loop walks the grade table, adding column 1 of each row to a running total until
         // gradePoint falls inside a row. For example, with rows of 10 and 20 and gradePoint 25, it
-        // stops on the second row with before_score 15. The result is not used after this.
+        // stops on the second row with before_score 15, the points the badge shows.
         for (int i = 0; i < Singleton<AssetManager>.GetInstance._gradeDictionary.Count; i++) {
             string[] datas = Singleton<AssetManager>.GetInstance._gradeDictionary[i];
             int gold = System.Convert.ToInt32(datas[1].ToString());
@@ -116,7 +116,7 @@ public class Control_Popup_RankGameSeasonResult : MonoBehaviour {
         AnnounceFinishSeason.SetActive(true);
         popup_bg.SetActive(true);
 
-        StartCoroutine(UserGradeInfo_Item.GetComponent<Control_UserGradeBadge>().InitializeUI(grade, gradePoint, false, 0.5f));
+        StartCoroutine(UserGradeInfo_Item.GetComponent<Control_UserGradeBadge>().InitializeUI(grade, before_score, false, 0.5f));
 
         // The grade is turned into the number shown in the label. Grades below 16 become 15 -
         // grade, so grade 3 shows 12. Otherwise the number is gradePoint - 69, so 75 shows 6.

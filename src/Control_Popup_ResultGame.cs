@@ -611,11 +611,11 @@ public class Control_Popup_ResultGame : MonoBehaviour {
         {
             deltaCountTime = 0.1f;
 
-            // Above 10 experience, each tick adds 20 / awardExp, so the counting takes about 20
-            // ticks. Example: 40 experience adds 0.5 per tick.
+            // Above 10 experience, each tick adds awardExp / 20, so the counting takes about 20
+            // ticks. Example: 40 experience adds 2 per tick.
             if (awardExp > 10)
 			{	
-    			addcnt = 1f / (awardExp / 20f );
+    			addcnt = awardExp / 20f;
             }
 			else
 			{
@@ -832,8 +832,8 @@ public class Control_Popup_ResultGame : MonoBehaviour {
                 elapsedTime = 0f;
 				if (CountType == 0)
 				{
-					// Level 30 or a zero step ends counting without adding experience.
-					if (Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].level == 30 || addcnt == 0)
+					// The top level (20) or a zero step ends counting without adding experience.
+					if (Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].level == 20 || addcnt == 0)
 					{
 						isCount = false;
 						Invoke("Disappear_TamerInfoGroup", 1.5f);
@@ -842,6 +842,7 @@ public class Control_Popup_ResultGame : MonoBehaviour {
 					{
 						int _tamerin_NeedexpAmount = (Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].level * 2) + 4; // 총 필요 경험치 값
 
+						addcnt = Mathf.Min(addcnt, awardExp - accountNum);
 						accountNum += addcnt;
 						tamerFilledExp_img.fillAmount = (Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].exp + addcnt) / (float)_tamerin_NeedexpAmount;
 						tamerCurExp_txt.text = ((int)Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].exp).ToString();
@@ -874,10 +875,9 @@ public class Control_Popup_ResultGame : MonoBehaviour {
 						// experience therefore changes as the bar animates.
 						Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].AddExp(addcnt);
 
-						// Counting ends on the first tick after the accumulated amount passes
-						// awardExp. The amount is then clamped for display, and the card reveal or
-						// the closing step follows.
-						if (accountNum > awardExp)
+						// Counting ends on the tick that reaches awardExp, whose step was cut to
+						// what was left; then the card reveal or the closing step follows.
+						if (accountNum >= awardExp)
 						{
 							accountNum = awardExp;
 							isCount = false;

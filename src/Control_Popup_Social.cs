@@ -668,12 +668,15 @@ public class Control_Popup_Social : MonoBehaviour
                 }
             }
             MyFriendList.Clear();
+            Singleton<LobbySceneManager>.GetInstance._requestcnt = 0;
+            RefreshRequestCnt();
         }
         else
         {
             CustomDialog _dlg = Singleton<DialogManager>.GetInstance.CreateDialog(Singleton<LocalizationManager>.GetInstance.GetLanguageValue("NoticeTitle"), Singleton<LocalizationManager>.GetInstance.GetLanguageValue("ConnectionFail"), false);
             _dlg.AddButton(Singleton<LocalizationManager>.GetInstance.GetLanguageValue("BtnConfirm"), ButtonColorType.GRAY);          
         }
+        InitClickValue();
     }
 
     void FindRemoveSlot()
@@ -806,8 +809,8 @@ public class Control_Popup_Social : MonoBehaviour
 
         _bLoadingNow = false;
 
-        // Decreased after every removal, not only on request tabs, and never checked against zero.
-        Singleton<LobbySceneManager>.GetInstance._requestcnt--;                 // 수락 거절에 따른 요청 숫자 갱신
+        if (ms_Type == GameElements.en_recievetype.Friend_WhoWait)
+            Singleton<LobbySceneManager>.GetInstance._requestcnt--;                 // 수락 거절에 따른 요청 숫자 갱신
         RefreshRequestCnt();                                                    // 창 열어놓고 갱신중일때 숫자 보여주기
     }
 

@@ -141,7 +141,7 @@ public class DrawHighlight : MonoBehaviour {
             BattleBoard._opponentBattleZone._zone[i].transform.Find("04_Card_Creature/activate").gameObject.SetActive(false);
         }
 
-		BattleBoard.GetInstance.ChangeMainLight(true, list);
+		BattleBoard.GetInstance.ChangeMainLight(visible, list);
 	}
 	
 	/// <summary>
@@ -160,9 +160,8 @@ public class DrawHighlight : MonoBehaviour {
 
                 card.transform.FindChild("04_Card_Creature/targetHighlight").gameObject.SetActive(visible);
 
-                // Moves the card onto the highlight layer; the disable methods move it back to
-                // Default.
-                GameUtiles.ChangeLayersRecursively(card.transform, GameUtiles.en_layer.HighLightLayer.ToString());
+                // The card is on the highlight layer while shown and back on Default when hidden.
+                GameUtiles.ChangeLayersRecursively(card.transform, (visible ? GameUtiles.en_layer.HighLightLayer : GameUtiles.en_layer.Default).ToString());
             }
         }
         catch(Exception)

@@ -152,14 +152,10 @@ public class ItemInfo
         get { return _comment; }
         set { _comment = value; }
     }
-    /// <summary>
-    /// Both image properties read and write the same 3D name field, so setting either one changes
-    /// the other.
-    /// </summary>
     public string _Image2D
     {
-        get { return _img_name3d; }
-        set { _img_name3d = value; }
+        get { return _img_name2d; }
+        set { _img_name2d = value; }
     }
     public string _Image3D
     {

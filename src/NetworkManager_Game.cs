@@ -288,9 +288,10 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 	public void OnOpenGame(object sender, EventArgs e)
 	{
 
-		// The send loop and heartbeat start only after the socket opens. Login is written straight
-		// to the socket so it goes ahead of queued packets.
-		this.co_SendPacket = StartCoroutine(ProcSendPacket());
+		// The send loop starts on the first open and keeps running across reconnects; the heartbeat
+		// starts on each open. Login is written straight to the socket ahead of queued packets.
+		if (this.co_SendPacket == null)
+			this.co_SendPacket = StartCoroutine(ProcSendPacket());
 
 		SendLoginPacket();
 		isRunHeartBeat = true;

@@ -148,7 +148,7 @@ public class SceneControlManager : Singleton<SceneControlManager>
     {
         if (DialogManager.GetInstance._dialogList != null)
         {
-            for (int i = DialogManager.GetInstance._dialogList.Count - 1; i > 0; i--)
+            for (int i = DialogManager.GetInstance._dialogList.Count - 1; i >= 0; i--)
                 DialogManager.GetInstance._dialogList.Clear();
         }
 
@@ -442,6 +442,7 @@ public class SceneControlManager : Singleton<SceneControlManager>
             case en_cardbook_status.main:
                 CardDeckSetScene.GetInstance.OnButtonDown_Close();
                 break;
+            case en_cardbook_status.editdeckset:
             case en_cardbook_status.editdeck:
                 CardDeckSetScene.GetInstance.OnButtonDown_Close();
                 break;

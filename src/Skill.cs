@@ -488,9 +488,9 @@ public class Skill : MonoBehaviour
 	IEnumerator AddSkillEffect(Struct_SkillActionInfo action, GameObject target)
 	{
 		// A magic card gives ownership of the effect to its tamer, not to itself, so the effect
-		// stays after the spell card is gone. When this object is not tagged card, proprietor
-		// stays null.
-		GameObject proprietor = null;
+		// stays after the spell card is gone. Anything else, such as a casting tamer, owns it
+		// itself.
+		GameObject proprietor = gameObject;
 		if(CompareTag(BattleManager.en_tag.card.ToString()))
 		{
 			if(_cardComponent.GetCardType() == CardElements.en_type.magic)
@@ -705,7 +705,7 @@ public class Skill : MonoBehaviour
 
 				if(targetCard.GetComponent<Tamer>().currentHealthPoint <= 0)
 				{
-					targetCard.GetComponent<Tamer>().Extinction();
+					yield return StartCoroutine(targetCard.GetComponent<Tamer>().Extinction());
 				}
 			} else if(targetCard.CompareTag("card"))
 			{

@@ -32,6 +32,8 @@ public class Talkcon : Singleton<Talkcon> {
 		//get text, icon, voice from talkconData
 		int talkconIndex = System.Array.IndexOf(talkconDataCompo.talkonText, _talk_text);
 		// talkconIndex is the clicked text's position in talkonText, or -1 when it is not found.
+		if(talkconIndex == -1)
+			return;
 		string talk_text = talkconDataCompo.GetTalkText(Singleton<BattleData>.GetInstance._myCsn,talkconIndex);
     	string iconName = talkconDataCompo.GetIconName(Singleton<BattleData>.GetInstance._myCsn,talkconIndex);   
     	string voiceName = talkconDataCompo.GetVoiceName(Singleton<BattleData>.GetInstance._myCsn,talkconIndex);
@@ -135,9 +137,9 @@ public class Talkcon : Singleton<Talkcon> {
 		if(talkconIndex == -1)
 			return;
 		AnimationManager.en_tamerAction tamerAction = (AnimationManager.en_tamerAction)System.Enum.ToObject(typeof(AnimationManager.en_tamerAction), talkconIndex);
-        // A received index that maps to die is shown as tockon05 instead.
-        if(tamerAction == AnimationManager.en_tamerAction.die)
-			tamerAction = AnimationManager.en_tamerAction.tockon05;
+        // Voice lines past the six chat lines play tockon02, as they do on the sender's side.
+        if(tamerAction > AnimationManager.en_tamerAction.tockon02)
+			tamerAction = AnimationManager.en_tamerAction.tockon02;
 
 		// Incoming chats are dropped while the mute bubble is open or the opponent is muted.
 		if(isClickOpTamer)

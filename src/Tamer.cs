@@ -119,10 +119,10 @@ public class Tamer : Card
 		if (_tamer_Mana < ConfigGame.LIMITMANA) {
 			_tamer_Mana++;
 			_thisTurn_Mana = _tamer_Mana.ToString ();
-			if (!_firstPlay && !_useAdvMana) {
-				_tamer_Mana++;
-				_thisTurn_Mana = _tamer_Mana.ToString ();
-			}
+		}
+		if (!_firstPlay && !_useAdvMana) {
+			_tamer_Mana++;
+			_thisTurn_Mana = _tamer_Mana.ToString ();
 		}
 		// Both rows are greyed first so only the side whose turn it is lights up in the animation
 		// below.

@@ -123,8 +123,7 @@ public class TutorialManager : Singleton<TutorialManager> {
         {
             tutoUICpmpo._arrowPointerTop.gameObject.SetActive(false);
             tutoUICpmpo._arrowPointerBottom.gameObject.SetActive(true);
-            // The bottom pointer takes its y from the top pointer, not from its own position.
-            tutoUICpmpo._arrowPointerBottom.transform.localPosition = new Vector2(tutoUtilCpmpo.GetArrowXPosition(tuto_index), tutoUICpmpo._arrowPointerTop.transform.localPosition.y);
+            tutoUICpmpo._arrowPointerBottom.transform.localPosition = new Vector2(tutoUtilCpmpo.GetArrowXPosition(tuto_index), tutoUICpmpo._arrowPointerBottom.transform.localPosition.y);
         }
 
         tutoUICpmpo._screenButton.SetActive(true);
@@ -301,7 +300,7 @@ public class TutorialManager : Singleton<TutorialManager> {
                 tutoUICpmpo.SetHighlightPanel(700, 100, new Vector3(0, 220, 0));
                 break;
             case 206://포인트 선물하기
-                ShowArrowTutorial(currentTuto_index + 1, 0);
+                StartCoroutine(ShowMcTutorial(currentTuto_index + 1));
                 if (GameObject.Find("PopUp_Post(Clone)"))
                 {
                     GameObject button = GameObject.Find("PopUp_Post(Clone)").GetComponent<Control_Popup_Post>().button_Close;
@@ -321,7 +320,7 @@ public class TutorialManager : Singleton<TutorialManager> {
                 ButtonCheck(currentTuto_index);
                 break;
             case 302://월드설명2
-                ShowArrowTutorial(currentTuto_index + 1, 0);
+                StartCoroutine(ShowMcTutorial(currentTuto_index + 1));
                 ButtonCheck(currentTuto_index);
                 break;
             case 303://지역 설명
@@ -445,8 +444,8 @@ public class TutorialManager : Singleton<TutorialManager> {
             case 304://카드장 편집
                 if (GameObject.Find("CardBookTutorialManager") != null)
                 {
-                    // Checks for the card book manager but calls the lobby manager's
-                    // DisableAllButtons.
+                    // The card book's CardBookTutorialManager object holds a LobbyTutorialManager,
+                    // the one the singleton finds in that scene.
                     Singleton<LobbyTutorialManager>.GetInstance.DisableAllButtons();
                 }
                 GameObject.Find("04_Button_EditDeck").GetComponent<BoxCollider>().enabled = true;

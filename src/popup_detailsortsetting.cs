@@ -49,8 +49,8 @@ public class Popup_DetailSortSetting : MonoBehaviour
 		{
 			btn_isTamer_fire.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._isTamer_fire;
 			btn_isTamer_water.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._isTamer_water;
-			btn_isTamer_earth.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._isTamer_wind;
-			btn_isTamer_wind.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._isTamer_earth;
+			btn_isTamer_earth.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._isTamer_earth;
+			btn_isTamer_wind.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._isTamer_wind;
 			btn_isfire.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._isfire;
 			btn_iswater.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._iswater;
 			btn_iswind.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._iswind;
@@ -66,8 +66,8 @@ public class Popup_DetailSortSetting : MonoBehaviour
 		{
 			btn_isTamer_fire.value = pCardBookManager.pmydeckCardSortList._isTamer_fire;
 			btn_isTamer_water.value = pCardBookManager.pmydeckCardSortList._isTamer_water;
-			btn_isTamer_earth.value = pCardBookManager.pmydeckCardSortList._isTamer_wind;
-			btn_isTamer_wind.value = pCardBookManager.pmydeckCardSortList._isTamer_earth;
+			btn_isTamer_earth.value = pCardBookManager.pmydeckCardSortList._isTamer_earth;
+			btn_isTamer_wind.value = pCardBookManager.pmydeckCardSortList._isTamer_wind;
 			btn_isfire.value = pCardBookManager.pmydeckCardSortList._isfire;
 			btn_iswater.value = pCardBookManager.pmydeckCardSortList._iswater;
 			btn_iswind.value = pCardBookManager.pmydeckCardSortList._iswind;
@@ -148,8 +148,8 @@ public class Popup_DetailSortSetting : MonoBehaviour
 		// and no trailing ';'.
 		string str =	btn_isTamer_fire.value.ToString() + ";"
 						+btn_isTamer_water.value.ToString() + ";"
-						+btn_isTamer_wind.value.ToString() + ";"
 						+btn_isTamer_earth.value.ToString() + ";"
+						+btn_isTamer_wind.value.ToString() + ";"
 						+btn_isfire.value.ToString() + ";"
 						+btn_iswater.value.ToString() + ";"
 						+btn_iswind.value.ToString() + ";"

@@ -132,6 +132,15 @@ namespace GameServer
 				case "shop":
 					return Msg(cmd, 0, O("items", Store.Shop.Select(it => (object)O("ssn", it.ssn, "tab", it.tab, "name", it.name, "price", it.price, "packs", it.packs, "payType", it.payType)).ToList()));
 				case "bi": return BuyItem(I(p, "ssn"));
+				case "pl":
+					acc.payload = Guid.NewGuid().ToString("N");
+					acc.payAmount = I(p, "amount");
+					return Msg(cmd, 0, O("payload", acc.payload));
+				case "bc":
+					if (acc.payload == null || S(p, "payload") != acc.payload || S(p, "receipt") == "") return Msg(cmd, 1, O());
+					acc.dia += acc.payAmount;
+					acc.payload = null;
+					return Msg(cmd, 0, O("wallet", Wallet(acc)));
 				case "cmfl": return Msg(cmd, 0, O("fr", acc.friends.Select(Store.Find).Where(f => f != null).Select(f => (object)FriendRow(acc, f)).ToList()));
 				case "rfl":
 					return Msg(cmd, 0, O("fr", Store.Accounts.Values.Where(f => f != acc && !acc.friends.Contains(f.usn) && !f.requestsFrom.ContainsKey(acc.usn))

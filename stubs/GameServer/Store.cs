@@ -22,6 +22,8 @@ namespace GameServer
 		public int usn, level = 1, exp, tutorial, medal, userClass = 1, gradePoint, weekPoint, weekNo, adViews;
 		public string token, nick, lang = "Korean", pic = "", an = "", giftDay = "", adDay = "", season = "", missionDay = "", giftedDay = "", pushKey = "";
 		public bool push = true;
+		public string payload;
+		public int payAmount;
 		public long gold = 1000, dia = 10, diaSeen = 10;
 		public int[] spirit = new int[6];
 		public int[] charExp = new int[4], charLevel = { 1, 1, 1, 1 }, wins = new int[4], losses = new int[4];
@@ -80,7 +82,7 @@ namespace GameServer
 			new Item { ssn = 2, tab = 0, name = "Booster Pack x5", price = 450, packs = 5, payType = 1 },
 			new Item { ssn = 3, tab = 0, name = "Booster Pack", price = 10, packs = 1, payType = 2 },
 			new Item { ssn = 4, tab = 0, name = "Booster Pack x5", price = 45, packs = 5, payType = 2 },
-			new Item { ssn = 10, tab = 1, name = "Diamond 100", price = 1100, packs = 0, payType = 3 },
+			new Item { ssn = 10, tab = 2, name = "Diamond 100", price = 10, packs = 100, payType = 3 },
 		};
 
 		public static readonly Dictionary<int, int[]> CardInfo = new Dictionary<int, int[]>();

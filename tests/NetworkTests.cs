@@ -1,0 +1,212 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Account = GameServer.Account;
+using Store = GameServer.Store;
+using MiniJSON;
+using UnityEngine;
+using WebSocketSharp;
+using Xunit;
+
+[Collection("engine")]
+public class NetworkTests : IClassFixture<ServerFixture>
+{
+	static int players;
+
+	static bool Pump(Func<bool> done, float seconds = 10f) { return ServerFixture.Pump(done, seconds); }
+
+	static void Tap(GameObject go)
+	{
+		UICamera.Notify(go, "OnClick", null);
+		Engine.Frame();
+	}
+
+	static Account LogInNewPlayer()
+	{
+		Engine.Reset();
+		File.Delete(Path.Combine(Environment.GetEnvironmentVariable("UNITY_PREFS_DIR"), "prefs.txt"));
+		Scenes.Register();
+		Application.LoadLevel("1Splash");
+		Assert.True(Pump(() => GameObject.Find("Prologue/Button_Skip") != null), "no prologue");
+		Tap(GameObject.Find("Prologue/Button_Skip"));
+		LoginManager login = LoginManager.GetInstance;
+		Assert.True(Pump(() => login.profilePanel.activeSelf), "rut did not open the profile panel");
+		string nick = "Tester" + ++players;
+		login.Label_NickName.value = nick;
+		Tap(login.profilePanel.transform.Find("Button_Register").gameObject);
+		Assert.True(Pump(() => GameData.GetInstance.bLogin), "no login");
+		lock (Store.Lock)
+			return Store.Accounts.Values.Single(a => a.nick == nick);
+	}
+
+	[Fact]
+	public void New_player_gets_a_token_by_rut_and_rp_and_logs_in_with_it()
+	{
+		Account acc = LogInNewPlayer();
+		GameData data = GameData.GetInstance;
+		Assert.Equal(acc.token, PlayerPrefs.GetString(data._tokenKey));
+		Assert.True(NetworkManager.GetInstance.compo_Lobby.isConnected);
+		User user = data.user;
+		Assert.Equal(new object[] { acc.usn, acc.nick, acc.level, acc.tutorial, acc.userClass, acc.Grade },
+			new object[] { user.usn, user.nickname, user.level, user.tutorial, user.userClass, user.grade });
+		Wallet w = data.wallet;
+		Assert.Equal(new long[] { acc.gold, acc.dia, acc.spirit[0], acc.spirit[5] }, new long[] { w._gold, w._dia, w._spiritFire, w._spiritDark });
+		Assert.Equal(Store.DefaultCards, data.cards._defaultCard);
+		Assert.Equal(4, data.characterList.Count);
+		Assert.Equal(acc.decks[2][0].card, data.characterList[2].deckList[0].card);
+		Assert.Equal(acc.decks[2][0].no, data.characterList[2].deckList[0].deckNo);
+	}
+
+	[Fact]
+	public void Chat_message_reaches_the_other_member_of_the_channel_only()
+	{
+		Engine.Reset();
+		ChattingManager chat = new GameObject("ChattingManager").AddComponent<ChattingManager>();
+		chat.StartChattingServer();
+		chat.joinChat(new Dictionary<string, string> { { "nickname", "Alice" }, { "userno", "1" } });
+		List<string> heard = new List<string>();
+		using (WebSocket other = new WebSocket("ws://127.0.0.1:" + ServerFixture.Port + "/chat"))
+		{
+			other.OnMessage += (s, e) => { lock (heard) heard.Add(e.Data); };
+			other.Connect();
+			Func<string, Dictionary<string, object>, string> frame = (name, args) =>
+				Json.Serialize(new Dictionary<string, object> { { "name", name }, { "args", new List<object> { Json.Serialize(args) } } });
+			other.Send(frame("join", new Dictionary<string, object> { { "channel", 1 }, { "nickname", "Bob" } }));
+			Assert.True(Pump(() => { chat.SendPacket(ChattingManager.chatType.global, "hello"); lock (heard) return heard.Count > 0; }, 5f));
+			Dictionary<string, object> got = Json.Deserialize((string)((List<object>)((Dictionary<string, object>)Json.Deserialize(heard[0]))["args"])[0]) as Dictionary<string, object>;
+			Assert.Equal(new object[] { "hello", "Alice", "global" }, new[] { got["msg"], got["nickname"], got["type"] });
+
+			other.Send(frame("msg", new Dictionary<string, object> { { "type", "global" }, { "msg", "hi" }, { "nickname", "Bob" } }));
+			Assert.True(Pump(() => chat.getRecviedData().Any(e => e.name == "msg" && ((string)e.args[0]).Contains("\"hi\""))));
+
+			chat.ChangeChannel(7);
+			chat.getRecviedData().Clear();
+			other.Send(frame("msg", new Dictionary<string, object> { { "type", "global" }, { "msg", "gone" }, { "nickname", "Bob" } }));
+			Pump(() => false, 0.5f);
+			Assert.DoesNotContain(chat.getRecviedData(), e => ((string)e.args[0]).Contains("gone"));
+		}
+		chat.OnApplicationQuit();
+	}
+
+	public class Case
+	{
+		public string cmd;
+		public Func<Account, Account, object> param;
+		public Action<LobbySceneManager> open;
+		public Func<Account, bool> check;
+		public Action<Account, Account> before;
+	}
+
+	static Case C(string cmd, Func<Account, Account, object> param = null, Action<LobbySceneManager> open = null, Func<Account, bool> check = null, Action<Account, Account> before = null)
+	{
+		return new Case { cmd = cmd, param = param ?? ((a, b) => new Dictionary<string, object>()), open = open, check = check, before = before };
+	}
+
+	static Dictionary<string, object> P(params object[] kv)
+	{
+		Dictionary<string, object> d = new Dictionary<string, object>();
+		for (int i = 0; i < kv.Length; i += 2)
+			d[(string)kv[i]] = kv[i + 1];
+		return d;
+	}
+
+	static readonly Action<LobbySceneManager> Social = l => l.OnButtonDown_Friend();
+
+	static readonly Case[] Cases =
+	{
+		C("dml", check: a => a.missions.All(m => MissionManager.GetInstance.MissionList.Any(x => x.MissionIdx == m.no))),
+		C("dma", (a, b) => P("m_no", a.missions[0].no), check: a => a.missions[0].state == 2),
+		C("npc", before: (a, b) => Store.AddMail(a, "GM", "t", "m", "Gold", 4, 10), check: a => LobbySceneManager.GetInstance.PostCnt_txt.text == a.mail.Count.ToString()),
+		C("nrfc"),
+		C("wallet", before: (a, b) => a.dia += 7, check: a => GameData.GetInstance.wallet._dia == a.dia),
+		C("tp", (a, b) => P("on", 0), check: a => !a.push),
+		C("ts", (a, b) => P("st", 1)),
+		C("VideoAd", (a, b) => P("state", 0)),
+		C("ai"),
+		C("tr", (a, b) => P("type", 1, "sr", 1, "er", 10), l => l.OnButtonDown_Rank()),
+		C("post", open: l => l.OnButtonDown_Post()),
+		C("r_post", (a, b) => P("seq", a.mail[0].seq), l => l.OnButtonDown_Post(), a => a.mail.Count == 1),
+		C("cdg", open: l => l.OnButtonDown_DailyGift()),
+		C("cc", (a, b) => P("code", "WELCOME"), l => l.OnButtonDown_Setting()),
+		C("cmfl", open: Social),
+		C("rfl", open: Social),
+		C("rec_cfl", (a, b) => P("type", 0), Social),
+		C("find_f", (a, b) => P("nn", b.nick), Social),
+		C("req_f", (a, b) => P("t_usn", b.usn), Social, a => Store.Accounts.Values.Any(x => x.requestsFrom.ContainsKey(a.usn))),
+		C("acc_f", (a, b) => P("t_usn", b.usn), Social, a => a.friends.Count == 1, (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
+		C("f_gift", (a, b) => P("f_usn", b.usn), Social, a => Store.Accounts.Values.Any(x => x.mail.Any(m => m.from == a.nick))),
+		C("del_f", (a, b) => P("usn", b.usn), Social, a => a.friends.Count == 0),
+		C("rej_f", (a, b) => P("t_usn", b.usn), Social, a => a.requestsFrom.Count == 0, (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
+		C("rej_fa", open: Social, check: a => a.requestsFrom.Count == 0, before: (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
+		C("req_fm", (a, b) => P("f_usn", b.usn), Social),
+		C("req_fmc", (a, b) => P("usn", b.usn), Social),
+		C("shop"),
+	};
+
+	[Fact]
+	public void Each_lobby_reply_is_consumed_by_its_handler()
+	{
+		Account other = LogInNewPlayer();
+		Account me = LogInNewPlayer();
+		Assert.True(Pump(() => LoginManager.GetInstance.labelTouchToStart.activeInHierarchy));
+		Tap(GameObject.Find("TouchToStart"));
+		Assert.True(Pump(() => Application.loadedLevelName == "5Lobby" && GameObject.Find("MainLobbyUI") != null));
+		NetworkManager_Lobby lobby = NetworkManager.GetInstance.compo_Lobby;
+		Pump(() => false, 2f);
+		List<string> errors = new List<string>(), failed = new List<string>();
+		Application.LogCallback log = (text, stack, type) =>
+		{
+			if (type == LogType.Exception || type == LogType.Error)
+				errors.Add(text);
+		};
+		Application.logMessageReceived += log;
+		try
+		{
+			foreach (Case c in Cases)
+			{
+				LobbySceneManager scene = GameObject.Find("MainLobbyUI").GetComponent<LobbySceneManager>();
+				scene._bClick = false;
+				object param;
+				lock (Store.Lock)
+				{
+					if (c.before != null)
+						c.before(me, other);
+					param = c.param(me, other);
+				}
+				errors.Clear();
+				try
+				{
+					if (c.open != null)
+						c.open(scene);
+				}
+				catch (Exception e)
+				{
+					errors.Add(e.GetType().Name + " opening the screen");
+				}
+				Pump(() => lobby.isNextDo && lobby.q_Receive.Count == 0, 3f);
+				bool handled = false;
+				Delegate handler = LobbyCommandLib.dic_LobbyCommand[c.cmd];
+				LobbyCommandLib.dic_LobbyCommand[c.cmd] = new LobbyCommandLib.cmdDelegate(d => { handled = true; return (IEnumerator)handler.DynamicInvoke(d); });
+				lobby.Send(Json.Serialize(P("cmd", c.cmd, "param", param)));
+				bool done = Pump(() => handled && lobby.isNextDo && lobby.q_Receive.Count == 0, 5f);
+				LobbyCommandLib.dic_LobbyCommand[c.cmd] = handler;
+				bool ok;
+				lock (Store.Lock)
+					ok = c.check == null || c.check(me);
+				if (!done || !ok || errors.Count > 0)
+					failed.Add(c.cmd + (errors.Count > 0 ? ": " + errors[0] : !done ? ": not handled" : ": no effect"));
+				foreach (string popup in new[] { "PopUp_Social(Clone)", "PopUp_Post(Clone)", "PopUp_Ranking(Clone)", "Popup_DailyGift(Clone)" })
+					if (GameObject.Find(popup) != null)
+						UnityEngine.Object.Destroy(GameObject.Find(popup));
+				Engine.Frame();
+			}
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+		}
+		Assert.True(failed.Count == 0, string.Join("\n", failed));
+	}
+}
