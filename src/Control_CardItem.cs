@@ -360,7 +360,17 @@ public class Control_CardItem : MonoBehaviour
 
     void OnClick()
     {
-        if (CardDeckSetScene.instance != null && pCardinfo != null)
+        if (CardDeckSetScene.instance == null || pCardinfo == null)
+            return;
+        // In disassemble and manufacture modes a book card goes onto the workbench instead.
+        Control_CardDestroy bench = CardDeckSetScene.instance.pCardDestroy;
+        BookMode mode = Singleton<DeckUIAniManager>.GetInstance.bBookEditMode;
+        if ((mode == BookMode.DISASSEMBLE && pCardinfo.Cnt > 0 || mode == BookMode.MANUFACTURE) && bench.GetEnableClick() && System.Array.IndexOf(CardDeckSetScene.instance.CardItem, this) >= 0)
+        {
+            bench.ShowLoopLightEffect(true);
+            bench.StartCoroutine(bench.InputCardInfo(pCardinfo, 1f));
+        }
+        else
             CardDeckSetScene.instance.pCardDeckSetUtil.ShowCardBigInfo(_seq, _subSeq);
     }
 

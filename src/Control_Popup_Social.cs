@@ -322,6 +322,7 @@ public class Control_Popup_Social : MonoBehaviour
                     if (ms_Type == GameElements.en_recievetype.My_Friend)
                     {
                         OnButtonDown_Recommend();
+                        return;
                     }
                 }
                 // }

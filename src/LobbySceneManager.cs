@@ -308,9 +308,9 @@ public class LobbySceneManager : Singleton<LobbySceneManager>
 	{
 		Singleton<SceneControlManager>.GetInstance.lobbyStatus = SceneControlManager.en_Lobby_status.main;
 		Singleton<SceneControlManager>.GetInstance.bAniScalePopup = false;
-		yield return new WaitForSeconds(0.2f);
 		_bClick = false;
-		RefreshUI();
+		RefreshLobbyInfo();
+		yield return null;
 	}
 	#endregion
 

@@ -27,7 +27,13 @@ public class MyInfos : MonoBehaviour
 
 		Control_UserGradeBadge badge = _gradeBadge.GetComponent<Control_UserGradeBadge>();
 		if (badge != null)
-			StartCoroutine(badge.InitializeUI(user.grade, user.gradePoint, false, 0.5f));
+		{
+			// The badge shows the points within the current grade.
+			int point = user.gradePoint;
+			for (int i = 0; i < user.grade && i < Singleton<AssetManager>.GetInstance._gradeDictionary.Count; i++)
+				point -= System.Convert.ToInt32(Singleton<AssetManager>.GetInstance._gradeDictionary[i][1]);
+			StartCoroutine(badge.InitializeUI(user.grade, point, false, 0.5f));
+		}
 
 		Control_Popup_UserClassInfo classInfo = _classInfoPopup.GetComponent<Control_Popup_UserClassInfo>();
 		if (classInfo != null)

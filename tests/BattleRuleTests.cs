@@ -36,8 +36,12 @@ public class BattleRuleTests
 			if (z != BattleBoard.en_zoneIndex.none)
 				new GameObject(z.ToString()).AddComponent<WrapperList>()._zone = new List<GameObject>();
 		new GameObject("BattleBoard").AddComponent<BattleBoard>();
+		foreach (string n in new[] { "3D_GameBoard", "MyDeckBase", "OpDeckBase" })
+			new GameObject(n);
 		foreach (string n in new[] { "MyMana", "OpMana", "MyHpGage", "OpHpGage" })
 			new GameObject(n).AddComponent<UISprite>();
+		foreach (string n in new[] { "MyHpCount", "OpHpCount", "MyHpGage/Bar", "MyHpGage/Glow", "OpHpGage/Bar", "OpHpGage/Glow" })
+			Child(n).AddComponent<UILabel>();
 
 		battle = Inactive<BattleManager>("BattleManager");
 		turn = Inactive<TurnManager>("TurnManager");
@@ -54,14 +58,24 @@ public class BattleRuleTests
 		battle.opTamerCompo = Tamer("OpTamer", BattleManager.en_tamer.opponentTamer, false);
 	}
 
+	static GameObject Child(string path)
+	{
+		int slash = path.LastIndexOf('/');
+		GameObject go = new GameObject(path.Substring(slash + 1));
+		if (slash > 0)
+			go.transform.parent = (GameObject.Find(path.Substring(0, slash)) ?? Child(path.Substring(0, slash))).transform;
+		return go;
+	}
+
 	static Tamer Tamer(string name, BattleManager.en_tamer side, bool first)
 	{
 		GameObject go = new GameObject(name);
 		go.tag = "tamer";
 		Tamer t = go.AddComponent<Tamer>();
+		new GameObject("DamagelHp").AddComponent<UILabel>().transform.parent = Child(name + "/04_Card_Creature").transform;
 		t.owner = t._sequence = side;
 		t._firstPlay = first;
-		t.zone_index = first ? BattleBoard.en_zoneIndex.ZoneMyTamer : BattleBoard.en_zoneIndex.ZoneOpTamer;
+		t.zone_index = side == BattleManager.en_tamer.myTamer ? BattleBoard.en_zoneIndex.ZoneMyTamer : BattleBoard.en_zoneIndex.ZoneOpTamer;
 		BattleBoard.FindZone(t.zone_index).Add(go);
 		t.tamerModel = new GameObject(name + "Model").transform;
 		t.tamerModel.gameObject.AddComponent<Animation>();
@@ -146,6 +160,64 @@ public class BattleRuleTests
 		battle.drawHighlight.EnableHighlightCreature(b.gameObject, false);
 		Assert.Equal(normal, b.gameObject.layer);
 		Assert.False(b.transform.Find("04_Card_Creature/targetHighlight").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void An_effect_cast_by_a_tamer_belongs_to_that_tamer()
+	{
+		Card target = Creature(BattleBoard._myBattleZone, 1, 1);
+		GameObject caster = battle.myTamerCompo.gameObject;
+		Skill guardian = BattleUtils.GetInstance.MakeSkillObject(caster, AssetManager.GetInstance._skillDictionary[0]);
+
+		guardian.StartCoroutine(guardian.Action(guardian._skill.action[0], target.gameObject));
+		Engine.Wait(3f);
+
+		SkillEffect effect = Assert.Single(target.skillEffectList);
+		Assert.Equal(SkillElements.en_SkillEffect.Guardian, effect.effect);
+		Assert.Same(caster, effect.proprietor);
+	}
+
+	[Fact]
+	public void A_tamer_brought_to_zero_by_a_skill_leaves_the_board()
+	{
+		Card caster = Creature(BattleBoard._myBattleZone, 5, 1);
+		Skill charge = BattleUtils.GetInstance.MakeSkillObject(caster.gameObject, AssetManager.GetInstance._skillDictionary[9]);
+		Tamer op = battle.opTamerCompo;
+		op.currentHealthPoint = 3;
+
+		charge.StartCoroutine(charge.ShiftDamage(charge._skill.action[0], op.gameObject));
+		Engine.Wait(5f);
+
+		Assert.True(op.currentHealthPoint <= 0);
+		Assert.Contains(op.gameObject, BattleData.finishExtinctionList);
+	}
+
+	Control_Popup_ResultGame ResultOf(int level, int exp, int award)
+	{
+		GameData data = GameData.GetInstance;
+		data.characterList = new List<Character_tamer> { new Character_tamer(new Dictionary<string, object> {
+			{ "csn", 0 }, { "level", level }, { "exp", exp }, { "deck", new List<object>() } }) };
+		data.tamerIndex = 0;
+		Control_Popup_ResultGame popup = new GameObject("PopUp_ResultGame").AddComponent<Control_Popup_ResultGame>();
+		popup.SetData(true, award, 0, 0, 0, false);
+		Engine.Wait(15f);
+		return popup;
+	}
+
+	[Fact]
+	public void The_result_counts_up_exactly_the_awarded_experience()
+	{
+		ResultOf(5, 0, 12);
+		Assert.Equal(12f, GameData.GetInstance.characterList[0].exp, 3);
+		Assert.Equal(5, GameData.GetInstance.characterList[0].level);
+	}
+
+	[Fact]
+	public void At_the_top_level_the_result_adds_no_experience_and_shows_no_level_up()
+	{
+		Control_Popup_ResultGame popup = ResultOf(20, 44, 12);
+		Assert.Equal("20", popup.tamerLv_txt.text);
+		Assert.Equal(44f, GameData.GetInstance.characterList[0].exp);
 	}
 
 	Talkcon Talkcon()

@@ -23,7 +23,7 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		Engine.Frame();
 	}
 
-	static Account LogInNewPlayer()
+	static Account LogInNewPlayer(params string[] refused)
 	{
 		Engine.Reset();
 		File.Delete(Path.Combine(Environment.GetEnvironmentVariable("UNITY_PREFS_DIR"), "prefs.txt"));
@@ -33,18 +33,30 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		Tap(GameObject.Find("Prologue/Button_Skip"));
 		LoginManager login = LoginManager.GetInstance;
 		Assert.True(Pump(() => login.profilePanel.activeSelf), "rut did not open the profile panel");
+		GameObject register = login.profilePanel.transform.Find("Button_Register").gameObject;
+		foreach (string bad in refused)
+		{
+			login.Label_NickName.value = bad;
+			Tap(register);
+			Assert.NotNull(UnityEngine.Object.FindObjectOfType<CustomDialog>());
+			UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<CustomDialog>().gameObject);
+			Engine.Frame();
+		}
 		string nick = "Tester" + ++players;
 		login.Label_NickName.value = nick;
-		Tap(login.profilePanel.transform.Find("Button_Register").gameObject);
+		Tap(register);
 		Assert.True(Pump(() => GameData.GetInstance.bLogin), "no login");
 		lock (Store.Lock)
+		{
+			Assert.DoesNotContain(Store.Accounts.Values, a => refused.Contains(a.nick));
 			return Store.Accounts.Values.Single(a => a.nick == nick);
+		}
 	}
 
 	[Fact]
 	public void New_player_gets_a_token_by_rut_and_rp_and_logs_in_with_it()
 	{
-		Account acc = LogInNewPlayer();
+		Account acc = LogInNewPlayer("x", "a b", "elevenchars");
 		GameData data = GameData.GetInstance;
 		Assert.Equal(acc.token, PlayerPrefs.GetString(data._tokenKey));
 		Assert.True(NetworkManager.GetInstance.compo_Lobby.isConnected);
@@ -92,16 +104,18 @@ public class NetworkTests : IClassFixture<ServerFixture>
 
 	public class Case
 	{
-		public string cmd;
+		public string screen, cmd;
 		public Func<Account, Account, object> param;
 		public Action<LobbySceneManager> open;
 		public Func<Account, bool> check;
 		public Action<Account, Account> before;
+		public Action<Account> send;
 	}
 
-	static Case C(string cmd, Func<Account, Account, object> param = null, Action<LobbySceneManager> open = null, Func<Account, bool> check = null, Action<Account, Account> before = null)
+	static Case C(string screen, string cmd, Func<Account, Account, object> param = null, Action<LobbySceneManager> open = null,
+		Func<Account, bool> check = null, Action<Account, Account> before = null)
 	{
-		return new Case { cmd = cmd, param = param ?? ((a, b) => new Dictionary<string, object>()), open = open, check = check, before = before };
+		return new Case { screen = screen, cmd = cmd, param = param ?? ((a, b) => P()), open = open, check = check, before = before };
 	}
 
 	static Dictionary<string, object> P(params object[] kv)
@@ -112,74 +126,109 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		return d;
 	}
 
+	static void SendLobby(string cmd, object param)
+	{
+		NetworkManager.GetInstance.compo_Lobby.Send(Json.Serialize(P("cmd", cmd, "param", param)));
+	}
+
+	static void LogInElsewhere(Account a)
+	{
+		WebSocket ws = new WebSocket("ws://127.0.0.1:" + ServerFixture.Port + "/");
+		ws.Connect();
+		ws.Send(Json.Serialize(P("cmd", "login", "param", P("ut", a.token))));
+	}
+
+	const string Lobby = "5Lobby", Deck = "7CardDeck", Shop = "8Shop", BattleSet = "BattleSet";
 	static readonly Action<LobbySceneManager> Social = l => l.OnButtonDown_Friend();
+	static int Manufacturable { get { return Store.CardInfo.First(c => c.Value[2] == 1 && c.Value[1] >= 1 && c.Value[1] <= 6).Key; } }
+	static bool CardsAsServer(Account a) { return GameData.GetInstance.cards._allCard == string.Join(",", a.cards); }
 
 	static readonly Case[] Cases =
 	{
-		C("dml", check: a => a.missions.All(m => MissionManager.GetInstance.MissionList.Any(x => x.MissionIdx == m.no))),
-		C("dma", (a, b) => P("m_no", a.missions[0].no), check: a => a.missions[0].state == 2),
-		C("npc", before: (a, b) => Store.AddMail(a, "GM", "t", "m", "Gold", 4, 10), check: a => LobbySceneManager.GetInstance.PostCnt_txt.text == a.mail.Count.ToString()),
-		C("nrfc"),
-		C("wallet", before: (a, b) => a.dia += 7, check: a => GameData.GetInstance.wallet._dia == a.dia),
-		C("tp", (a, b) => P("on", 0), check: a => !a.push),
-		C("ts", (a, b) => P("st", 1)),
-		C("VideoAd", (a, b) => P("state", 0)),
-		C("ai"),
-		C("tr", (a, b) => P("type", 1, "sr", 1, "er", 10), l => l.OnButtonDown_Rank()),
-		C("post", open: l => l.OnButtonDown_Post()),
-		C("r_post", (a, b) => P("seq", a.mail[0].seq), l => l.OnButtonDown_Post(), a => a.mail.Count == 1),
-		C("cdg", open: l => l.OnButtonDown_DailyGift()),
-		C("cc", (a, b) => P("code", "WELCOME"), l => l.OnButtonDown_Setting()),
-		C("cmfl", open: Social),
-		C("rfl", open: Social),
-		C("rec_cfl", (a, b) => P("type", 0), Social),
-		C("find_f", (a, b) => P("nn", b.nick), Social),
-		C("req_f", (a, b) => P("t_usn", b.usn), Social, a => Store.Accounts.Values.Any(x => x.requestsFrom.ContainsKey(a.usn))),
-		C("acc_f", (a, b) => P("t_usn", b.usn), Social, a => a.friends.Count == 1, (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
-		C("f_gift", (a, b) => P("f_usn", b.usn), Social, a => Store.Accounts.Values.Any(x => x.mail.Any(m => m.from == a.nick))),
-		C("del_f", (a, b) => P("usn", b.usn), Social, a => a.friends.Count == 0),
-		C("rej_f", (a, b) => P("t_usn", b.usn), Social, a => a.requestsFrom.Count == 0, (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
-		C("rej_fa", open: Social, check: a => a.requestsFrom.Count == 0, before: (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
-		C("req_fm", (a, b) => P("f_usn", b.usn), Social),
-		C("req_fmc", (a, b) => P("usn", b.usn), Social),
-		C("shop"),
+		C(Lobby, "dml", check: a => a.missions.All(m => MissionManager.GetInstance.MissionList.Any(x => x.MissionIdx == m.no))),
+		C(Lobby, "dma", (a, b) => P("m_no", a.missions[0].no), l => l.OnButtonDown_Mission(),
+			a => MissionManager.GetInstance.MissionList.First(m => m.MissionIdx == a.missions[0].no).State == 2,
+			(a, b) => MissionManager.GetInstance.forgiveMissionidx = a.missions[0].no),
+		C(Lobby, "npc", before: (a, b) => Store.AddMail(a, "GM", "t", "m", "Gold", 4, 10), check: a => LobbySceneManager.GetInstance.PostCnt_txt.text == a.mail.Count.ToString()),
+		C(Lobby, "nrfc"),
+		C(Lobby, "wallet", before: (a, b) => a.dia += 7, check: a => GameData.GetInstance.wallet._dia == a.dia),
+		C(Lobby, "tp", (a, b) => P("on", 0), check: a => !a.push),
+		C(Lobby, "ts", (a, b) => P("st", 1)),
+		C(Lobby, "VideoAd", (a, b) => P("state", 0)),
+		C(Lobby, "ai"),
+		C(Lobby, "tr", (a, b) => P("type", 1, "sr", 1, "er", 10), l => l.OnButtonDown_Rank()),
+		C(Lobby, "post", open: l => l.OnButtonDown_Post()),
+		C(Lobby, "r_post", (a, b) => P("seq", a.mail[0].seq), l => l.OnButtonDown_Post(), a => a.mail.Count == 1),
+		C(Lobby, "cdg", open: l => l.OnButtonDown_DailyGift()),
+		C(Lobby, "cc", (a, b) => P("code", "WELCOME"), l => l.OnButtonDown_Setting()),
+		C(Lobby, "cmfl", open: Social),
+		C(Lobby, "rfl", open: Social),
+		C(Lobby, "rec_cfl", (a, b) => P("type", 0), Social),
+		C(Lobby, "find_f", (a, b) => P("nn", b.nick), Social),
+		C(Lobby, "req_f", (a, b) => P("t_usn", b.usn), Social, a => Store.Accounts.Values.Any(x => x.requestsFrom.ContainsKey(a.usn))),
+		C(Lobby, "acc_f", (a, b) => P("t_usn", b.usn), Social, a => a.friends.Count == 1, (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
+		C(Lobby, "f_gift", (a, b) => P("f_usn", b.usn), Social, a => Store.Accounts.Values.Any(x => x.mail.Any(m => m.from == a.nick))),
+		C(Lobby, "del_f", (a, b) => P("usn", b.usn), Social, a => a.friends.Count == 0),
+		C(Lobby, "rej_f", (a, b) => P("t_usn", b.usn), Social, a => a.requestsFrom.Count == 0, (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
+		C(Lobby, "rej_fa", open: Social, check: a => a.requestsFrom.Count == 0, before: (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
+		C(Lobby, "req_fm", (a, b) => P("f_usn", b.usn), Social),
+		C(Lobby, "req_fmc", (a, b) => P("usn", b.usn), Social),
+		new Case { screen = Lobby, cmd = "disconnect", send = LogInElsewhere },
+		C(Deck, "sd", (a, b) => P("di", a.decks[0][1].no, "dn", "Saved", "deck", a.decks[0][0].card)),
+		C(Deck, "decc", (a, b) => P("csl", "29"), check: CardsAsServer, before: (a, b) => a.cards.Add(29)),
+		C(Deck, "manc", (a, b) => P("cs", Manufacturable), check: CardsAsServer, before: (a, b) => a.spirit = new[] { 9999, 9999, 9999, 9999, 9999, 9999 }),
+		C(Shop, "shop"),
+		C(Shop, "bi", (a, b) => P("ssn", 1), check: a => GameData.GetInstance.wallet._gold == a.gold && CardsAsServer(a)),
+		C(BattleSet, "cpb", (a, b) => P("bt", 1), before: (a, b) => SendLobby("pb", P("bt", 1))),
+		C(BattleSet, "req_fmr", (a, b) => P("si", 1)),
 	};
 
-	[Fact]
-	public void Each_lobby_reply_is_consumed_by_its_handler()
+	[Theory]
+	[InlineData(Lobby)]
+	[InlineData(Deck)]
+	[InlineData(Shop)]
+	[InlineData(BattleSet)]
+	public void Each_reply_is_consumed_by_its_handler_on_the_screen_that_asks(string screen)
 	{
 		Account other = LogInNewPlayer();
 		Account me = LogInNewPlayer();
 		Assert.True(Pump(() => LoginManager.GetInstance.labelTouchToStart.activeInHierarchy));
 		Tap(GameObject.Find("TouchToStart"));
-		Assert.True(Pump(() => Application.loadedLevelName == "5Lobby" && GameObject.Find("MainLobbyUI") != null));
+		Assert.True(Pump(() => Application.loadedLevelName == Lobby && GameObject.Find("MainLobbyUI") != null));
 		NetworkManager_Lobby lobby = NetworkManager.GetInstance.compo_Lobby;
+		Pump(() => false, 2f);
+		if (screen == BattleSet)
+			LobbySceneManager.GetInstance.OnButtonDown_Battle();
+		else if (screen != Lobby)
+			SceneControlManager.GetInstance.StartCoroutine(SceneControlManager.GetInstance.LoadSceneLevel(screen == Deck ? GameElements.en_scene.CardDeck : GameElements.en_scene.Shop));
+		Assert.True(Pump(() => screen == BattleSet ? BattleSetSceneAniMnager.GetInstance.BattleSettingScene != null : Application.loadedLevelName == screen));
 		Pump(() => false, 2f);
 		List<string> errors = new List<string>(), failed = new List<string>();
 		Application.LogCallback log = (text, stack, type) =>
 		{
 			if (type == LogType.Exception || type == LogType.Error)
-				errors.Add(text);
+				errors.Add(text + " " + (stack ?? "").Trim().Split('\n')[0]);
 		};
 		Application.logMessageReceived += log;
 		try
 		{
-			foreach (Case c in Cases)
+			foreach (Case c in Cases.Where(x => x.screen == screen))
 			{
-				LobbySceneManager scene = GameObject.Find("MainLobbyUI").GetComponent<LobbySceneManager>();
-				scene._bClick = false;
 				object param;
 				lock (Store.Lock)
 				{
 					if (c.before != null)
 						c.before(me, other);
-					param = c.param(me, other);
+					param = c.param == null ? null : c.param(me, other);
 				}
 				errors.Clear();
 				try
 				{
 					if (c.open != null)
-						c.open(scene);
+					{
+						LobbySceneManager.GetInstance._bClick = false;
+						c.open(LobbySceneManager.GetInstance);
+					}
 				}
 				catch (Exception e)
 				{
@@ -189,7 +238,10 @@ public class NetworkTests : IClassFixture<ServerFixture>
 				bool handled = false;
 				Delegate handler = LobbyCommandLib.dic_LobbyCommand[c.cmd];
 				LobbyCommandLib.dic_LobbyCommand[c.cmd] = new LobbyCommandLib.cmdDelegate(d => { handled = true; return (IEnumerator)handler.DynamicInvoke(d); });
-				lobby.Send(Json.Serialize(P("cmd", c.cmd, "param", param)));
+				if (c.send != null)
+					c.send(me);
+				else
+					SendLobby(c.cmd, param);
 				bool done = Pump(() => handled && lobby.isNextDo && lobby.q_Receive.Count == 0, 5f);
 				LobbyCommandLib.dic_LobbyCommand[c.cmd] = handler;
 				bool ok;
@@ -197,7 +249,7 @@ public class NetworkTests : IClassFixture<ServerFixture>
 					ok = c.check == null || c.check(me);
 				if (!done || !ok || errors.Count > 0)
 					failed.Add(c.cmd + (errors.Count > 0 ? ": " + errors[0] : !done ? ": not handled" : ": no effect"));
-				foreach (string popup in new[] { "PopUp_Social(Clone)", "PopUp_Post(Clone)", "PopUp_Ranking(Clone)", "Popup_DailyGift(Clone)" })
+				foreach (string popup in new[] { "PopUp_Social(Clone)", "PopUp_Post(Clone)", "PopUp_Ranking(Clone)", "Popup_DailyGift(Clone)", "Popup_Mission(Clone)" })
 					if (GameObject.Find(popup) != null)
 						UnityEngine.Object.Destroy(GameObject.Find(popup));
 				Engine.Frame();

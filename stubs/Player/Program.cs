@@ -1,6 +1,6 @@
 // Stands in for the Unity player: starts the game at its first scene, runs frames (28 a second of game time) and
 // plays the user's part from commands, one a line, read from a file given as argument or from standard input:
-//   tap <path> [method [argument]]   press <path> [seconds]   drag <path> <target path>   touch <path>
+//   tap <path> [method [argument]]   press <path> [seconds]   drag <path> <target path>   touch <path> [UI path under the finger]
 //   type <path> <text>   wait <seconds>   show [path]   quit
 // A path is "/"-separated object names as GameObject.Find takes them ("name[2]" picks the third of same-named siblings);
 // quote a path that holds spaces.
@@ -112,6 +112,7 @@ public static class Program
 			Step();
 			break;
 		case "touch":
+			Touching(a2 != null ? Need(a2) : go);
 			Engine.Touch(go);
 			Step();
 			Step();

@@ -3,13 +3,13 @@
 using System;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	static readonly Type[] managers =
 	{
 		typeof(GameData), typeof(LocalizationManager), typeof(NetworkManager), typeof(AssetManager), typeof(AudioManager),
 		typeof(DialogManager), typeof(SceneControlManager), typeof(NativeManager), typeof(ResourceManager), typeof(GameUtiles),
-		typeof(ChattingManager), typeof(MissionManager), typeof(DisplayControl),
+		typeof(ChattingManager), typeof(MissionManager), typeof(DisplayControl), typeof(RefreashDia),
 	};
 
 	public static void Register()
@@ -18,6 +18,10 @@ public static class Scenes
 		Engine.RegisterScene("2Intro", () => Child(UIRoot(), "Intro").AddComponent<Intro>());
 		Engine.RegisterScene("3Login", Login);
 		Engine.RegisterScene("5Lobby", Lobby);
+		RegisterLobby();
+		RegisterBattle();
+		RegisterDeck();
+		RegisterShop();
 
 		Engine.RegisterPrefab("Prefabs/UIPopup_Cast", g => { g.AddComponent<UIPanel>(); g.AddComponent<CustomDialog>(); });
 		Engine.RegisterPrefab("Prefabs/UIPopup_Button", g => { g.AddComponent<UIButton>(); g.AddComponent<CustomDialog_Button>(); });
@@ -37,6 +41,15 @@ public static class Scenes
 			nm.compo_Lobby = net.AddComponent<NetworkManager_Lobby>();
 			nm.compo_Game = net.AddComponent<NetworkManager_Game>();
 			GameObject.Find("ManagerGroup/AssetManager").AddComponent<AssetProfileImage>();
+			UnityEngine.Object.DestroyImmediate(Singleton<ChattingManager>.GetInstance.Chattingobj);
+			Singleton<ChattingManager>.GetInstance.Chattingobj = null;
+			GameObject tmo = Child(group, "TutorialManager");
+			tmo.SetActive(false);
+			TutorialManager tm = tmo.AddComponent<TutorialManager>();
+			tm.tutoUtilCpmpo = tmo.AddComponent<TutorialUtil>();
+			tm.tutoUICpmpo = Child(tmo, "TutorialUI").AddComponent<TutorialUI>();
+			Button(tm.tutoUICpmpo._screenButton, tm, "OnClickScreenButton");
+			tmo.SetActive(true);
 			Singleton<LocalizationManager>.GetInstance._UILocalizationTextAsset = Resources.Load("csv/UILocalization") as TextAsset;
 		}
 		Application.LoadLevel("2Intro");
@@ -59,12 +72,6 @@ public static class Scenes
 		foreach (GameObject g in new[] { login.profilePanel, login.labelTouchToStart, login.panel_useguide, login.loginButton, login.effect_dragon_eyes,
 			login.panel_illust_effect, login.effect_illust_logo, login.effect_illust_card, login.panel_illust_dragon_effect })
 			g.SetActive(false);
-	}
-
-	static void Lobby()
-	{
-		GameObject ui = UIRoot();
-		Child(ui, "MainLobbyUI").AddComponent<LobbySceneManager>();
 	}
 
 	static Control_Prologue Prologue(GameObject g)

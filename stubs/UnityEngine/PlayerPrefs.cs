@@ -61,7 +61,7 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
 		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key) ?? defaultValue; }
+		public static string GetString(string key, string defaultValue) { return Get(key) ?? defaultValue ?? ""; }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 
 		public static int GetInt(string key, int defaultValue)
