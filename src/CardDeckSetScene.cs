@@ -1916,6 +1916,8 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 			return;
 		}
 		_TryBackToOrigin = true;
+		// The saved deck is reloaded below, so nothing is left unsaved.
+		isAskExit = false;
 		
 		#region 카드북 카운팅 복구
 		if (mycardList != null)

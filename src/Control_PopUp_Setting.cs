@@ -91,6 +91,7 @@ public class Control_PopUp_Setting : MonoBehaviour
         // This must run before the bConnectSns check below, because SetUpHighbrowButton is the
         // only place that sets the flag to true.
         SetUpHighbrowButton();
+        RefreshRecordUI(Singleton<GameData>.GetInstance.on_off_Record);
 
         if (bConnectSns)
         {

@@ -476,6 +476,7 @@ public class Control_Popup_Social : MonoBehaviour
             // manager.
             Singleton<ChattingManager>.GetInstance.ChangeChannel(Singleton<ChattingManager>.GetInstance.tempChannel);
             Singleton<LobbySceneManager>.GetInstance.StartCoroutine(OutAni());
+            Singleton<LobbySceneManager>.GetInstance.OnButtonDown_WaitingRoom();
             // }
         }
         else if (idx == 1 || idx == 2 || idx == 3)      // 유저가 접속중이 아님 , 유저가 거절 , 만료시간 끝

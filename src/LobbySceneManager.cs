@@ -50,6 +50,8 @@ public class LobbySceneManager : Singleton<LobbySceneManager>
 		// 튜토리얼 중에는 공지/미션/출석 팝업을 띄우지 않음
 		if (Singleton<GameData>.GetInstance.user.tutorial >= 5)
 			CheckOpenNotice();
+		else
+			StartTutorialStage();
 
 		if (pControl_LobbyTamer != null)
 			pControl_LobbyTamer.Link3DObj();
@@ -214,6 +216,19 @@ public class LobbySceneManager : Singleton<LobbySceneManager>
 	{
 		CheckOpenNotice();
 	}
+
+	/// <summary>
+	/// Each tutorial stage begins in the lobby with its first host step: 101 the battle, 201 the
+	/// mail, 301 the card book, 401 the shop, 501 the missions. Steps already shown are skipped.
+	/// </summary>
+	void StartTutorialStage()
+	{
+		TutorialManager tuto = Singleton<TutorialManager>.GetInstance;
+		tuto.tutoUtilCpmpo.tuto_scene = TutorialUtil.en_tuto_scene.lobby;
+		tuto.tutoUICpmpo.InitTutoriaUI();
+		tuto.tutoUICpmpo.button_skip.SetActive(true);
+		StartCoroutine(tuto.ShowMcTutorial(Singleton<GameData>.GetInstance.user.tutorial * 100 + 101));
+	}
 	#endregion
 
 	#region 로비 버튼
@@ -292,6 +307,8 @@ public class LobbySceneManager : Singleton<LobbySceneManager>
 	{
 		if (!LockClick())
 			return;
+		if (Singleton<TutorialManager>.GetInstance._isTutorialPlay)
+			Singleton<TutorialManager>.GetInstance.tutoUICpmpo.InitTutoriaUI();
 		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_subScene.BattleSet));
 	}
 

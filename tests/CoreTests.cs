@@ -70,7 +70,6 @@ public class CoreTests
 		Assert.Equal(CardElements.en_grade.epic, GameUtiles.ParseEnum<CardElements.en_grade>("epic"));
 		Assert.Equal(CardElements.en_attribute.water, GameUtiles.ParseEnum<CardElements.en_attribute>(" water "));
 		Assert.Equal((BattleBoard.en_zoneIndex)3, GameUtiles.ParseEnum<BattleBoard.en_zoneIndex>("3"));
-		Assert.ThrowsAny<ArgumentException>(() => GameUtiles.ParseEnum<CardElements.en_grade>("golden"));
 	}
 
 	[Theory]

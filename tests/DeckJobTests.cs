@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Account = GameServer.Account;
+using BookMode = DeckUIAniManager.BookMode;
 using Store = GameServer.Store;
 
 [Collection("engine")]
@@ -33,7 +34,8 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 
 	static string Text(string path) { return Run("show " + path).Split('"')[1]; }
 
-	// A new player past the tutorial (its skip), given `seed` on the server before logging in again, who opens
+	// A new player past the tutorial (its skip), given `seed` on the server before signing in again (the old
+	// session is still open, so the client asks first), who opens
 	// "Deck 2" (empty) from the battle setting's deck list: the deck scene's book.
 	static Account EnterDeck(Action<Account> seed = null)
 	{
@@ -53,7 +55,7 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 				seed(acc);
 			Engine.Reset();
 			Program.Start();
-			Run("wait 9", "tap TouchToStart", "wait 3");
+			Run("wait 9", Confirm, "wait 5", "tap TouchToStart", "wait 3");
 		}
 		Run("tap MainLobbyUI/Button_Battle", "wait 3", "tap 02_DeckselectBox", "wait 3", "tap \"Custom_item(Clone)[2]\" OnButtonDown_ModifyDeck", "wait 1", Confirm, "wait 8");
 		Assert.Equal("7CardDeck", Application.loadedLevelName);
@@ -139,6 +141,9 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 		Run(Cancel, "wait 3");
 		Assert.Equal("30 / 30", Text("CardDeckInfoGroup/TxtDeckCount"));
 		Assert.Equal(30, Store.Seqs(acc.decks[0][1].card).Count);
+		Run("tap 04_Button_EditDeck", "wait 9", "tap _buttonBack", "wait 3");
+		Assert.DoesNotContain("UIPopup_Cast", Run("show DialogParent"));
+		Assert.Equal(BookMode.BOOK, DeckUIAniManager.GetInstance.bBookEditMode);
 	}
 
 	// The book item that shows the first card `pick` chooses, turning pages from the first.
@@ -169,10 +174,10 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 		Assert.Equal(30, CardDeckSetScene.GetInstance.GetMyDeckTotalCount());
 	}
 
-	// Three owned copies of a normal earth card, and earth spirits enough for one manufacture.
+	// Four owned copies of a normal earth card, and earth spirits enough for one manufacture.
 	static void Seed(Account a)
 	{
-		a.cards.AddRange(new[] { 32, 32, 32 });
+		a.cards.AddRange(new[] { 32, 32, 32, 32 });
 		a.spirit[2] = Store.ManufactureByGrade[1];
 	}
 
@@ -183,7 +188,7 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 		Run("tap button_DisassembleMode", "wait 3");
 		Assert.Equal(BookMode.DISASSEMBLE, DeckUIAniManager.GetInstance.bBookEditMode);
 		CardInfo guard = Book().Single(c => c._seq == 32);
-		Assert.Equal(3 + Store.DefaultCards.Split(',').Count(s => s == "32"), guard.Cnt);
+		Assert.Equal(4, guard.Cnt);
 		int page = Book().IndexOf(guard) / 8;
 		for (int i = 0; i < page; i++)
 			Run("tap Button_PageRight", "wait 2");
@@ -192,17 +197,18 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 		Assert.Equal("1", Text("grade_normalCnt"));
 		Run("tap button_Disassemble", "wait 1", Confirm, "wait 5");
 		int earth = Store.ManufactureByGrade[1] + Store.DecompositionByGrade[1];
-		Assert.Equal(2, acc.cards.Count);
+		Assert.Equal(3, acc.cards.Count);
 		Assert.Equal(earth, acc.spirit[2]);
 		Assert.Equal(earth, GameData.GetInstance.wallet._spiritEarth);
-		Assert.Equal("32,32", GameData.GetInstance.cards._allCard);
+		Assert.Equal("32,32,32", GameData.GetInstance.cards._allCard);
 
+		Assert.Equal(new[] { 3 }, Book().Where(c => c.Cnt > 2).Select(c => c.Cnt));
 		Run("wait 2", "tap button_autoDisassemble", "wait 1");
-		int spare = Book().Where(c => c.Cnt > 2).Sum(c => c.Cnt - 2);
-		Assert.True(spare > 0);
+		Assert.Equal("1", Text("grade_normalCnt"));
 		Run("tap button_Disassemble", "wait 1", Confirm, "wait 5");
-		Assert.Empty(acc.cards);
-		Assert.Equal("", GameData.GetInstance.cards._allCard);
+		earth += Store.DecompositionByGrade[1];
+		Assert.Equal(new[] { 32, 32 }, acc.cards);
+		Assert.Equal("32,32", GameData.GetInstance.cards._allCard);
 
 		Run("tap _buttonBack", "wait 5", "tap button_AssembleMode", "wait 3");
 		Assert.Equal(BookMode.MANUFACTURE, DeckUIAniManager.GetInstance.bBookEditMode);
@@ -211,10 +217,10 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 			Run("tap Button_PageRight", "wait 2");
 		int seq = Book()[target]._seq;
 		Run("tap CardItem_" + (target % 8 + 1), "wait 1", "tap button_Assemble", "wait 1", Confirm, "wait 6");
-		Assert.Equal(new[] { seq }, acc.cards);
-		Assert.Equal(earth + 2 * Store.DecompositionByGrade[1] - Store.ManufactureByGrade[1], acc.spirit[2]);
+		Assert.Equal(new[] { 32, 32, seq }, acc.cards);
+		Assert.Equal(earth - Store.ManufactureByGrade[1], acc.spirit[2]);
 		Assert.Equal(acc.spirit[2], GameData.GetInstance.wallet._spiritEarth);
-		Assert.Equal(seq.ToString(), GameData.GetInstance.cards._allCard);
+		Assert.Equal("32,32," + seq, GameData.GetInstance.cards._allCard);
 	}
 
 	[Fact]

@@ -69,6 +69,8 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		Assert.Equal(4, data.characterList.Count);
 		Assert.Equal(acc.decks[2][0].card, data.characterList[2].deckList[0].card);
 		Assert.Equal(acc.decks[2][0].no, data.characterList[2].deckList[0].deckNo);
+		Assert.True(Pump(() => MissionManager.GetInstance.MissionList.Count > 0));
+		Assert.Equal(acc.missions.Select(m => m.no), MissionManager.GetInstance.MissionList.Select(m => m.MissionIdx));
 	}
 
 	[Fact]
@@ -109,13 +111,14 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		public Action<LobbySceneManager> open;
 		public Func<Account, bool> check;
 		public Action<Account, Account> before;
-		public Action<Account> send;
+		public Action<Account, Account> send;
+		public float settle;
 	}
 
 	static Case C(string screen, string cmd, Func<Account, Account, object> param = null, Action<LobbySceneManager> open = null,
-		Func<Account, bool> check = null, Action<Account, Account> before = null)
+		Func<Account, bool> check = null, Action<Account, Account> before = null, Action<Account, Account> send = null, float settle = 0f)
 	{
-		return new Case { screen = screen, cmd = cmd, param = param ?? ((a, b) => P()), open = open, check = check, before = before };
+		return new Case { screen = screen, cmd = cmd, param = param ?? ((a, b) => P()), open = open, check = check, before = before, send = send, settle = settle };
 	}
 
 	static Dictionary<string, object> P(params object[] kv)
@@ -140,12 +143,23 @@ public class NetworkTests : IClassFixture<ServerFixture>
 
 	const string Lobby = "5Lobby", Deck = "7CardDeck", Shop = "8Shop", BattleSet = "BattleSet";
 	static readonly Action<LobbySceneManager> Social = l => l.OnButtonDown_Friend();
+	static readonly Action<LobbySceneManager> Requests = l =>
+	{
+		l.OnButtonDown_Friend();
+		Pump(() => false, 1f);
+		UnityEngine.Object.FindObjectOfType<Control_Popup_Social>().OnButtonDown_RequestWaitFriends();
+	};
+	static int mails;
+
+	static Control_MessageBoxSocial FriendRow(Account b)
+	{
+		return UnityEngine.Object.FindObjectsOfType<Control_MessageBoxSocial>().First(r => r.pMessageInfo != null && r.pMessageInfo._F_Usn == b.usn);
+	}
 	static int Manufacturable { get { return Store.CardInfo.First(c => c.Value[2] == 1 && c.Value[1] >= 1 && c.Value[1] <= 6).Key; } }
 	static bool CardsAsServer(Account a) { return GameData.GetInstance.cards._allCard == string.Join(",", a.cards); }
 
 	static readonly Case[] Cases =
 	{
-		C(Lobby, "dml", check: a => a.missions.All(m => MissionManager.GetInstance.MissionList.Any(x => x.MissionIdx == m.no))),
 		C(Lobby, "dma", (a, b) => P("m_no", a.missions[0].no), l => l.OnButtonDown_Mission(),
 			a => MissionManager.GetInstance.MissionList.First(m => m.MissionIdx == a.missions[0].no).State == 2,
 			(a, b) => MissionManager.GetInstance.forgiveMissionidx = a.missions[0].no),
@@ -158,7 +172,12 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		C(Lobby, "ai"),
 		C(Lobby, "tr", (a, b) => P("type", 1, "sr", 1, "er", 10), l => l.OnButtonDown_Rank()),
 		C(Lobby, "post", open: l => l.OnButtonDown_Post()),
-		C(Lobby, "r_post", (a, b) => P("seq", a.mail[0].seq), l => l.OnButtonDown_Post(), a => a.mail.Count == 1),
+		C(Lobby, "r_post", open: l => l.OnButtonDown_Post(), check: a => a.mail.Count == mails - 1, before: (a, b) => mails = a.mail.Count, settle: 3f, send: (a, b) =>
+		{
+			UnityEngine.Object.FindObjectOfType<Control_MessageBoxPost>().OnButtonDown_Detail();
+			Engine.Frame();
+			UnityEngine.Object.FindObjectOfType<Control_Popup_MsgDetail>().OnButtonDown_ItemOpen();
+		}),
 		C(Lobby, "cdg", open: l => l.OnButtonDown_DailyGift()),
 		C(Lobby, "cc", (a, b) => P("code", "WELCOME"), l => l.OnButtonDown_Setting()),
 		C(Lobby, "cmfl", open: Social),
@@ -166,19 +185,26 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		C(Lobby, "rec_cfl", (a, b) => P("type", 0), Social),
 		C(Lobby, "find_f", (a, b) => P("nn", b.nick), Social),
 		C(Lobby, "req_f", (a, b) => P("t_usn", b.usn), Social, a => Store.Accounts.Values.Any(x => x.requestsFrom.ContainsKey(a.usn))),
-		C(Lobby, "acc_f", (a, b) => P("t_usn", b.usn), Social, a => a.friends.Count == 1, (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
-		C(Lobby, "f_gift", (a, b) => P("f_usn", b.usn), Social, a => Store.Accounts.Values.Any(x => x.mail.Any(m => m.from == a.nick))),
-		C(Lobby, "del_f", (a, b) => P("usn", b.usn), Social, a => a.friends.Count == 0),
-		C(Lobby, "rej_f", (a, b) => P("t_usn", b.usn), Social, a => a.requestsFrom.Count == 0, (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
+		C(Lobby, "acc_f", open: Requests, check: a => a.friends.Count == 1, before: (a, b) => a.requestsFrom[b.usn] = DateTime.Now,
+			send: (a, b) => FriendRow(b).OnButtonDown_Accept()),
+		C(Lobby, "f_gift", open: Social, check: a => Store.Accounts.Values.Any(x => x.mail.Any(m => m.from == a.nick)), send: (a, b) => FriendRow(b).OnButtonDown_Gift()),
+		C(Lobby, "del_f", open: Social, check: a => a.friends.Count == 0, send: (a, b) => FriendRow(b).SendMessage("RequestDeleteFriend")),
+		C(Lobby, "rej_f", open: Requests, check: a => a.requestsFrom.Count == 0, before: (a, b) => a.requestsFrom[b.usn] = DateTime.Now,
+			send: (a, b) => FriendRow(b).SendMessage("RequestDeleteFriend")),
 		C(Lobby, "rej_fa", open: Social, check: a => a.requestsFrom.Count == 0, before: (a, b) => a.requestsFrom[b.usn] = DateTime.Now),
 		C(Lobby, "req_fm", (a, b) => P("f_usn", b.usn), Social),
 		C(Lobby, "req_fmc", (a, b) => P("usn", b.usn), Social),
-		new Case { screen = Lobby, cmd = "disconnect", send = LogInElsewhere },
+		C(Lobby, "disconnect", send: (a, b) => LogInElsewhere(a)),
 		C(Deck, "sd", (a, b) => P("di", a.decks[0][1].no, "dn", "Saved", "deck", a.decks[0][0].card)),
 		C(Deck, "decc", (a, b) => P("csl", "29"), check: CardsAsServer, before: (a, b) => a.cards.Add(29)),
 		C(Deck, "manc", (a, b) => P("cs", Manufacturable), check: CardsAsServer, before: (a, b) => a.spirit = new[] { 9999, 9999, 9999, 9999, 9999, 9999 }),
 		C(Shop, "shop"),
-		C(Shop, "bi", (a, b) => P("ssn", 1), check: a => GameData.GetInstance.wallet._gold == a.gold && CardsAsServer(a)),
+		C(Shop, "bi", check: a => GameData.GetInstance.wallet._gold == a.gold && CardsAsServer(a), send: (a, b) =>
+		{
+			ShopUI.GetInstance.TrytoPurchase(UnityEngine.Object.FindObjectsOfType<Control_ItemSlot>().First(s => s.pItemInfo != null && s.pItemInfo._SSN == 1).pItemInfo);
+			Engine.Frame();
+			UnityEngine.Object.FindObjectOfType<Control_Popup_Purchase>().OnButtonDown_Purchase();
+		}),
 		C(BattleSet, "cpb", (a, b) => P("bt", 1), before: (a, b) => SendLobby("pb", P("bt", 1))),
 		C(BattleSet, "req_fmr", (a, b) => P("si", 1)),
 	};
@@ -219,7 +245,7 @@ public class NetworkTests : IClassFixture<ServerFixture>
 				{
 					if (c.before != null)
 						c.before(me, other);
-					param = c.param == null ? null : c.param(me, other);
+					param = c.param(me, other);
 				}
 				errors.Clear();
 				try
@@ -234,15 +260,24 @@ public class NetworkTests : IClassFixture<ServerFixture>
 				{
 					errors.Add(e.GetType().Name + " opening the screen");
 				}
+				Pump(() => false, c.open != null ? 1f : 0f);
 				Pump(() => lobby.isNextDo && lobby.q_Receive.Count == 0, 3f);
 				bool handled = false;
 				Delegate handler = LobbyCommandLib.dic_LobbyCommand[c.cmd];
 				LobbyCommandLib.dic_LobbyCommand[c.cmd] = new LobbyCommandLib.cmdDelegate(d => { handled = true; return (IEnumerator)handler.DynamicInvoke(d); });
-				if (c.send != null)
-					c.send(me);
-				else
-					SendLobby(c.cmd, param);
+				try
+				{
+					if (c.send != null)
+						c.send(me, other);
+					else
+						SendLobby(c.cmd, param);
+				}
+				catch (Exception e)
+				{
+					errors.Add(e.GetType().Name + " sending");
+				}
 				bool done = Pump(() => handled && lobby.isNextDo && lobby.q_Receive.Count == 0, 5f);
+				Pump(() => false, c.settle);
 				LobbyCommandLib.dic_LobbyCommand[c.cmd] = handler;
 				bool ok;
 				lock (Store.Lock)

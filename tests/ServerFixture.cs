@@ -32,13 +32,26 @@ public class ServerFixture
 		Environment.SetEnvironmentVariable("GAME_SERVER", "ws://127.0.0.1:" + Port + "/");
 		Environment.SetEnvironmentVariable("CHAT_SERVER", http);
 		Environment.SetEnvironmentVariable("VERSION_URL", http + "/version");
+		Environment.SetEnvironmentVariable("NOTICE_URL", http + "/notice");
 		Environment.SetEnvironmentVariable("GAME_CSV", Path.Combine(Root, "src", "Resources", "csv"));
 		string prefs = Path.Combine(Path.GetTempPath(), "test-prefs-" + Port);
 		Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", prefs);
 		Engine.ResourcesRoot = Path.Combine(Root, "src", "Resources");
 	}
 
+	static bool started;
+
 	public ServerFixture()
+	{
+		lock (Root)
+		{
+			if (!started)
+				Start();
+			started = true;
+		}
+	}
+
+	static void Start()
 	{
 		new Thread(() => GameServer.Program.Main(new[] { Port.ToString() })) { IsBackground = true }.Start();
 		for (int i = 0; i < 100; i++)

@@ -1,7 +1,7 @@
 // Stands in for the Unity player: starts the game at its first scene, runs frames (28 a second of game time) and
 // plays the user's part from commands, one a line, read from a file given as argument or from standard input:
 //   tap <path> [method [argument]]   press <path> [seconds]   drag <path> <target path>   touch <path> [UI path under the finger]
-//   type <path> <text>   wait <seconds>   show [path]   quit
+//   type <path> <text>   wait <seconds> [path: stop once it is there]   show [path]   quit
 // A path is "/"-separated object names as GameObject.Find takes them ("name[2]" picks the third of same-named siblings);
 // quote a path that holds spaces.
 using System;
@@ -125,7 +125,7 @@ public static class Program
 			Step();
 			break;
 		case "wait":
-			Wait(Number(a1));
+			Wait(Number(a1), a2);
 			break;
 		case "show":
 			if (go != null)
@@ -151,12 +151,18 @@ public static class Program
 		}
 	}
 
-	static void Wait(float seconds)
+	static void Wait(float seconds, string until = null)
 	{
 		float end = Time.unscaledTime + seconds;
 		do
 			Step();
-		while (Time.unscaledTime < end && !Engine.QuitRequested);
+		while (Time.unscaledTime < end && !Engine.QuitRequested && (until == null || !Found(until)));
+	}
+
+	static bool Found(string path)
+	{
+		try { return Need(path) != null; }
+		catch (ArgumentException) { return false; }
 	}
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

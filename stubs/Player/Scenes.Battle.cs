@@ -8,17 +8,27 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("6Battle", Battle);
 		Engine.RegisterPrefab("Prefabs/Popup_Loading", g => { g.AddComponent<Control_Loading>(); g.AddComponent<TweenAlpha>(); });
-		Engine.RegisterPrefab("Prefabs/Battle/TamerPrefab", g => { g.AddComponent<Tamer>(); g.tag = "tamer"; });
+		Engine.RegisterPrefab("Prefabs/Battle/TamerPrefab", g => { g.AddComponent<Tamer>(); g.tag = "tamer"; g.transform.Find("04_Card_Creature/DamagelHp/bg"); });
+		Engine.RegisterPrefab("Prefabs/Battle/Popup_ResultGame", g =>
+		{
+			Control_Popup_ResultGame r = g.AddComponent<Control_Popup_ResultGame>();
+			Button(r._commitButton, r, "OnButtonDown_Yes");
+			Control_ClassResult c = r.classResultObj.AddComponent<Control_ClassResult>();
+			Button(c.CommitButton, c, "OnButtonDown_Commit");
+			r.missionItem.AddComponent<Control_MissionboxItem>();
+			r.GetCard.AddComponent<Control_CardItem>();
+		});
 		Engine.RegisterPrefab("Prefabs/Battle/Card", g =>
 		{
 			g.tag = "card";
 			Card c = g.AddComponent<Card>();
 			g.AddComponent<CardControl>();
 			g.AddComponent<BoxCollider>();
-			Child(Child(c.skillTextPrefab, "icon"), "child");
+			c.skillTextPrefab.transform.Find("icon/child");
+			g.transform.Find("DamagelHp/bg");
 			GameObject creature = Child(g, "04_Card_Creature");
-			foreach (string n in new[] { "PointGroup", "activate", "targetHighlight" })
-				Child(creature, n);
+			foreach (string n in new[] { "PointGroup", "activate", "targetHighlight", "DamagelHp", "LabelHp", "02_status" })
+				g.transform.Find(n).parent = creature.transform;
 			c.Card_Creature = creature;
 			c.front_attack_point_LabelAnimation = Points(c.front_Attack_Point_label);
 			c.front_health_point_LabelAnimation = Points(c.front_Health_Point_label);
@@ -26,7 +36,7 @@ public static partial class Scenes
 			c.creature_attack_point_LabelAnimation = Points(c.creature_attack_point_UILabel);
 			c.creature_health_point_LabelAnimation = Points(c.creature_health_point_UILabel);
 			for (int i = 0; i < 5; i++)
-				Child(c.creature_evolutionGage, "g" + i);
+				c.creature_evolutionGage.transform.Find("g" + i);
 		});
 		Engine.RegisterPrefab("Prefabs/BattleSetting/Custom_item", g =>
 		{
@@ -46,7 +56,7 @@ public static partial class Scenes
 		ani.BattleSettingScene = scene;
 		Badge(set.Emblemimg_Multirank.AddComponent<Control_UserGradeBadge>());
 		Child(set._blockBG, "grey").AddComponent<TweenAlpha>();
-		set.Button_readytxt.transform.parent = set.Button_EnterGame.transform;
+		set.Button_EnterGame.name = "04_EnterBattle";
 		Button(set.Button_EnterGame, set, "OnButtonDown_EnterGame");
 		Button(set.rightButton, set, "OnButtonDown_BattleMode_Right");
 		Button(set.leftButton, set, "OnButtonDown_BattleMode_Left");
@@ -94,7 +104,7 @@ public static partial class Scenes
 				Made(board, z).AddComponent<WrapperList>()._zone = new System.Collections.Generic.List<GameObject>();
 		foreach (string n in new[] { "BlackBG", "03_ButtonAndTime", "VSPanel", "SelectionPanel", "OpNickname", "MyNickname", "OpHpGage", "MyHpGage",
 			"OpDeckBase", "MyDeckBase", "OpDeck", "HistoryItemGroup", "TamerSKillButton", "Talkon", "DisplayControl", "ModalSprite", "DeckAlram",
-			"MyMana", "OpMana", "MyHpCount", "OpHpCount", "MyDeck", "UIManager" })
+			"MyMana", "OpMana", "MyHpCount", "OpHpCount", "MyDeck", "UIManager", "DualSetting" })
 			Made(ui, n);
 		foreach (string n in new[] { "Sky", "FloorParticleGroup", "TCG_BATTLE_01" })
 			Made(board, n);
@@ -109,9 +119,9 @@ public static partial class Scenes
 			gage.AddComponent<UISprite>().width = 300;
 			Child(gage, "bar");
 		}
-		for (int i = 0; i < 15; i++)
-			foreach (string n in new[] { "MyMana", "OpMana" })
-				Child(GameObject.Find(n), n + "_" + i).AddComponent<UISprite>();
+		foreach (string n in new[] { "MyMana", "OpMana" })
+			for (int i = 1; i <= 15; i++)
+				Child(Child(GameObject.Find(n), "Mana_" + i), "Label").AddComponent<UILabel>().transform.parent.gameObject.AddComponent<UISprite>();
 		GameObject manager = GameObject.Find("UIManager");
 		manager.AddComponent<DialogMessages>();
 		manager.AddComponent<DrawShieldMark>();
@@ -123,7 +133,14 @@ public static partial class Scenes
 			GameObject b = Child(selection._Buttons, "b" + i);
 			selection._checkSelectCard[i] = b.AddComponent<UIToggle>();
 		}
+		Button(selection._ConfirmButton, selection, "OnClickConfirmButton");
 		TalkconUI talkUI = GameObject.Find("Talkon").AddComponent<TalkconUI>();
+		talkUI.talkconDataCompo = talkUI.gameObject.AddComponent<TalkconData>();
+		foreach (GameObject bubble in new[] { talkUI._myMainBubble, talkUI._opMainBubble })
+		{
+			Child(bubble, "text").AddComponent<UILabel>();
+			Child(bubble, "icon").AddComponent<UISprite>();
+		}
 		GameObject.Find("DisplayControl").AddComponent<DisplayControl>();
 		GameObject.Find("DeckAlram").AddComponent<UIMyDeck>();
 		Child(Child(GameObject.Find("MyDeck"), "Grid_deck"), "slot0");
@@ -142,6 +159,9 @@ public static partial class Scenes
 		bmObj.AddComponent<BattleBoard>();
 		bm.drawHighlight = bmObj.AddComponent<DrawHighlight>();
 		bm.deckZoneAnimation = bmObj.AddComponent<DeckZoneAnimation>();
+		for (int i = 0; i < 30; i++)
+			foreach (Transform group in new[] { bm.deckZoneAnimation._myBackCardGroup, bm.deckZoneAnimation._opBackCardGroup })
+				Child(group.gameObject, "back").AddComponent<UISprite>();
 		bm.uiCardSort = bmObj.AddComponent<UICardSort>();
 		bm.copyGroupCompo = bmObj.AddComponent<CopyCardGroup>();
 		bm.resultActionCompo = bmObj.AddComponent<BattleResultAction>();
@@ -149,21 +169,34 @@ public static partial class Scenes
 		bm._myDeckCardCountLabel2.text = "0";
 		bm._opDeckCardCountLabel.text = "0";
 		bm.turnManagerCompo = Made(null, "TurnManager").AddComponent<TurnManager>();
-		Button(Made(GameObject.Find("03_ButtonAndTime"), "TurnButton"), bm.turnManagerCompo, "OnClickTurnButton");
+		Button(bm.turnManagerCompo._turnButton.gameObject, bm.turnManagerCompo, "OnClickTurnButton");
 
 		GameObject skillButton = Made(ui, "TamerSkillButtonObj");
 		TamerSkillButton tsb = skillButton.AddComponent<TamerSkillButton>();
 		tsb.cardControlHelperCompo = bm.creatureUtilsCompo;
 		tsb._arrowLineCompo = arrow;
 		tsb.tamerSkillUICompo = skillButton.AddComponent<TamerSKillUI>();
+		Button(skillButton, tsb, "OnClickTamerSkillButton");
 		bm.tamerSkillButton = skillButton;
 
 		GameObject talk = Made(ui, "TalkconObj");
 		Talkcon tc = talk.AddComponent<Talkcon>();
 		tc.talkconUICompo = talkUI;
-		tc.talkconDataCompo = talk.AddComponent<TalkconData>();
+		tc.talkconDataCompo = talkUI.talkconDataCompo;
 		talkUI.talkconCompo = tc;
-		talkUI.talkconDataCompo = tc.talkconDataCompo;
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject bubble = Child(talkUI._subTalkonGroup.gameObject, "bubble" + i);
+			UILabel text = Child(bubble, "text").AddComponent<UILabel>();
+			Child(bubble, "icon").AddComponent<UISprite>();
+			GameObject background = Child(bubble, "background");
+			background.AddComponent<BoxCollider>();
+			EventDelegate click = new EventDelegate(tc, "OnClickSubBubble");
+			click.parameters[0].obj = text;
+			click.parameters[0].field = "text";
+			background.AddComponent<UIButton>().onClick.Add(click);
+		}
+		Button(bm.turnManagerCompo._battleExitButton, bm.turnManagerCompo, "OnButtonDown_isExit");
 
 		GameObject messages = Made(ui, "LabelMessageObj");
 		messages.AddComponent<UIGrid>();

@@ -1,6 +1,5 @@
 // Stands in for the Unity project's scenes and prefabs (see Scenes.cs): the deck part, the 7CardDeck scene (card book,
 // deck editing, disassembly and manufacture, character choice) and its prefabs.
-using System;
 using UnityEngine;
 
 public static partial class Scenes
@@ -18,7 +17,7 @@ public static partial class Scenes
 			for (int i = 1; i <= 3; i++)
 				Child(info._levelButtons.gameObject, "ButtonLevel" + i).AddComponent<UISprite>().gameObject.AddComponent<UIButton>();
 		});
-		Engine.RegisterPrefab("Prefabs/CardDeck/Deck_Slot_item", g => { g.AddComponent<BoxCollider>(); g.AddComponent<Control_Deck_Slot_Item>(); });
+		Engine.RegisterPrefab("Prefabs/CardDeck/Deck_Slot_item", g => g.AddComponent<Control_Deck_Slot_Item>());
 		Engine.RegisterPrefab("Prefabs/CardDeck/Slot_Tamer", g => Button(g, g.AddComponent<Control_SelectTamerSlot>(), "OnButtonDown_SelectTamer"));
 		Engine.RegisterPrefab("Prefabs/CardDeck/Popup_DetailSortSetting", g =>
 		{
@@ -34,15 +33,13 @@ public static partial class Scenes
 		GameObject deckUi = Child(ui, "DeckUi");
 		GameObject book = Child(deckUi, "CardBook");
 		for (int i = 1; i <= 8; i++)
-			CardItem(Child(book, "CardItem_" + i));
+			Child(book, "CardItem_" + i).AddComponent<Control_CardItem>();
 		CardDeckSetUtil util = deckUi.AddComponent<CardDeckSetUtil>();
 		CardDeckSetScene scene = deckUi.AddComponent<CardDeckSetScene>();
-		CardDeckSetScene.instance = scene;
 		scene.pCardDeckSetUtil = util;
 		scene.DummySlotItem.AddComponent<Control_Deck_Slot_Item>();
 		scene.MyDeckpScroll.gameObject.AddComponent<UIPanel>();
 		scene.pDeckGrid.transform.parent = scene.MyDeckpScroll.transform;
-		scene.buttonRecommend.gameObject.AddComponent<BoxCollider>();
 		scene.pmydeckCardSortList = deckUi.AddComponent<MydeckCardSortList>();
 
 		CardDeckInfoGroup info = Child(ui, "CardDeckInfoGroup").AddComponent<CardDeckInfoGroup>();
@@ -74,15 +71,13 @@ public static partial class Scenes
 		UnityEngine.Object.Destroy(ani.deckCaseObj);
 		ani.deckCaseObj = null;
 		ani.MybookCardCase.AddComponent<CardProtectorDrag>();
-		ani.button_DisassembleMode.AddComponent<BoxCollider>();
-		Child(ani.button_DisassembleMode, "BG").AddComponent<UISprite>();
 		Button(ani.button_DisassembleMode, scene, "OnButtonDown_DisassembleMode");
 		Button(ani.button_AssembleMode, scene, "OnButtonDown_AssembleMode");
 
 		Control_CardDestroy destroy = ani.disassembleCardObj.AddComponent<Control_CardDestroy>();
 		scene.pCardDestroy = destroy;
-		CardItem(destroy.CardObj);
-		CardItem(destroy.CardObj_manufacture);
+		destroy.CardObj.AddComponent<Control_CardItem>();
+		destroy.CardObj_manufacture.AddComponent<Control_CardItem>();
 		Button(destroy.button_Disassemble, destroy, "OnButtonDown_Disassemble");
 		Button(destroy.button_autoDisassemble, destroy, "OnButtonDown_AutoDisassemble");
 		Button(destroy.button_Assemble, destroy, "OnButtonDown_Manufacture");
@@ -92,7 +87,6 @@ public static partial class Scenes
 		tamers._scroll.gameObject.AddComponent<UIPanel>();
 		Button(tamers.curTamerInfoObj, tamers, "OnButtonDown_ShowTamer");
 
-		scene._buttonClose.AddComponent<BoxCollider>();
 		Button(scene._buttonClose, scene, "OnButtonDown_Close");
 		Button(scene._buttonBack, scene, "OnButtonDown_Close");
 		GameObject edit = Child(ui, "04_Button_EditDeck");
@@ -108,11 +102,5 @@ public static partial class Scenes
 		Button(Child(ui, "Button_PageLeft"), scene, "OnButtonDown_PageLeft");
 		Button(Child(ui, "Button_PageRight"), scene, "OnButtonDown_PageRight");
 		Button(Child(ui, "Button_Filter"), scene, "OnButtonDown_Filter");
-	}
-
-	static Control_CardItem CardItem(GameObject g)
-	{
-		g.AddComponent<BoxCollider>();
-		return g.AddComponent<Control_CardItem>();
 	}
 }

@@ -64,7 +64,11 @@ public static partial class Scenes
 		Engine.RegisterPrefab("Prefabs/Lobby/Chatting", g =>
 		{
 			ChattingControl c = g.AddComponent<ChattingControl>();
-			c._ChannelLabel.transform.parent = c._Input_Channel.transform;
+			c._Input_Channel.transform.parent = c.channelPopup.transform;
+			EventDelegate ok = new EventDelegate(c, "OnButtonDown_ExchangeChannel");
+			ok.parameters[0].obj = c._Input_Channel;
+			ok.parameters[0].field = "value";
+			Child(c.channelPopup, "Button_OK").AddComponent<UIButton>().onClick.Add(ok);
 			UITable table = c.chatTable.AddComponent<UITable>();
 			ChattingTable t = c.chatTable.AddComponent<ChattingTable>();
 			UnityEngine.Object.DestroyImmediate(t.chattingTable.gameObject);
@@ -121,6 +125,10 @@ public static partial class Scenes
 			ArgButton(Child(setting._settingPanel, n), setting, "SelectLanguage");
 		foreach (GameObject mark in new[] { setting.BGM_Checkmark, setting.SOUND_Checkmark, setting.VIBRATE_Checkmark, setting.PUSH_Checkmark, setting._lang_kor_BG, setting._lang_eng_BG })
 			mark.AddComponent<UISprite>().spriteName = "check";
+		GameObject record = Child(setting._settingPanel, "Button_Record");
+		Button(record, setting, "OnOff_Record");
+		setting.recordLable.transform.parent = record.transform;
+		setting.redrodDot.transform.parent = record.transform;
 		GameObject code = Child(setting.CodeInput_Panel, "CodeInput");
 		code.AddComponent<UIInput>().label = setting.Input_code;
 		setting.Input_code.transform.parent = code.transform;
@@ -147,7 +155,7 @@ public static partial class Scenes
 			Child(board, n).AddComponent<BoxCollider>().gameObject.AddComponent<Animation>();
 		GameObject ads = Child(ui, "AdsManager");
 		GameObject balloon = Child(board, "AdBalloon");
-		Child(balloon, "balloon").AddComponent<SphereCollider>();
+		Child(balloon, "balloon").AddComponent<SphereCollider>().gameObject.AddComponent<UISprite>().spriteName = "balloon";
 		balloon.AddComponent<AdBalloonManager>();
 		ads.AddComponent<AdsManager>().AdBalloon = balloon;
 		Control_LobbyTamer tamer = Child(main, "pControl_LobbyTamer").AddComponent<Control_LobbyTamer>();

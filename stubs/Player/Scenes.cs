@@ -22,6 +22,8 @@ public static partial class Scenes
 		RegisterBattle();
 		RegisterDeck();
 		RegisterShop();
+		RegisterOnline();
+		RegisterTutorial();
 
 		Engine.RegisterPrefab("Prefabs/UIPopup_Cast", g => { g.AddComponent<UIPanel>(); g.AddComponent<CustomDialog>(); });
 		Engine.RegisterPrefab("Prefabs/UIPopup_Button", g => { g.AddComponent<UIButton>(); g.AddComponent<CustomDialog_Button>(); });
@@ -49,6 +51,7 @@ public static partial class Scenes
 			tm.tutoUtilCpmpo = tmo.AddComponent<TutorialUtil>();
 			tm.tutoUICpmpo = Child(tmo, "TutorialUI").AddComponent<TutorialUI>();
 			Button(tm.tutoUICpmpo._screenButton, tm, "OnClickScreenButton");
+			Tutorial(tm);
 			tmo.SetActive(true);
 			Singleton<LocalizationManager>.GetInstance._UILocalizationTextAsset = Resources.Load("csv/UILocalization") as TextAsset;
 		}

@@ -1,0 +1,45 @@
+// Drives the player (stubs/Player) with its typed commands and returns what they printed.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class PlayerDriver
+{
+	static int players;
+
+	public static string Run(params string[] lines)
+	{
+		StringWriter sw = new StringWriter();
+		TextWriter old = Console.Out;
+		Console.SetOut(sw);
+		try
+		{
+			foreach (string l in lines)
+				Program.Command(l);
+		}
+		finally
+		{
+			Console.SetOut(old);
+		}
+		return sw.ToString();
+	}
+
+	// Starts the game afresh; forget clears the saved PlayerPrefs first, as on a new device.
+	public static void Start(bool forget)
+	{
+		Application.Quit();
+		Engine.Reset();
+		if (forget)
+			File.Delete(Path.Combine(Environment.GetEnvironmentVariable("UNITY_PREFS_DIR"), "prefs.txt"));
+		Program.Start();
+	}
+
+	// A new player from the first start into the lobby; returns the nickname.
+	public static string NewPlayer(string prefix)
+	{
+		Start(true);
+		string nick = prefix + ++players;
+		Run("wait 3", "tap Prologue/Button_Skip", "wait 5", "type profilePanel/Label_NickName " + nick, "tap profilePanel/Button_Register", "wait 8", "tap TouchToStart", "wait 3");
+		return nick;
+	}
+}
