@@ -71,7 +71,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		int aiTurns = 0, opStart = op.currentHealthPoint, opLowest = opStart;
 		for (int i = 0; i < 30 && !ResultShown(); i++)
 		{
-			Run("tap TamerSkillButtonObj", "wait 6");
+			Run("wait 3", "tap TamerSkillButtonObj", "wait 6");
 			opLowest = Math.Min(opLowest, op.currentHealthPoint);
 			Run("tap TurnManager/_turnButton");
 			if (ServerFixture.Pump(() => TurnManager.GetInstance._turnPlayer == BattleManager.en_tamer.opponentTamer, 5))

@@ -23,14 +23,29 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		Engine.Frame();
 	}
 
-	static Account LogInNewPlayer(params string[] refused)
+	static void StartGame(bool forget)
 	{
+		Application.Quit();
 		Engine.Reset();
-		File.Delete(Path.Combine(Environment.GetEnvironmentVariable("UNITY_PREFS_DIR"), "prefs.txt"));
+		if (forget)
+			File.Delete(Path.Combine(Environment.GetEnvironmentVariable("UNITY_PREFS_DIR"), "prefs.txt"));
 		Scenes.Register();
 		Application.LoadLevel("1Splash");
 		Assert.True(Pump(() => GameObject.Find("Prologue/Button_Skip") != null), "no prologue");
 		Tap(GameObject.Find("Prologue/Button_Skip"));
+	}
+
+	static void ClosePopups()
+	{
+		foreach (string popup in new[] { "PopUp_Social(Clone)", "PopUp_Post(Clone)", "PopUp_Ranking(Clone)", "Popup_DailyGift(Clone)", "Popup_Mission(Clone)", "Popup_Notice(Clone)" })
+			if (GameObject.Find(popup) != null)
+				UnityEngine.Object.Destroy(GameObject.Find(popup));
+		Engine.Frame();
+	}
+
+	static Account LogInNewPlayer(params string[] refused)
+	{
+		StartGame(true);
 		LoginManager login = LoginManager.GetInstance;
 		Assert.True(Pump(() => login.profilePanel.activeSelf), "rut did not open the profile panel");
 		GameObject register = login.profilePanel.transform.Find("Button_Register").gameObject;
@@ -96,9 +111,10 @@ public class NetworkTests : IClassFixture<ServerFixture>
 			Assert.True(Pump(() => chat.getRecviedData().Any(e => e.name == "msg" && ((string)e.args[0]).Contains("\"hi\""))));
 
 			chat.ChangeChannel(7);
-			chat.getRecviedData().Clear();
+			chat.SendPacket(ChattingManager.chatType.global, "moved");
+			Assert.True(Pump(() => chat.getRecviedData().Any(e => ((string)e.args[0]).Contains("moved"))));
 			other.Send(frame("msg", new Dictionary<string, object> { { "type", "global" }, { "msg", "gone" }, { "nickname", "Bob" } }));
-			Pump(() => false, 0.5f);
+			Assert.True(Pump(() => { lock (heard) return heard.Any(h => h.Contains("gone")); }));
 			Assert.DoesNotContain(chat.getRecviedData(), e => ((string)e.args[0]).Contains("gone"));
 		}
 		chat.OnApplicationQuit();
@@ -147,13 +163,20 @@ public class NetworkTests : IClassFixture<ServerFixture>
 	{
 		l.OnButtonDown_Friend();
 		Pump(() => false, 1f);
-		UnityEngine.Object.FindObjectOfType<Control_Popup_Social>().OnButtonDown_RequestWaitFriends();
+		Shown<Control_Popup_Social>(p => true).OnButtonDown_RequestWaitFriends();
 	};
 	static int mails;
 
+	static T Shown<T>(Func<T, bool> match) where T : MonoBehaviour
+	{
+		T found = null;
+		Pump(() => (found = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(match)) != null, 5f);
+		return found;
+	}
+
 	static Control_MessageBoxSocial FriendRow(Account b)
 	{
-		return UnityEngine.Object.FindObjectsOfType<Control_MessageBoxSocial>().First(r => r.pMessageInfo != null && r.pMessageInfo._F_Usn == b.usn);
+		return Shown<Control_MessageBoxSocial>(r => r.pMessageInfo != null && r.pMessageInfo._F_Usn == b.usn);
 	}
 	static int Manufacturable { get { return Store.CardInfo.First(c => c.Value[2] == 1 && c.Value[1] >= 1 && c.Value[1] <= 6).Key; } }
 	static bool CardsAsServer(Account a) { return GameData.GetInstance.cards._allCard == string.Join(",", a.cards); }
@@ -174,9 +197,8 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		C(Lobby, "post", open: l => l.OnButtonDown_Post()),
 		C(Lobby, "r_post", open: l => l.OnButtonDown_Post(), check: a => a.mail.Count == mails - 1, before: (a, b) => mails = a.mail.Count, settle: 3f, send: (a, b) =>
 		{
-			UnityEngine.Object.FindObjectOfType<Control_MessageBoxPost>().OnButtonDown_Detail();
-			Engine.Frame();
-			UnityEngine.Object.FindObjectOfType<Control_Popup_MsgDetail>().OnButtonDown_ItemOpen();
+			Shown<Control_MessageBoxPost>(m => true).OnButtonDown_Detail();
+			Shown<Control_Popup_MsgDetail>(m => true).OnButtonDown_ItemOpen();
 		}),
 		C(Lobby, "cdg", open: l => l.OnButtonDown_DailyGift()),
 		C(Lobby, "cc", (a, b) => P("code", "WELCOME"), l => l.OnButtonDown_Setting()),
@@ -201,9 +223,8 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		C(Shop, "shop"),
 		C(Shop, "bi", check: a => GameData.GetInstance.wallet._gold == a.gold && CardsAsServer(a), send: (a, b) =>
 		{
-			ShopUI.GetInstance.TrytoPurchase(UnityEngine.Object.FindObjectsOfType<Control_ItemSlot>().First(s => s.pItemInfo != null && s.pItemInfo._SSN == 1).pItemInfo);
-			Engine.Frame();
-			UnityEngine.Object.FindObjectOfType<Control_Popup_Purchase>().OnButtonDown_Purchase();
+			ShopUI.GetInstance.TrytoPurchase(Shown<Control_ItemSlot>(i => i.pItemInfo != null && i.pItemInfo._SSN == 1).pItemInfo);
+			Shown<Control_Popup_Purchase>(p => true).OnButtonDown_Purchase();
 		}),
 		C(BattleSet, "cpb", (a, b) => P("bt", 1), before: (a, b) => SendLobby("pb", P("bt", 1))),
 		C(BattleSet, "req_fmr", (a, b) => P("si", 1)),
@@ -218,11 +239,15 @@ public class NetworkTests : IClassFixture<ServerFixture>
 	{
 		Account other = LogInNewPlayer();
 		Account me = LogInNewPlayer();
-		Assert.True(Pump(() => LoginManager.GetInstance.labelTouchToStart.activeInHierarchy));
+		lock (Store.Lock)
+			me.tutorial = 5;
+		StartGame(false);
+		Assert.True(Pump(() => GameData.GetInstance.bLogin && LoginManager.GetInstance.labelTouchToStart.activeInHierarchy));
 		Tap(GameObject.Find("TouchToStart"));
 		Assert.True(Pump(() => Application.loadedLevelName == Lobby && GameObject.Find("MainLobbyUI") != null));
 		NetworkManager_Lobby lobby = NetworkManager.GetInstance.compo_Lobby;
 		Pump(() => false, 2f);
+		ClosePopups();
 		if (screen == BattleSet)
 			LobbySceneManager.GetInstance.OnButtonDown_Battle();
 		else if (screen != Lobby)
@@ -284,10 +309,7 @@ public class NetworkTests : IClassFixture<ServerFixture>
 					ok = c.check == null || c.check(me);
 				if (!done || !ok || errors.Count > 0)
 					failed.Add(c.cmd + (errors.Count > 0 ? ": " + errors[0] : !done ? ": not handled" : ": no effect"));
-				foreach (string popup in new[] { "PopUp_Social(Clone)", "PopUp_Post(Clone)", "PopUp_Ranking(Clone)", "Popup_DailyGift(Clone)", "Popup_Mission(Clone)" })
-					if (GameObject.Find(popup) != null)
-						UnityEngine.Object.Destroy(GameObject.Find(popup));
-				Engine.Frame();
+				ClosePopups();
 			}
 		}
 		finally

@@ -210,7 +210,7 @@ namespace GameServer
 				a.weekPoint = Math.Max(0, a.weekPoint + (iw ? 1 : -1));
 			}
 			return O("iw", iw, "exp", a.exp, "level", a.level, "addExp", add, "grade", a.Grade, "gradePoint", a.gradePoint,
-				"igp", a.Grade > grade, "mission", MissionList(a, false));
+				"igp", a.Grade > grade, "cardidx", 0, "mission", MissionList(a, false));
 		}
 	}
 }

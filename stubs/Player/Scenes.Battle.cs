@@ -169,7 +169,7 @@ public static partial class Scenes
 		bm._myDeckCardCountLabel2.text = "0";
 		bm._opDeckCardCountLabel.text = "0";
 		bm.turnManagerCompo = Made(null, "TurnManager").AddComponent<TurnManager>();
-		Button(bm.turnManagerCompo._turnButton.gameObject, bm.turnManagerCompo, "OnClickTurnButton");
+		Button(bm.turnManagerCompo._turnButton, bm.turnManagerCompo, "OnClickTurnButton");
 
 		GameObject skillButton = Made(ui, "TamerSkillButtonObj");
 		TamerSkillButton tsb = skillButton.AddComponent<TamerSkillButton>();
@@ -207,6 +207,8 @@ public static partial class Scenes
 		BattleHistoryControl hc = history.AddComponent<BattleHistoryControl>();
 		hc.historyItemPrefab.AddComponent<BattleHistoryItem>();
 		hc.summeryCompo = history.AddComponent<BattleHistorySummery>();
+		Button(hc.closeButton, hc, "OnClickColseButton");
+		hc.closeButton.SetActive(false);
 
 		bm.cardUtilsCompo._currentDragCard = null;
 		bm.turnManagerCompo.currentMovingCard = null;
