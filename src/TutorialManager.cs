@@ -596,11 +596,11 @@ public class TutorialManager : Singleton<TutorialManager> {
         }
         if (tutoUtilCpmpo.tuto_scene != TutorialUtil.en_tuto_scene.none)
         {
-            Singleton<LobbyTutorialManager>.GetInstance.EableAllButtons();
             if (tutoUtilCpmpo.tuto_scene == TutorialUtil.en_tuto_scene.lobby)
             {
                 Singleton<LobbySceneManager>.GetInstance.TutorialModeFinishinLobby();
             }
+            Singleton<LobbyTutorialManager>.GetInstance.EableAllButtons();
         }
         tutoUICpmpo.InitTutoriaUI();
         tutoUICpmpo.button_skip.SetActive(false);

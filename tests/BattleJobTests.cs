@@ -63,7 +63,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Practice_battle_runs_to_its_end_with_the_AI_taking_its_turns_and_the_result_is_sent()
+	public void Practice_battle_runs_to_its_end_with_the_AI_taking_its_turns_the_result_is_sent_and_the_lobby_returns()
 	{
 		Account acc = BattleSetting();
 		Practice();
@@ -86,6 +86,9 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		Assert.Equal(won ? "banner_victory_bg" : "banner_defeat_bg", Run("show \"Popup_ResultGame(Clone)/_title_backImg\"").Split('<', '>')[1]);
 		lock (Store.Lock)
 			Assert.Equal(won ? 1 : 0, acc.wins.Sum());
+		Assert.True(ServerFixture.Pump(() => GameObject.Find("Popup_ResultGame(Clone)/_commitButton") != null, 20));
+		Run("tap \"Popup_ResultGame(Clone)/_commitButton\"", "wait 3");
+		Assert.Equal("5Lobby", Application.loadedLevelName);
 	}
 
 	[Fact]

@@ -218,13 +218,15 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	{
 		Account hero = Lobby("Dg", true);
 		Run("tap MainLobbyUI/Popup_Notice(Clone) OnButtonDown_Close", "wait 2", "tap MainLobbyUI/Popup_Mission(Clone) OnButtonDown_Close", "wait 2",
-			"tap MainLobbyUI/Popup_DailyGift(Clone) OnButtonDown_Start", "wait 8");
+			"tap MainLobbyUI/Popup_DailyGift(Clone) OnButtonDown_Start", "wait 12");
 		lock (Store.Lock)
 			Assert.True(hero.dia > 10);
-		Assert.Contains("x" + (hero.dia - 10), Run("show Popup_DailyGift(Clone)/comment_txt"));
+		Assert.Contains(" x" + (hero.dia - 10) + "!!", Run("show Popup_DailyGift(Clone)/comment_txt"));
 		Run("tap MainLobbyUI/Popup_DailyGift(Clone) OnButtonDown_Close", "wait 2");
 		Assert.Equal(hero.dia, GameData.GetInstance.wallet._dia);
-		Run("tap MainLobbyUI/Button_DailyGift", "wait 2", "tap MainLobbyUI/Popup_DailyGift(Clone) OnButtonDown_Start", "wait 8");
+		Run("tap MainLobbyUI/Button_DailyGift", "wait 2", "tap MainLobbyUI/Popup_DailyGift(Clone) OnButtonDown_Start", "wait 2");
+		Assert.Contains("_msg", Run("show DialogParent"));
+		Run("tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)", "wait 1");
 		Assert.Equal(hero.dia, GameData.GetInstance.wallet._dia);
 	}
 

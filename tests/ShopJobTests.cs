@@ -43,8 +43,7 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 		string nick = "Shopper" + ++players;
 		Run("wait 3", "tap Prologue/Button_Skip", "wait 5", "type profilePanel/Label_NickName " + nick, "tap profilePanel/Button_Register", "wait 8", "tap TouchToStart", "wait 3");
 		GameData.GetInstance.user.tutorial = 5;
-		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_scene.Shop));
-		Run("wait 3");
+		Run("tap MainLobbyUI/Button_Battle", "wait 2", "tap BattleSetUI/BattleSettingScene MoveToShop", "wait 3");
 		Assert.Equal("8Shop", Application.loadedLevelName);
 		return Server(nick);
 	}

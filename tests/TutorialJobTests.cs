@@ -242,6 +242,8 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		Assert.False(Tuto._isTutorialPlay);
 		Assert.False(Tuto.tutoUICpmpo._screenButton.activeSelf);
 		Assert.False(Tuto.tutoUICpmpo.button_skip.activeSelf);
+		Assert.True(Unlocked("MainLobbyUI/Button_Friend"));
+		Assert.NotNull(GameObject.Find("Popup_Notice(Clone)"));
 
 		PlayerDriver.Start(false);
 		Run("wait 9", "tap TouchToStart", "wait 3");

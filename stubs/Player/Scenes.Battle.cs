@@ -51,6 +51,7 @@ public static partial class Scenes
 	{
 		BattleSetSceneAniMnager ani = Child(ui, "BattleSetSceneAniMnager").AddComponent<BattleSetSceneAniMnager>();
 		ani.BattleSetUI.SetActive(false);
+		UnityEngine.Object.DestroyImmediate(ani.BattleSettingScene);
 		GameObject scene = Child(ani.BattleSetUI, "BattleSettingScene");
 		Control_PopUp_CardBattleSetting set = scene.AddComponent<Control_PopUp_CardBattleSetting>();
 		ani.BattleSettingScene = scene;
@@ -74,6 +75,7 @@ public static partial class Scenes
 		list.pGrid.AddComponent<UIGrid>();
 		list.ScrollObj.AddComponent<UIScrollView>();
 		list.ScrollObj.AddComponent<UIPanel>();
+		UnityEngine.Object.DestroyImmediate(set.PopupScroll);
 		set.PopupScroll = scroll;
 		Button(ani._button_Back, set, "OnButtonDown_Back");
 		ani._button_Back.SetActive(false);
@@ -147,7 +149,6 @@ public static partial class Scenes
 
 		GameObject spline = Made(board, "Spline");
 		DrawArrowLine arrow = spline.AddComponent<DrawArrowLine>();
-		arrow._bezierSpline = Child(spline, "_bezierSpline");
 		arrow._bezierSpline.AddComponent<BezierSpline>();
 
 		GameObject bmObj = Made(null, "BattleManager");
