@@ -91,6 +91,63 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		Assert.Equal("5Lobby", Application.loadedLevelName);
 	}
 
+	static bool MyTurn() { return TurnManager.GetInstance._turnPlayer == BattleManager.en_tamer.myTamer && TurnManager.GetInstance._isWaitDone; }
+
+	// The player's path of a card on the board: its zone, then its name, indexed among same-named active siblings.
+	static string PathOf(GameObject card, string under = "")
+	{
+		Transform zone = card.transform.parent;
+		int k = 0;
+		for (int i = 0; zone.GetChild(i) != card.transform; i++)
+			if (zone.GetChild(i).gameObject.activeSelf && zone.GetChild(i).name == card.name)
+				k++;
+		return "\"3D_GameBoard/" + zone.name + "/" + card.name + (k > 0 ? "[" + k + "]" : "") + under + "\"";
+	}
+
+	static bool Has(GameObject card, SkillElements.en_SkillEffect effect) { return card.GetComponent<Card>().skillEffectList.Any(e => e.effect == effect); }
+
+	[Fact]
+	public void The_player_drags_a_creature_from_its_hand_onto_the_board_and_attacks_the_enemy_tamer_with_a_creature()
+	{
+		BattleSetting();
+		Practice();
+		Tamer me = BattleManager.GetInstance.myTamerCompo, op = BattleManager.GetInstance.opTamerCompo;
+		const string Enemy = "Tamer_op/04_Card_Creature";
+		bool played = false, attacked = false;
+		for (int turn = 0; turn < 10 && !(played && attacked) && !ResultShown(); turn++)
+		{
+			bool ok = ServerFixture.Pump(MyTurn, 30);
+			if (!ok) System.IO.File.AppendAllText("/tmp/w7b/diag.txt", "stuck " + TurnManager.GetInstance._turnPlayer + " " + TurnManager.GetInstance._isWaitDone + " " + BattleManager._validationFlag + " " + BattleManager.GetInstance.cardUtilsCompo._inputQueue.Count + " " + me.currentHealthPoint + " " + op.currentHealthPoint + " " + ResultShown() + "\n");
+			Assert.True(ok);
+			Run("wait 2");
+			int mana = int.Parse(me._thisTurn_Mana), hand = BattleBoard._myHandZone.Count;
+			Card card = BattleBoard._myHandZone._zone.Select(g => g.GetComponent<Card>()).FirstOrDefault(c => c.GetIsCreature() && c.currentCost <= mana);
+			System.IO.File.AppendAllText("/tmp/w7b/diag.txt", "turn " + turn + " mana " + mana + " hand " + string.Join(",", BattleBoard._myHandZone._zone.Select(g => g.GetComponent<Card>().front_Card_Name_txt.text + ":" + g.GetComponent<Card>().currentCost + ":" + BattleManager.GetInstance.drawHighlight._handzoneHighLight.Contains(g) + ":" + g.GetComponent<Card>().Card_Front.activeInHierarchy + g.GetComponent<Card>().GetCardViewState())) + "\n");
+			if (!played && card != null)
+			{
+				string o = Run("drag " + PathOf(card.gameObject) + " " + Enemy, "wait 5", "show LabelMessageObj");
+				System.IO.File.AppendAllText("/tmp/w7b/diag.txt", PathOf(card.gameObject) + " " + card.front_Card_Name_txt.text + " " + card.zone_index + " " + card.transform.localPosition + o + "\n");
+				Assert.Equal(hand - 1, BattleBoard._myHandZone.Count);
+				Assert.Contains(card.gameObject, BattleBoard._myBattleZone._zone);
+				Assert.Equal(mana - card.currentCost, int.Parse(me._thisTurn_Mana));
+				played = true;
+			}
+			Card attacker = BattleBoard._myBattleZone._zone.Select(g => g.GetComponent<Card>()).FirstOrDefault(c => c.currentActivepoint > 0 && !Has(c.gameObject, SkillElements.en_SkillEffect.LockActive));
+			if (!attacked && attacker != null && !BattleBoard._opponentBattleZone._zone.Any(g => Has(g, SkillElements.en_SkillEffect.Guardian)))
+			{
+				int hp = op.currentHealthPoint, ap = attacker.currentActivepoint;
+				Run("drag " + PathOf(attacker.gameObject, "/04_Card_Creature") + " " + Enemy, "wait 5");
+				System.IO.File.AppendAllText("/tmp/w7b/diag.txt", "attack " + attacker.front_Card_Name_txt.text + " " + hp + " " + op.currentHealthPoint + "\n");
+				Assert.Equal(hp - attacker.currentAttackPoint, op.currentHealthPoint);
+				Assert.Equal(ap - 1, attacker.currentActivepoint);
+				attacked = true;
+			}
+			Run("tap TurnManager/_turnButton");
+			ServerFixture.Pump(() => !MyTurn(), 5);
+		}
+		Assert.True(played && attacked);
+	}
+
 	[Fact]
 	public void Emote_history_pause_and_give_up_in_a_practice_battle_which_counts_as_a_loss_and_a_practice_mission()
 	{

@@ -13,24 +13,8 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 {
 	const string Confirm = "tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)[1]";
 	const string Cancel = "tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)";
-	static int players;
 
-	static string Run(params string[] lines)
-	{
-		StringWriter sw = new StringWriter();
-		TextWriter old = Console.Out;
-		Console.SetOut(sw);
-		try
-		{
-			foreach (string l in lines)
-				Program.Command(l);
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return sw.ToString();
-	}
+	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
 
 	static string Text(string path) { return Run("show " + path).Split('"')[1]; }
 
@@ -39,12 +23,8 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 	// "Deck 2" (empty) from the battle setting's deck list: the deck scene's book.
 	static Account EnterDeck(Action<Account> seed = null)
 	{
-		Engine.Reset();
-		File.Delete(Path.Combine(Environment.GetEnvironmentVariable("UNITY_PREFS_DIR"), "prefs.txt"));
-		Program.Start();
-		string nick = "Decker" + ++players;
-		Run("wait 3", "tap Prologue/Button_Skip", "wait 5", "type profilePanel/Label_NickName " + nick, "tap profilePanel/Button_Register", "wait 8",
-			"tap TouchToStart", "wait 3", "tap ManagerGroup/TutorialManager OnButtonDown_Skip", "wait 1");
+		string nick = PlayerDriver.NewPlayer("Decker");
+		Run("tap ManagerGroup/TutorialManager OnButtonDown_Skip", "wait 1");
 		Account acc;
 		lock (Store.Lock)
 			acc = Store.Accounts.Values.Single(a => a.nick == nick);

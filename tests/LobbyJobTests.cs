@@ -88,10 +88,10 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 			pal.AskFriend(hero);
 		Assert.Contains("RequestCnt_txt \"1\"", Run("wait 1", "show MainLobbyUI"));
 
-		string first = Run("show pControl_LobbyTamer/_tamerName_txt");
-		Run("tap pControl_LobbyTamer/Button_Pre", "wait 1");
+		string first = Run("show 04_LobbyTamerInfo/_tamerName_txt");
+		Run("tap 04_LobbyTamerInfo/Button_Pre", "wait 1");
 		Assert.Equal(3, PlayerPrefs.GetInt("TamerIndex"));
-		Assert.NotEqual(first, Run("show pControl_LobbyTamer/_tamerName_txt"));
+		Assert.NotEqual(first, Run("show 04_LobbyTamerInfo/_tamerName_txt"));
 
 		Run("touch robi_mailbox ScreenDrag", "wait 2");
 		Assert.Contains("Welcome", Run("show PopUp_Post(Clone)"));

@@ -9,24 +9,8 @@ using Store = GameServer.Store;
 [Collection("engine")]
 public class ShopJobTests : IClassFixture<ServerFixture>
 {
-	static int players;
 
-	static string Run(params string[] lines)
-	{
-		StringWriter sw = new StringWriter();
-		TextWriter old = Console.Out;
-		Console.SetOut(sw);
-		try
-		{
-			foreach (string l in lines)
-				Program.Command(l);
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return sw.ToString();
-	}
+	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
 
 	static Account Server(string nick)
 	{
@@ -37,11 +21,7 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 	// A new player past the tutorial, in the shop.
 	static Account EnterShop()
 	{
-		Engine.Reset();
-		File.Delete(Path.Combine(Environment.GetEnvironmentVariable("UNITY_PREFS_DIR"), "prefs.txt"));
-		Program.Start();
-		string nick = "Shopper" + ++players;
-		Run("wait 3", "tap Prologue/Button_Skip", "wait 5", "type profilePanel/Label_NickName " + nick, "tap profilePanel/Button_Register", "wait 8", "tap TouchToStart", "wait 3");
+		string nick = PlayerDriver.NewPlayer("Shopper");
 		GameData.GetInstance.user.tutorial = 5;
 		Run("tap MainLobbyUI/Button_Battle", "wait 2", "tap BattleSetUI/BattleSettingScene MoveToShop", "wait 3");
 		Assert.Equal("8Shop", Application.loadedLevelName);
@@ -60,7 +40,7 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 		string owned = GameData.GetInstance.cards._allCard;
 		Run("tap 02_ShopUI/pGrid/1_ShopItemSlot(Clone)", "tap _popup_Purchase/03_Button_purchase", "wait 5");
 		Assert.Equal(900, acc.gold);
-		Assert.Equal("\"900\"", Run("show 02_ShopUI/_gold_txt").Split(' ')[1].Trim());
+		Assert.Contains("_gold_txt \"900\"", Run("show 02_ShopUI/_gold_txt"));
 		Assert.Equal(5, acc.cards.Count);
 		Assert.Equal(string.Join(",", acc.cards.Where(c => !owned.Split(',').Contains(c.ToString())).Distinct()), PlayerPrefs.GetString("NewCardList"));
 		Assert.All(acc.cards, c => Assert.Contains(c.ToString(), GameData.GetInstance.cards._allCard.Split(',')));

@@ -34,17 +34,21 @@ namespace GameServer
 			server.AddWebSocketService<LobbyService>("/");
 			server.AddWebSocketService<BattleService>("/battle");
 			server.AddWebSocketService<ChatService>("/chat");
-			server.OnGet += (s, e) =>
+			EventHandler<HttpRequestEventArgs> answer = (s, e) =>
 			{
 				string path = e.Request.Url.AbsolutePath;
 				bool english = (e.Request.QueryString["lang"] ?? "").ToUpperInvariant() == "EN";
-				byte[] body = Encoding.UTF8.GetBytes(Json.Write(path.StartsWith("/notice") ? Notices(english) : Version()));
+				// A POST (the settings' version confirm) is answered with the version as plain text.
+				byte[] body = Encoding.UTF8.GetBytes(e.Request.HttpMethod == "POST" ? Major + "." + Minor
+					: Json.Write(path.StartsWith("/notice") ? Notices(english) : Version()));
 				e.Response.ContentType = "application/json";
 				e.Response.ContentEncoding = Encoding.UTF8;
 				e.Response.ContentLength64 = body.Length;
 				e.Response.OutputStream.Write(body, 0, body.Length);
 				e.Response.Close();
 			};
+			server.OnGet += answer;
+			server.OnPost += answer;
 			server.Start();
 			Console.WriteLine("GameServer listening on " + Host + ":" + Port + " (cards: " + Store.BoosterPool.Count + ")");
 			var quit = new ManualResetEvent(false);

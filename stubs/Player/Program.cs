@@ -1,6 +1,8 @@
 // Stands in for the Unity player: starts the game at its first scene, runs frames (28 a second of game time) and
 // plays the user's part from commands, one a line, read from a file given as argument or from standard input:
 //   tap <path> [method [argument]]   press <path> [seconds]   drag <path> <target path>   touch <path> [UI path under the finger]
+// (drag: a finger from one object to the other: a UI object gets NGUI's press/drag/drop moving it onto the target,
+// a 3D one only the screen touch; touch: a finger down and up on an object, over no UI unless it is one or one is named)
 //   type <path> <text>   wait <seconds> [path: stop once it is there]   show [path]   quit
 // A path is "/"-separated object names as GameObject.Find takes them ("name[2]" picks the third of same-named siblings);
 // quote a path that holds spaces.
@@ -97,14 +99,24 @@ public static class Program
 			break;
 		case "drag":
 			GameObject target = Need(a2);
-			Touching(go);
+			UIRoot ui = NGUITools.FindInParents<UIRoot>(go);
+			Touching(ui != null ? go : null);
+			Engine.Touch(go, target);
+			Step();
+			if (ui == null)
+			{
+				Wait(0.2f);
+				break;
+			}
 			UICamera.Notify(go, "OnPress", true);
-			Step();
 			UICamera.Notify(go, "OnDragStart", null);
-			UICamera.Notify(go, "OnDrag", new Vector2(0f, 10f));
-			Step();
-			UICamera.hoveredObject = UICamera.currentTouch.current = target;
-			UICamera.Notify(go, "OnDrag", new Vector2(0f, 10f));
+			Vector3 way = go.transform.parent.InverseTransformPoint(target.transform.position) - go.transform.localPosition;
+			for (int i = 0; i < 3; i++)
+			{
+				Step();
+				UICamera.hoveredObject = UICamera.currentTouch.current = target;
+				UICamera.Notify(go, "OnDrag", (Vector2)(way / 3f / ui.pixelSizeAdjustment));
+			}
 			Step();
 			UICamera.Notify(target, "OnDrop", go);
 			UICamera.Notify(go, "OnDragEnd", null);
@@ -112,7 +124,7 @@ public static class Program
 			Step();
 			break;
 		case "touch":
-			Touching(a2 != null ? Need(a2) : go);
+			Touching(a2 != null ? Need(a2) : NGUITools.FindInParents<UIRoot>(go) != null ? go : null);
 			Engine.Touch(go);
 			Step();
 			Step();

@@ -8,7 +8,13 @@ public static partial class Scenes
 	{
 		Engine.RegisterScene("6Battle", Battle);
 		Engine.RegisterPrefab("Prefabs/Popup_Loading", g => { g.AddComponent<Control_Loading>(); g.AddComponent<TweenAlpha>(); });
-		Engine.RegisterPrefab("Prefabs/Battle/TamerPrefab", g => { g.AddComponent<Tamer>(); g.tag = "tamer"; g.transform.Find("04_Card_Creature/DamagelHp/bg"); });
+		Engine.RegisterPrefab("Prefabs/Battle/TamerPrefab", g =>
+		{
+			g.AddComponent<Tamer>();
+			g.tag = "tamer";
+			g.transform.Find("04_Card_Creature/DamagelHp/bg");
+			g.transform.Find("04_Card_Creature").tag = "tamer_creature";
+		});
 		Engine.RegisterPrefab("Prefabs/Battle/Popup_ResultGame", g =>
 		{
 			Control_Popup_ResultGame r = g.AddComponent<Control_Popup_ResultGame>();
@@ -27,6 +33,7 @@ public static partial class Scenes
 			c.skillTextPrefab.transform.Find("icon/child");
 			g.transform.Find("DamagelHp/bg");
 			GameObject creature = Child(g, "04_Card_Creature");
+			creature.tag = "creature";
 			foreach (string n in new[] { "PointGroup", "activate", "targetHighlight", "DamagelHp", "LabelHp", "02_status" })
 				g.transform.Find(n).parent = creature.transform;
 			c.Card_Creature = creature;
@@ -104,12 +111,16 @@ public static partial class Scenes
 		foreach (string z in Enum.GetNames(typeof(BattleBoard.en_zoneIndex)))
 			if (z != "none")
 				Made(board, z).AddComponent<WrapperList>()._zone = new System.Collections.Generic.List<GameObject>();
+		GameObject hand = GameObject.Find("ZoneMyHand");
+		hand.AddComponent<UIRoot>();
+		hand.transform.position = Vector3.down * 200f;
 		foreach (string n in new[] { "BlackBG", "03_ButtonAndTime", "VSPanel", "SelectionPanel", "OpNickname", "MyNickname", "OpHpGage", "MyHpGage",
 			"OpDeckBase", "MyDeckBase", "OpDeck", "HistoryItemGroup", "TamerSKillButton", "Talkon", "DisplayControl", "ModalSprite", "DeckAlram",
 			"MyMana", "OpMana", "MyHpCount", "OpHpCount", "MyDeck", "UIManager", "DualSetting" })
 			Made(ui, n);
 		foreach (string n in new[] { "Sky", "FloorParticleGroup", "TCG_BATTLE_01" })
 			Made(board, n);
+		GameObject.Find("TCG_BATTLE_01").tag = "board";
 		GameObject camera = Made(null, "Main Camera");
 		camera.AddComponent<Camera>();
 		camera.tag = "MainCamera";
@@ -156,6 +167,7 @@ public static partial class Scenes
 		bm.cardUtilsCompo = bmObj.AddComponent<CardUtils>();
 		bm.creatureUtilsCompo = bmObj.AddComponent<CreatureUtils>();
 		bm.creatureUtilsCompo._arrowLineCompo = arrow;
+		bm.creatureUtilsCompo.dustParticle = new GameObject[0];
 		bmObj.AddComponent<BattleUtils>()._card_prefab = Resources.Load("Prefabs/Battle/Card") as GameObject;
 		bmObj.AddComponent<BattleBoard>();
 		bm.drawHighlight = bmObj.AddComponent<DrawHighlight>();
@@ -165,6 +177,13 @@ public static partial class Scenes
 				Child(group.gameObject, "back").AddComponent<UISprite>();
 		bm.uiCardSort = bmObj.AddComponent<UICardSort>();
 		bm.copyGroupCompo = bmObj.AddComponent<CopyCardGroup>();
+		bm.copyGroupCompo._copyGroup = new CopyCard[3];
+		GameObject copies = Child(board, "CopyCardGroup");
+		for (int i = 0; i < 3; i++)
+		{
+			CopyCard copy = bm.copyGroupCompo._copyGroup[i] = Child(copies, "CopyCard" + i).AddComponent<CopyCard>();
+			copy._cardFront.SetActive(false);
+		}
 		bm.resultActionCompo = bmObj.AddComponent<BattleResultAction>();
 		bm.uiManager = manager;
 		bm._myDeckCardCountLabel2.text = "0";

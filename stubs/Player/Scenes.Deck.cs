@@ -102,5 +102,6 @@ public static partial class Scenes
 		Button(Child(ui, "Button_PageLeft"), scene, "OnButtonDown_PageLeft");
 		Button(Child(ui, "Button_PageRight"), scene, "OnButtonDown_PageRight");
 		Button(Child(ui, "Button_Filter"), scene, "OnButtonDown_Filter");
+		TutorialDeck();
 	}
 }

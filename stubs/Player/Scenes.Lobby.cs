@@ -17,6 +17,7 @@ public static partial class Scenes
 			Control_Popup_Post p = g.AddComponent<Control_Popup_Post>();
 			Wrap(g, p.pScrollView, w => p.pWrapContent = w);
 			p._detailPopup.AddComponent<Control_Popup_MsgDetail>();
+			TutorialPost(p);
 		});
 		Engine.RegisterPrefab("Prefabs/Lobby/PopUp_Ranking", g => Wrap(g, g.AddComponent<Control_Popup_Ranking>().pScrollView, w => g.GetComponent<Control_Popup_Ranking>().pWrapContent = w));
 		Engine.RegisterPrefab("Prefabs/Shop/Popup_BoosterPackEffectObj", g =>
@@ -28,7 +29,7 @@ public static partial class Scenes
 			Button(be._recieveDone, be, "OnButtonDown_Done");
 		});
 		Engine.RegisterPrefab("Prefabs/Lobby/Messageitem_Social", g => g.AddComponent<Control_MessageBoxSocial>());
-		Engine.RegisterPrefab("Prefabs/Lobby/Messageitem_Post", g => g.AddComponent<Control_MessageBoxPost>());
+		Engine.RegisterPrefab("Prefabs/Lobby/Messageitem_Post", g => { g.AddComponent<Control_MessageBoxPost>(); Child(g, "04_Title").AddComponent<UILabel>(); });
 		Engine.RegisterPrefab("Prefabs/Lobby/Messageitem_Rank", g => g.AddComponent<Control_MessageBoxRank>());
 		Engine.RegisterPrefab("Prefabs/Lobby/Popup_Mission", g =>
 		{
@@ -158,10 +159,11 @@ public static partial class Scenes
 		Child(balloon, "balloon").AddComponent<SphereCollider>().gameObject.AddComponent<UISprite>().spriteName = "balloon";
 		balloon.AddComponent<AdBalloonManager>();
 		ads.AddComponent<AdsManager>().AdBalloon = balloon;
-		Control_LobbyTamer tamer = Child(main, "pControl_LobbyTamer").AddComponent<Control_LobbyTamer>();
+		Control_LobbyTamer tamer = Child(main, "04_LobbyTamerInfo").AddComponent<Control_LobbyTamer>();
 		Button(Child(tamer.gameObject, "Button_Pre"), tamer, "OnButtonDown_Pre");
 		Button(Child(tamer.gameObject, "Button_Next"), tamer, "OnButtonDown_Next");
 		lobby.pControl_LobbyTamer = tamer;
 		BattleSet(ui);
+		TutorialLobby();
 	}
 }

@@ -53,5 +53,6 @@ public static partial class Scenes
 		Button(back, shop, "OnButtonDown_Close");
 		Button(Child(ui, "Button_PackTab"), shop, "OnButtonDown_PackTab");
 		Button(Child(ui, "Button_GemGold"), shop, "GotoGemGoldTab");
+		TutorialShop();
 	}
 }

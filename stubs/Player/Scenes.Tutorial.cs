@@ -1,29 +1,21 @@
 // Stands in for the Unity project's scenes and prefabs (see Scenes.cs): the tutorial part. The tutorial's widgets
 // on the first scene's TutorialManager, and the objects that the tutorial finds by name in the other areas' scenes
-// and prefabs, added after those areas build them.
+// and prefabs, which those areas' builders add.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	static void RegisterTutorial()
+	// The mail popup's buttons, under the names the tutorial finds them by.
+	static void TutorialPost(Control_Popup_Post post)
 	{
-		Extend("5Lobby", TutorialLobby);
-		Extend("7CardDeck", TutorialDeck);
-		Extend("8Shop", TutorialShop);
-		Extend("Prefabs/Lobby/Messageitem_Post", g => Child(g, "04_Title").AddComponent<UILabel>());
-		Extend("Prefabs/Lobby/PopUp_Post", g =>
-		{
-			Control_Popup_Post post = g.GetComponent<Control_Popup_Post>();
-			post.button_Close.name = "Button_Close";
-			Button(post.button_Close, post, "OnButtonDown_Close");
-			Control_Popup_MsgDetail detail = post._detailPopup.GetComponent<Control_Popup_MsgDetail>();
-			detail.btn_open.name = "08_Button_Open";
-			Button(detail.btn_open, detail, "OnButtonDown_ItemOpen");
-			Button(detail.btn_recieve, detail, "OnButtonDown_ItemRecieve");
-		});
+		post.button_Close.name = "Button_Close";
+		Button(post.button_Close, post, "OnButtonDown_Close");
+		Control_Popup_MsgDetail detail = post._detailPopup.GetComponent<Control_Popup_MsgDetail>();
+		detail.btn_open.name = "08_Button_Open";
+		Button(detail.btn_open, detail, "OnButtonDown_ItemOpen");
+		Button(detail.btn_recieve, detail, "OnButtonDown_ItemRecieve");
 	}
 
 	// The tutorial UI under the first scene's TutorialManager.
@@ -95,22 +87,5 @@ public static partial class Scenes
 	static void Load(GameElements.en_scene scene)
 	{
 		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(scene));
-	}
-
-	static object Table(string field)
-	{
-		return typeof(Engine).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-	}
-
-	static void Extend(string scene, Action more)
-	{
-		Action build = ((Dictionary<string, Action>)Table("scenes"))[scene];
-		Engine.RegisterScene(scene, () => { build(); more(); });
-	}
-
-	static void Extend(string prefab, Action<GameObject> more)
-	{
-		Action<GameObject> setup = ((Dictionary<string, Action<GameObject>>)Table("prefabs"))[prefab];
-		Engine.RegisterPrefab(prefab, g => { setup(g); more(g); });
 	}
 }

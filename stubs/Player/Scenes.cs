@@ -23,7 +23,6 @@ public static partial class Scenes
 		RegisterDeck();
 		RegisterShop();
 		RegisterOnline();
-		RegisterTutorial();
 
 		Engine.RegisterPrefab("Prefabs/UIPopup_Cast", g => { g.AddComponent<UIPanel>(); g.AddComponent<CustomDialog>(); });
 		Engine.RegisterPrefab("Prefabs/UIPopup_Button", g => { g.AddComponent<UIButton>(); g.AddComponent<CustomDialog_Button>(); });

@@ -111,8 +111,9 @@ namespace UnityEngine
 				Frame();
 		}
 
-		public static void Touch(GameObject target) { Input.Queue(target, KeyCode.None); }
-		public static void Key(KeyCode k) { Input.Queue(null, k); }
+		public static void Touch(GameObject target) { Input.Queue(target, target); }
+		public static void Touch(GameObject from, GameObject to) { Input.Queue(from, to); }
+		public static void Key(KeyCode k) { Input.Queue(k); }
 
 		public static void Reset()
 		{

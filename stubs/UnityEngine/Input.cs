@@ -1,5 +1,7 @@
-// Stands in for UnityEngine.Input: one scripted touch (Began, then Ended) and key presses from Engine.Touch/Key.
+// Stands in for UnityEngine.Input: scripted touches (see Engine.Touch: Began on one object, a few Moved frames and
+// Ended on another, one phase a frame, the ray hitting the object under the finger) and key presses from Engine.Key.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -19,64 +21,59 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static GameObject queued;
-		static bool touchQueued;
+		static readonly Queue<Touch> touches = new Queue<Touch>();
+		static readonly Queue<GameObject> targets = new Queue<GameObject>();
 		static KeyCode keyQueued, key;
-		static int phase;
+		static Touch? touch;
 		internal static GameObject target;
 
-		internal static void Queue(GameObject t, KeyCode k)
+		internal static void Queue(GameObject from, GameObject to)
 		{
-			if (k != KeyCode.None)
-				keyQueued = k;
-			else
-			{
-				queued = t;
-				touchQueued = true;
-			}
+			Vector2 start = new Vector2(Screen.width / 2, Screen.height / 2), end = from == to ? start : start + new Vector2(0f, Screen.height / 4);
+			Step(from, start, TouchPhase.Began);
+			for (int i = 0; i < 3 && from != to; i++)
+				Step(to, end, TouchPhase.Moved);
+			Step(to, end, TouchPhase.Ended);
 		}
+
+		static void Step(GameObject t, Vector2 at, TouchPhase phase)
+		{
+			targets.Enqueue(t);
+			touches.Enqueue(new Touch { position = at, phase = phase });
+		}
+
+		internal static void Queue(KeyCode k) { keyQueued = k; }
 
 		internal static void BeginFrame()
 		{
 			key = keyQueued;
 			keyQueued = KeyCode.None;
-			if (phase == 1)
-				phase = 2;
-			else
-			{
-				phase = 0;
-				target = null;
-				if (touchQueued)
-				{
-					phase = 1;
-					target = queued;
-					touchQueued = false;
-					queued = null;
-				}
-			}
+			touch = touches.Count > 0 ? touches.Dequeue() : (Touch?)null;
+			target = targets.Count > 0 ? targets.Dequeue() : null;
 		}
 
 		internal static void Clear()
 		{
-			queued = target = null;
-			touchQueued = false;
+			touches.Clear();
+			targets.Clear();
+			touch = null;
+			target = null;
 			keyQueued = key = KeyCode.None;
-			phase = 0;
 		}
 
-		public static int touchCount { get { return phase != 0 ? 1 : 0; } }
+		public static int touchCount { get { return touch != null ? 1 : 0; } }
 
 		public static Touch GetTouch(int index)
 		{
-			if (phase == 0 || index != 0)
+			if (touch == null || index != 0)
 				throw new ArgumentException("Index out of bounds.");
-			return new Touch { position = mousePosition, phase = phase == 1 ? TouchPhase.Began : TouchPhase.Ended };
+			return touch.Value;
 		}
 
-		public static Vector3 mousePosition { get { return new Vector3(Screen.width / 2, Screen.height / 2, 0f); } }
+		public static Vector3 mousePosition { get { return touch != null ? (Vector3)touch.Value.position : new Vector3(Screen.width / 2, Screen.height / 2, 0f); } }
 
-		public static bool GetMouseButtonDown(int button) { return button == 0 && phase == 1; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && phase == 2; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && touch != null && touch.Value.phase == TouchPhase.Began; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && touch != null && touch.Value.phase == TouchPhase.Ended; }
 		public static bool GetKeyDown(KeyCode k) { return k == key; }
 	}
 }
