@@ -15,6 +15,14 @@ public class DialogManager : Singleton<DialogManager> {
 		loadingPopup=0,
 		loadingScene,
 	}
+
+	/// <summary>
+	/// Loading dialog looks, as EnabledLoadingDialog numbers them.
+	/// </summary>
+	public static class en_loadingState
+	{
+		public const int smallCircle = (int)en_loadingType.loadingPopup;
+	}
     private GameObject _popup_Prefab;
 	private GameObject _loading_Prefab;
 	private GameObject _sceneLoading_Prefab;

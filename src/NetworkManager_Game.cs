@@ -232,7 +232,7 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 				yield return new WaitForSeconds (0.5f);
 				break;
 			} else {
-				Singleton<DialogManager>.GetInstance.EnabledLoadingDialog ((int)DialogManager.en_loadingType.loadingPopup);
+				Singleton<DialogManager>.GetInstance.EnabledLoadingDialog (DialogManager.en_loadingState.smallCircle);
 				yield return StartCoroutine (SocketConnect ());
 				
 				if (ws_Game.ReadyState == WebSocketState.Open) {
