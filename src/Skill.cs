@@ -803,15 +803,16 @@ public class Skill : MonoBehaviour
 	{
 		Card targetCardCompo = targetCard.GetComponent<Card>();
 
+		// Waited for and followed by the extinction pass, as an ordinary attack is: a lethal blow
+		// stops the turn flow (FinalAction), so only this pass can end the game.
 		if(targetCardCompo.owner == BattleManager.en_tamer.myTamer)
 		{
-			// Not waited for: after the fixed 0.5 s pause, this continues while the attack may
-			// still be playing.
-			StartCoroutine(BattleManager.GetInstance.AttackCard(targetCard, BattleManager.GetInstance.tamer_op));
+			yield return StartCoroutine(BattleManager.GetInstance.AttackCard(targetCard, BattleManager.GetInstance.tamer_op));
 		} else if(targetCardCompo.owner == BattleManager.en_tamer.opponentTamer)
 		{
-			StartCoroutine(BattleManager.GetInstance.AttackCard(targetCard, BattleManager.GetInstance.tamer_my));
+			yield return StartCoroutine(BattleManager.GetInstance.AttackCard(targetCard, BattleManager.GetInstance.tamer_my));
 		}
+		yield return StartCoroutine(BattleManager.GetInstance.ExtinctionProc(targetCard));
 
 		yield return new WaitForSeconds(0.5f);
 	}

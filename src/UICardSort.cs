@@ -149,7 +149,7 @@ public class UICardSort : MonoBehaviour
             // last tween uses the x size for y as well.
             if (list[i].GetComponent<Card>().zone_index == BattleBoard.en_zoneIndex.ZoneMyHand &&
 				Singleton<TurnManager>.GetInstance._turnCount > 0 &&
-                list[i].GetComponent<Card>().GetCardViewState() == CardElements.en_cardview.card_front)
+                list[i].GetComponent<Card>().GetCardViewState() == CardElements.en_cardview.card_back)
             {
 				Singleton<AudioManager>.GetInstance.StartCoroutine(Singleton<AudioManager>.GetInstance.SetAudioClip("Effect_Battle_CardSpendCancel",0.001f, 1f));
 				Singleton<BattleManager>.GetInstance.deckZoneAnimation.ReturnBackCard(list[i].GetComponent<Card>().owner);

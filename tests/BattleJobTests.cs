@@ -76,7 +76,8 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 			Run("tap TurnManager/_turnButton");
 			if (ServerFixture.Pump(() => TurnManager.GetInstance._turnPlayer == BattleManager.en_tamer.opponentTamer, 5))
 				aiTurns++;
-			ServerFixture.Pump(() => ResultShown() || TurnManager.GetInstance._turnPlayer == BattleManager.en_tamer.myTamer && TurnManager.GetInstance._isWaitDone, 20);
+			if (!ServerFixture.Pump(() => ResultShown() || TurnManager.GetInstance._turnPlayer == BattleManager.en_tamer.myTamer && TurnManager.GetInstance._isWaitDone, 20))
+				break;
 		}
 		Assert.True(ServerFixture.Pump(ResultShown, 20));
 		Assert.True(aiTurns > 3);
@@ -107,45 +108,90 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 	static bool Has(GameObject card, SkillElements.en_SkillEffect effect) { return card.GetComponent<Card>().skillEffectList.Any(e => e.effect == effect); }
 
 	[Fact]
-	public void The_player_drags_a_creature_from_its_hand_onto_the_board_and_attacks_the_enemy_tamer_with_a_creature()
+	public void The_player_drags_creatures_from_its_hand_onto_the_board_and_attacks_with_one_the_guardian_or_else_the_enemy_tamer()
 	{
 		BattleSetting();
 		Practice();
 		Tamer me = BattleManager.GetInstance.myTamerCompo, op = BattleManager.GetInstance.opTamerCompo;
 		const string Enemy = "Tamer_op/04_Card_Creature";
 		bool played = false, attacked = false;
-		for (int turn = 0; turn < 10 && !(played && attacked) && !ResultShown(); turn++)
+		for (int turn = 0; turn < 10 && !attacked && ServerFixture.Pump(() => MyTurn() || ResultShown(), 30) && !ResultShown(); turn++)
 		{
-			bool ok = ServerFixture.Pump(MyTurn, 30);
-			if (!ok) System.IO.File.AppendAllText("/tmp/w7b/diag.txt", "stuck " + TurnManager.GetInstance._turnPlayer + " " + TurnManager.GetInstance._isWaitDone + " " + BattleManager._validationFlag + " " + BattleManager.GetInstance.cardUtilsCompo._inputQueue.Count + " " + me.currentHealthPoint + " " + op.currentHealthPoint + " " + ResultShown() + "\n");
-			Assert.True(ok);
 			Run("wait 2");
-			int mana = int.Parse(me._thisTurn_Mana), hand = BattleBoard._myHandZone.Count;
-			Card card = BattleBoard._myHandZone._zone.Select(g => g.GetComponent<Card>()).FirstOrDefault(c => c.GetIsCreature() && c.currentCost <= mana);
-			System.IO.File.AppendAllText("/tmp/w7b/diag.txt", "turn " + turn + " mana " + mana + " hand " + string.Join(",", BattleBoard._myHandZone._zone.Select(g => g.GetComponent<Card>().front_Card_Name_txt.text + ":" + g.GetComponent<Card>().currentCost + ":" + BattleManager.GetInstance.drawHighlight._handzoneHighLight.Contains(g) + ":" + g.GetComponent<Card>().Card_Front.activeInHierarchy + g.GetComponent<Card>().GetCardViewState())) + "\n");
-			if (!played && card != null)
+			Card card;
+			while ((card = BattleBoard._myHandZone._zone.Select(g => g.GetComponent<Card>()).FirstOrDefault(c => c.GetIsCreature() && BattleManager.GetInstance.drawHighlight._handzoneHighLight.Contains(c.gameObject))) != null)
 			{
-				string o = Run("drag " + PathOf(card.gameObject) + " " + Enemy, "wait 5", "show LabelMessageObj");
-				System.IO.File.AppendAllText("/tmp/w7b/diag.txt", PathOf(card.gameObject) + " " + card.front_Card_Name_txt.text + " " + card.zone_index + " " + card.transform.localPosition + o + "\n");
+				int mana = int.Parse(me._thisTurn_Mana), hand = BattleBoard._myHandZone.Count;
+				Run("drag " + PathOf(card.gameObject) + " " + Enemy, "wait 4");
 				Assert.Equal(hand - 1, BattleBoard._myHandZone.Count);
 				Assert.Contains(card.gameObject, BattleBoard._myBattleZone._zone);
 				Assert.Equal(mana - card.currentCost, int.Parse(me._thisTurn_Mana));
 				played = true;
 			}
 			Card attacker = BattleBoard._myBattleZone._zone.Select(g => g.GetComponent<Card>()).FirstOrDefault(c => c.currentActivepoint > 0 && !Has(c.gameObject, SkillElements.en_SkillEffect.LockActive));
-			if (!attacked && attacker != null && !BattleBoard._opponentBattleZone._zone.Any(g => Has(g, SkillElements.en_SkillEffect.Guardian)))
+			if (attacker != null)
 			{
-				int hp = op.currentHealthPoint, ap = attacker.currentActivepoint;
-				Run("drag " + PathOf(attacker.gameObject, "/04_Card_Creature") + " " + Enemy, "wait 5");
-				System.IO.File.AppendAllText("/tmp/w7b/diag.txt", "attack " + attacker.front_Card_Name_txt.text + " " + hp + " " + op.currentHealthPoint + "\n");
-				Assert.Equal(hp - attacker.currentAttackPoint, op.currentHealthPoint);
+				GameObject guard = BattleBoard._opponentBattleZone._zone.FirstOrDefault(g => Has(g, SkillElements.en_SkillEffect.Guardian));
+				int hp = guard != null ? guard.GetComponent<Card>().currentHealthPoint : op.currentHealthPoint, ap = attacker.currentActivepoint;
+				Run("drag " + PathOf(attacker.gameObject, "/04_Card_Creature") + " " + (guard != null ? PathOf(guard, "/04_Card_Creature") : Enemy), "wait 4");
 				Assert.Equal(ap - 1, attacker.currentActivepoint);
+				if (guard == null)
+					Assert.Equal(hp - attacker.currentAttackPoint, op.currentHealthPoint);
+				else
+					Assert.True(guard.GetComponent<Card>().currentHealthPoint < hp || !BattleBoard._opponentBattleZone._zone.Contains(guard));
 				attacked = true;
 			}
 			Run("tap TurnManager/_turnButton");
 			ServerFixture.Pump(() => !MyTurn(), 5);
 		}
 		Assert.True(played && attacked);
+	}
+
+	[Fact]
+	public void A_one_target_spell_asks_for_its_target_it_goes_back_to_the_hand_dropped_on_the_board_and_hits_the_enemy_tamer_dropped_on_it()
+	{
+		BattleSetting();
+		Practice();
+		Assert.True(ServerFixture.Pump(MyTurn, 30));
+		Run("wait 2");
+		Func<GameObject, bool> bolt = g => g.GetComponent<Card>().front_Card_Name_txt.text == "Fire Bolt";
+		GameObject card = BattleBoard._myHandZone._zone.FirstOrDefault(bolt);
+		if (card == null)
+		{
+			card = BattleBoard._myDeckZone._zone.First(bolt);
+			BattleBoard.GetInstance.MoveCard(card, BattleBoard.en_zoneIndex.ZoneMyHand);
+			card.GetComponent<Card>().SetCardViewState(CardElements.en_cardview.card_front);
+			card.transform.localPosition = Vector3.zero;
+			card.GetComponent<Card>().setPreviousPosition();
+			BattleManager.GetInstance.drawHighlight.HandZoneHighLight();
+		}
+		Tamer me = BattleManager.GetInstance.myTamerCompo, op = BattleManager.GetInstance.opTamerCompo;
+		int mana = int.Parse(me._thisTurn_Mana), hp = op.currentHealthPoint;
+		Run("drag " + PathOf(card) + " 3D_GameBoard/TCG_BATTLE_01", "wait 3");
+		Assert.Contains(card, BattleBoard._myHandZone._zone);
+		Assert.Equal(mana, int.Parse(me._thisTurn_Mana));
+		Run("drag " + PathOf(card) + " Tamer_op/04_Card_Creature", "wait 4");
+		Assert.DoesNotContain(card, BattleBoard._myHandZone._zone);
+		Assert.Equal(mana - 1, int.Parse(me._thisTurn_Mana));
+		Assert.Equal(hp - 2, op.currentHealthPoint);
+	}
+
+	[Fact]
+	public void A_skill_target_prompt_is_answered_by_a_touch_on_a_lit_target_with_stc_and_refuses_one_not_lit()
+	{
+		BattleSetting();
+		Practice();
+		Assert.True(ServerFixture.Pump(MyTurn, 30));
+		Run("wait 2");
+		BattleManager bm = BattleManager.GetInstance;
+		bm.drawHighlight.EnableHighlightCreature(bm.tamer_my, new System.Collections.Generic.List<GameObject> { bm.tamer_op }, true);
+		bm.StartCoroutine(bm.SelectSkillTarget("Deal 2 damage to an enemy."));
+		Run("wait 1", "touch Tamer_my/04_Card_Creature", "wait 1");
+		Assert.False(bm._isSelectDone);
+		Assert.Contains(DialogMessages.errorMessage_needSelectTarget, Run("show LabelMessageObj"));
+		Run("touch Tamer_op/04_Card_Creature", "wait 1");
+		Assert.True(bm._isSelectDone);
+		Assert.Same(bm.tamer_op, BattleData.communicationTargetCard);
 	}
 
 	[Fact]

@@ -21,6 +21,7 @@ public static partial class Scenes
 			Button(r._commitButton, r, "OnButtonDown_Yes");
 			Control_ClassResult c = r.classResultObj.AddComponent<Control_ClassResult>();
 			Button(c.CommitButton, c, "OnButtonDown_Commit");
+			Badge(c.userGradeObj.AddComponent<Control_UserGradeBadge>());
 			r.missionItem.AddComponent<Control_MissionboxItem>();
 			r.GetCard.AddComponent<Control_CardItem>();
 		});
