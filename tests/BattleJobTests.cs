@@ -225,4 +225,47 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 			Assert.Equal(1, acc.missions.Single(m => m.no == 0).prog);
 		}
 	}
+
+	static Card Play(Func<Card, bool> which)
+	{
+		Card card = BattleBoard._myHandZone._zone.Concat(BattleBoard._myDeckZone._zone).Select(g => g.GetComponent<Card>()).First(which);
+		if (!BattleBoard._myHandZone._zone.Contains(card.gameObject))
+		{
+			BattleBoard.GetInstance.MoveCard(card.gameObject, BattleBoard.en_zoneIndex.ZoneMyHand);
+			card.SetCardViewState(CardElements.en_cardview.card_front);
+			card.transform.localPosition = Vector3.zero;
+			card.setPreviousPosition();
+		}
+		BattleManager.GetInstance.myTamerCompo._thisTurn_Mana = "10";
+		BattleManager.GetInstance.drawHighlight.HandZoneHighLight();
+		Run("drag " + PathOf(card.gameObject) + " Tamer_op/04_Card_Creature", "wait 4");
+		Assert.Contains(card.gameObject, BattleBoard._myBattleZone._zone);
+		return card;
+	}
+
+	[Fact]
+	public void A_dragon_with_an_evolution_condition_evolves_to_its_next_stage_when_the_condition_is_met()
+	{
+		BattleSetting();
+		Practice();
+		Assert.True(ServerFixture.Pump(MyTurn, 30));
+		Run("wait 2");
+		Card dragon = Play(c => c.information.Length > 1 && c.information[0].evolution != BattleManager.NONE);
+		// A summon makes the condition only for monsters (Card.cs), while the table's evolving cards are
+		// dragons, so the condition is made here; the rest runs as in the game.
+		if (dragon._evolutionCondition == null)
+			dragon.StartCoroutine(dragon.MakeEvolutionCondition());
+		int attack = dragon.currentAttackPoint + dragon.information[1].attackPoint - dragon.information[0].attackPoint;
+		int hp = dragon.currentHealthPoint + dragon.information[1].healthPoint - dragon.information[0].healthPoint;
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.Equal(0, dragon.evolutionPhase);
+			Play(c => c != dragon && c.GetIsCreature() && c.information[0].skills == "-1" && !BattleBoard._myBattleZone._zone.Contains(c.gameObject));
+		}
+		Assert.True(ServerFixture.Pump(() => !dragon.isEvolutionShowing, 10));
+		Assert.Equal(1, dragon.evolutionPhase);
+		Assert.True(dragon.creature3D[1].activeSelf && !dragon.creature3D[0].activeSelf);
+		Assert.Equal(attack + " " + hp, dragon.currentAttackPoint + " " + dragon.currentHealthPoint);
+		Assert.Equal(attack + " " + hp, dragon.creature_attack_point_UILabel.text + " " + dragon.creature_health_point_UILabel.text);
+	}
 }

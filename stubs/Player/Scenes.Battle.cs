@@ -119,6 +119,7 @@ public static partial class Scenes
 			"OpDeckBase", "MyDeckBase", "OpDeck", "HistoryItemGroup", "TamerSKillButton", "Talkon", "DisplayControl", "ModalSprite", "DeckAlram",
 			"MyMana", "OpMana", "MyHpCount", "OpHpCount", "MyDeck", "UIManager", "DualSetting" })
 			Made(ui, n);
+		GameObject.Find("BlackBG").AddComponent<UIBlackBG>();
 		foreach (string n in new[] { "Sky", "FloorParticleGroup", "TCG_BATTLE_01" })
 			Made(board, n);
 		GameObject.Find("TCG_BATTLE_01").tag = "board";
