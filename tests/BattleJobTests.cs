@@ -22,8 +22,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 	{
 		string nick = PlayerDriver.NewPlayer("Battler");
 		Run("tap ManagerGroup/TutorialManager OnButtonDown_Skip", "wait 1", "tap MainLobbyUI/Button_Battle", "wait 3");
-		lock (Store.Lock)
-			return Store.Accounts.Values.Single(a => a.nick == nick);
+		return PlayerDriver.Account(nick);
 	}
 
 	// From the battle setting in practice mode into the battle, past the start hand.

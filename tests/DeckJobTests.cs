@@ -25,9 +25,7 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 	{
 		string nick = PlayerDriver.NewPlayer("Decker");
 		Run("tap ManagerGroup/TutorialManager OnButtonDown_Skip", "wait 1");
-		Account acc;
-		lock (Store.Lock)
-			acc = Store.Accounts.Values.Single(a => a.nick == nick);
+		Account acc = PlayerDriver.Account(nick);
 		Assert.Equal(5, acc.tutorial);
 		if (seed != null)
 		{

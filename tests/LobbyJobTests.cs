@@ -18,12 +18,6 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 
 	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
 
-	static Account Server(string nick)
-	{
-		lock (Store.Lock)
-			return Store.Accounts.Values.Single(a => a.nick == nick);
-	}
-
 	// A new player who skipped the tutorial, at the lobby of their second start; the entry popups are left open
 	// when keepPopups, else closed.
 	static Account Lobby(string prefix, bool keepPopups = false)
@@ -36,7 +30,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 			Run("tap MainLobbyUI/Popup_Notice(Clone) OnButtonDown_Close", "wait 2", "tap MainLobbyUI/Popup_Mission(Clone) OnButtonDown_Close", "wait 2",
 				"tap MainLobbyUI/Popup_DailyGift(Clone) OnButtonDown_Close", "wait 2");
 		Assert.Equal("5Lobby", Application.loadedLevelName);
-		return Server(nick);
+		return PlayerDriver.Account(nick);
 	}
 
 	// Another player, playing through a raw websocket of the lobby server.

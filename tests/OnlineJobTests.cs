@@ -98,8 +98,7 @@ public class OnlineJobTests : IClassFixture<ServerFixture>
 	{
 		string nick = PlayerDriver.NewPlayer(prefix);
 		Run("tap ManagerGroup/TutorialManager OnButtonDown_Skip", "wait 2");
-		lock (Store.Lock)
-			return Store.Accounts.Values.Single(a => a.nick == nick);
+		return PlayerDriver.Account(nick);
 	}
 
 	static string Text(string path) { return Run("show " + path).Split('"')[1]; }

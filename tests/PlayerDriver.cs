@@ -24,6 +24,13 @@ public static class PlayerDriver
 		return sw.ToString();
 	}
 
+	// The server stand-in's account of that nickname.
+	public static GameServer.Account Account(string nick)
+	{
+		lock (GameServer.Store.Lock)
+			return System.Linq.Enumerable.Single(GameServer.Store.Accounts.Values, a => a.nick == nick);
+	}
+
 	// Starts the game afresh; forget clears the saved PlayerPrefs first, as on a new device.
 	public static void Start(bool forget)
 	{

@@ -12,12 +12,6 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 
 	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
 
-	static Account Server(string nick)
-	{
-		lock (Store.Lock)
-			return Store.Accounts.Values.Single(a => a.nick == nick);
-	}
-
 	// A new player past the tutorial, in the shop.
 	static Account EnterShop()
 	{
@@ -25,7 +19,7 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 		GameData.GetInstance.user.tutorial = 5;
 		Run("tap MainLobbyUI/Button_Battle", "wait 2", "tap BattleSetUI/BattleSettingScene MoveToShop", "wait 3");
 		Assert.Equal("8Shop", Application.loadedLevelName);
-		return Server(nick);
+		return PlayerDriver.Account(nick);
 	}
 
 	static string OpenAllCards()

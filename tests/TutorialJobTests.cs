@@ -15,12 +15,6 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 
 	static TutorialManager Tuto { get { return TutorialManager.GetInstance; } }
 
-	static Account Server(string nick)
-	{
-		lock (Store.Lock)
-			return Store.Accounts.Values.Single(a => a.nick == nick);
-	}
-
 	static int Stage(Account acc)
 	{
 		lock (Store.Lock)
@@ -30,7 +24,7 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 	// A new player in the lobby at the start of the given tutorial stage (the server holds the stage).
 	static Account AtStage(int stage)
 	{
-		Account acc = Server(PlayerDriver.NewPlayer("Pupil"));
+		Account acc = PlayerDriver.Account(PlayerDriver.NewPlayer("Pupil"));
 		if (stage > 0)
 		{
 			lock (Store.Lock)
