@@ -404,7 +404,8 @@ public class Skill : MonoBehaviour
 			Card targetCompo = target.GetComponent<Card>();
             if (targetCompo.information[0].type == CardElements.en_type.dragon)
             {
-				yield return StartCoroutine(targetCompo._evolutionCondition.DestroyCondition());
+				if (targetCompo._evolutionCondition != null)
+					yield return StartCoroutine(targetCompo._evolutionCondition.DestroyCondition());
 				Destroy(targetCompo._evolutionCondition);
 
 				yield return StartCoroutine(targetCompo.Evolution());

@@ -33,6 +33,15 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		Assert.True(BattleManager.GetInstance._isSelectDone);
 	}
 
+	// Into a practice battle up to the player's first turn.
+	static void PracticeTurn()
+	{
+		BattleSetting();
+		Practice();
+		Assert.True(ServerFixture.Pump(MyTurn, 30));
+		Run("wait 2");
+	}
+
 	static bool ResultShown() { return GameObject.Find("Popup_ResultGame(Clone)") != null; }
 
 	[Fact]
@@ -149,10 +158,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 	[Fact]
 	public void A_one_target_spell_asks_for_its_target_it_goes_back_to_the_hand_dropped_on_the_board_and_hits_the_enemy_tamer_dropped_on_it()
 	{
-		BattleSetting();
-		Practice();
-		Assert.True(ServerFixture.Pump(MyTurn, 30));
-		Run("wait 2");
+		PracticeTurn();
 		Func<GameObject, bool> bolt = g => g.GetComponent<Card>().front_Card_Name_txt.text == "Fire Bolt";
 		GameObject card = BattleBoard._myHandZone._zone.FirstOrDefault(bolt);
 		if (card == null)
@@ -178,10 +184,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 	[Fact]
 	public void A_skill_target_prompt_is_answered_by_a_touch_on_a_lit_target_with_stc_and_refuses_one_not_lit()
 	{
-		BattleSetting();
-		Practice();
-		Assert.True(ServerFixture.Pump(MyTurn, 30));
-		Run("wait 2");
+		PracticeTurn();
 		BattleManager bm = BattleManager.GetInstance;
 		bm.drawHighlight.EnableHighlightCreature(bm.tamer_my, new System.Collections.Generic.List<GameObject> { bm.tamer_op }, true);
 		bm.StartCoroutine(bm.SelectSkillTarget("Deal 2 damage to an enemy."));
@@ -243,28 +246,33 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void A_dragon_with_an_evolution_condition_evolves_to_its_next_stage_when_the_condition_is_met()
+	public void A_monster_with_an_evolution_condition_gets_it_on_summon_and_evolves_to_its_next_stage_when_it_is_met()
 	{
-		BattleSetting();
-		Practice();
-		Assert.True(ServerFixture.Pump(MyTurn, 30));
-		Run("wait 2");
-		Card dragon = Play(c => c.information.Length > 1 && c.information[0].evolution != BattleManager.NONE);
-		// A summon makes the condition only for monsters (Card.cs), while the table's evolving cards are
-		// dragons, so the condition is made here; the rest runs as in the game.
-		if (dragon._evolutionCondition == null)
-			dragon.StartCoroutine(dragon.MakeEvolutionCondition());
-		int attack = dragon.currentAttackPoint + dragon.information[1].attackPoint - dragon.information[0].attackPoint;
-		int hp = dragon.currentHealthPoint + dragon.information[1].healthPoint - dragon.information[0].healthPoint;
+		PracticeTurn();
+		Card monster = Play(c => c.information.Length > 1 && c.information[0].type == CardElements.en_type.monster);
+		Assert.NotNull(monster._evolutionCondition);
+		int attack = monster.currentAttackPoint + monster.information[1].attackPoint - monster.information[0].attackPoint;
+		int hp = monster.currentHealthPoint + monster.information[1].healthPoint - monster.information[0].healthPoint;
 		for (int i = 0; i < 2; i++)
 		{
-			Assert.Equal(0, dragon.evolutionPhase);
-			Play(c => c != dragon && c.GetIsCreature() && c.information[0].skills == "-1" && !BattleBoard._myBattleZone._zone.Contains(c.gameObject));
+			Assert.Equal(0, monster.evolutionPhase);
+			Play(c => c != monster && c.GetIsCreature() && c.information[0].skills == "-1" && !BattleBoard._myBattleZone._zone.Contains(c.gameObject));
 		}
-		Assert.True(ServerFixture.Pump(() => !dragon.isEvolutionShowing, 10));
-		Assert.Equal(1, dragon.evolutionPhase);
-		Assert.True(dragon.creature3D[1].activeSelf && !dragon.creature3D[0].activeSelf);
-		Assert.Equal(attack + " " + hp, dragon.currentAttackPoint + " " + dragon.currentHealthPoint);
-		Assert.Equal(attack + " " + hp, dragon.creature_attack_point_UILabel.text + " " + dragon.creature_health_point_UILabel.text);
+		Assert.True(ServerFixture.Pump(() => !monster.isEvolutionShowing, 10));
+		Assert.Equal(1, monster.evolutionPhase);
+		Assert.True(monster.creature3D[1].activeSelf && !monster.creature3D[0].activeSelf);
+		Assert.Equal(attack + " " + hp, monster.currentAttackPoint + " " + monster.currentHealthPoint);
+		Assert.Equal(attack + " " + hp, monster.creature_attack_point_UILabel.text + " " + monster.creature_health_point_UILabel.text);
+	}
+
+	[Fact]
+	public void Awaken_evolves_a_dragon_that_has_no_evolution_condition_yet()
+	{
+		PracticeTurn();
+		Card dragon = Play(c => c.information.Length > 1 && c.information[0].type == CardElements.en_type.dragon);
+		Assert.Null(dragon._evolutionCondition);
+		Skill awaken = BattleUtils.GetInstance.MakeSkillObject(BattleManager.GetInstance.tamer_my, AssetManager.GetInstance._skillDictionary[23]);
+		awaken.StartCoroutine(awaken.Action(awaken._skill.action[0], dragon.gameObject));
+		Assert.True(ServerFixture.Pump(() => dragon.evolutionPhase == 1 && dragon._evolutionCondition != null, 10));
 	}
 }

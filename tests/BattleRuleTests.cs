@@ -144,6 +144,25 @@ public class BattleRuleTests
 	}
 
 	[Fact]
+	public void While_the_enemy_has_a_visible_guardian_only_its_guardians_can_be_attacked()
+	{
+		DrawShieldMark shields = new GameObject("UIManager").AddComponent<DrawShieldMark>();
+		Card mine = Creature(BattleBoard._myBattleZone, 2, 1), guard = Creature(BattleBoard._opponentBattleZone, 1, 1), other = Creature(BattleBoard._opponentBattleZone, 1, 1);
+		mine.owner = BattleManager.en_tamer.myTamer;
+		mine.zone_index = BattleBoard.en_zoneIndex.ZoneMyBattle;
+		guard.zone_index = other.zone_index = BattleBoard.en_zoneIndex.ZoneOpBattle;
+		BattleBoard._allCard.AddRange(new[] { mine.gameObject, guard.gameObject, other.gameObject });
+		List<GameObject> targets = new List<GameObject>();
+
+		SkillValidation.GetInstance.MakeAttackTargetList(ref targets, mine.gameObject);
+		Assert.Equal(new[] { battle.opTamerCompo.gameObject, guard.gameObject, other.gameObject }, targets);
+
+		shields._guardianList.Add(guard.gameObject);
+		SkillValidation.GetInstance.MakeAttackTargetList(ref targets, mine.gameObject);
+		Assert.Equal(new[] { guard.gameObject }, targets);
+	}
+
+	[Fact]
 	public void Hiding_a_highlight_puts_creatures_back_on_the_default_layer()
 	{
 		Card a = Creature(BattleBoard._opponentBattleZone, 1, 1), b = Creature(BattleBoard._opponentBattleZone, 1, 1);
