@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PlayerDriver;
 using Account = GameServer.Account;
 using Store = GameServer.Store;
 
@@ -10,10 +11,6 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 {
 	const string Cancel = "tap \"DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)\"";
 	const string GiveUp = "tap \"DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)[1]\"";
-
-	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
-
-	static string Text(string path) { return Run("show " + path).Split('"')[1]; }
 
 	static string Lang(string key) { return LocalizationManager.GetInstance.GetLanguageValue(key); }
 
@@ -84,7 +81,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 			Run("tap TurnManager/_turnButton");
 			if (ServerFixture.Pump(() => TurnManager.GetInstance._turnPlayer == BattleManager.en_tamer.opponentTamer, 5))
 				aiTurns++;
-			if (!ServerFixture.Pump(() => ResultShown() || TurnManager.GetInstance._turnPlayer == BattleManager.en_tamer.myTamer && TurnManager.GetInstance._isWaitDone, 20))
+			if (!ServerFixture.Pump(() => ResultShown() || MyTurn(), 20))
 				break;
 		}
 		Assert.True(ServerFixture.Pump(ResultShown, 20));
@@ -164,10 +161,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		if (card == null)
 		{
 			card = BattleBoard._myDeckZone._zone.First(bolt);
-			BattleBoard.GetInstance.MoveCard(card, BattleBoard.en_zoneIndex.ZoneMyHand);
-			card.GetComponent<Card>().SetCardViewState(CardElements.en_cardview.card_front);
-			card.transform.localPosition = Vector3.zero;
-			card.GetComponent<Card>().setPreviousPosition();
+			ToHand(card.GetComponent<Card>());
 			BattleManager.GetInstance.drawHighlight.HandZoneHighLight();
 		}
 		Tamer me = BattleManager.GetInstance.myTamerCompo, op = BattleManager.GetInstance.opTamerCompo;
@@ -228,16 +222,20 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		}
 	}
 
+	// A card from the deck into the hand, face up, as a draw leaves it.
+	static void ToHand(Card card)
+	{
+		BattleBoard.GetInstance.MoveCard(card.gameObject, BattleBoard.en_zoneIndex.ZoneMyHand);
+		card.SetCardViewState(CardElements.en_cardview.card_front);
+		card.transform.localPosition = Vector3.zero;
+		card.setPreviousPosition();
+	}
+
 	static Card Play(Func<Card, bool> which)
 	{
 		Card card = BattleBoard._myHandZone._zone.Concat(BattleBoard._myDeckZone._zone).Select(g => g.GetComponent<Card>()).First(which);
 		if (!BattleBoard._myHandZone._zone.Contains(card.gameObject))
-		{
-			BattleBoard.GetInstance.MoveCard(card.gameObject, BattleBoard.en_zoneIndex.ZoneMyHand);
-			card.SetCardViewState(CardElements.en_cardview.card_front);
-			card.transform.localPosition = Vector3.zero;
-			card.setPreviousPosition();
-		}
+			ToHand(card);
 		BattleManager.GetInstance.myTamerCompo._thisTurn_Mana = "10";
 		BattleManager.GetInstance.drawHighlight.HandZoneHighLight();
 		Run("drag " + PathOf(card.gameObject) + " Tamer_op/04_Card_Creature", "wait 4");

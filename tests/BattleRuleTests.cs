@@ -11,7 +11,8 @@ public class BattleRuleTests
 	readonly CardUtils cardUtils;
 	readonly NetworkManager_Game game;
 
-	static T Inactive<T>(string name) where T : MonoBehaviour
+	// A manager on an inactive object, set as its singleton before it wakes.
+	internal static T Inactive<T>(string name) where T : MonoBehaviour
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);

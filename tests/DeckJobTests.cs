@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PlayerDriver;
 using Account = GameServer.Account;
 using BookMode = DeckUIAniManager.BookMode;
 using Store = GameServer.Store;
@@ -13,10 +14,6 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 {
 	const string Confirm = "tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)[1]";
 	const string Cancel = "tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)";
-
-	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
-
-	static string Text(string path) { return Run("show " + path).Split('"')[1]; }
 
 	// A new player past the tutorial (its skip), given `seed` on the server before signing in again (the old
 	// session is still open, so the client asks first), who opens
@@ -145,7 +142,7 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 		Assert.Contains(LocalizationManager.GetInstance.GetLanguageValue("CanNotInsertCard"), Run("show DialogParent"));
 		Assert.Equal("2 / 30", Text("CardDeckInfoGroup/TxtDeckCount"));
 		Assert.Equal("x1", Text(sprite + "/CardCount"));
-		Run(Confirm.Replace("[1]", ""), "wait 1", "tap buttonRecommend", "wait 1", Confirm, "wait 3");
+		Run(Cancel, "wait 1", "tap buttonRecommend", "wait 1", Confirm, "wait 3");
 		Assert.Equal("30 / 30", Text("CardDeckInfoGroup/TxtDeckCount"));
 		Run("drag " + Item(c => c.Cnt > 0) + " pDeckGrid", "wait 1");
 		Assert.Contains(LocalizationManager.GetInstance.GetLanguageValue("CanNotInsertCard"), Run("show DialogParent"));
@@ -167,11 +164,7 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 		Assert.Equal(BookMode.DISASSEMBLE, DeckUIAniManager.GetInstance.bBookEditMode);
 		CardInfo guard = Book().Single(c => c._seq == 32);
 		Assert.Equal(4, guard.Cnt);
-		int page = Book().IndexOf(guard) / 8;
-		for (int i = 0; i < page; i++)
-			Run("tap Button_PageRight", "wait 2");
-		string item = "CardItem_" + (Book().IndexOf(guard) % 8 + 1);
-		Run("tap " + item, "wait 1");
+		Run("tap " + Item(c => c._seq == 32), "wait 1");
 		Assert.Equal("1", Text("grade_normalCnt"));
 		Run("tap button_Disassemble", "wait 1", Confirm, "wait 5");
 		int earth = Store.ManufactureByGrade[1] + Store.DecompositionByGrade[1];
@@ -190,11 +183,9 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 
 		Run("tap _buttonBack", "wait 5", "tap button_AssembleMode", "wait 3");
 		Assert.Equal(BookMode.MANUFACTURE, DeckUIAniManager.GetInstance.bBookEditMode);
-		int target = Book().FindIndex(c => c._attribute == CardElements.en_attribute.earth && c._grade == CardElements.en_grade.normal);
-		for (int i = 0; i < target / 8; i++)
-			Run("tap Button_PageRight", "wait 2");
-		int seq = Book()[target]._seq;
-		Run("tap CardItem_" + (target % 8 + 1), "wait 1", "tap button_Assemble", "wait 1", Confirm, "wait 6");
+		Func<CardInfo, bool> earthNormal = c => c._attribute == CardElements.en_attribute.earth && c._grade == CardElements.en_grade.normal;
+		int seq = Book().First(earthNormal)._seq;
+		Run("tap " + Item(earthNormal), "wait 1", "tap button_Assemble", "wait 1", Confirm, "wait 6");
 		Assert.Equal(new[] { 32, 32, seq }, acc.cards);
 		Assert.Equal(earth - Store.ManufactureByGrade[1], acc.spirit[2]);
 		Assert.Equal(acc.spirit[2], GameData.GetInstance.wallet._spiritEarth);

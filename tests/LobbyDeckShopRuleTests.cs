@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static BattleRuleTests;
 using BookMode = DeckUIAniManager.BookMode;
 
 [Collection("engine")]
@@ -24,15 +25,6 @@ public class LobbyDeckShopRuleTests : IDisposable
 		GameData.GetInstance.cards = new Cards();
 		GameData.GetInstance.wallet = new Wallet();
 		new GameObject("DialogParent");
-	}
-
-	static T Inactive<T>(string name) where T : MonoBehaviour
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		T t = go.AddComponent<T>();
-		Singleton<T>.instance = t;
-		return t;
 	}
 
 	static object Field(object o, string name)

@@ -6,6 +6,7 @@ using MiniJSON;
 using UnityEngine;
 using WebSocketSharp;
 using Xunit;
+using static PlayerDriver;
 using Account = GameServer.Account;
 using Store = GameServer.Store;
 
@@ -16,16 +17,13 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 {
 	const string Back = "tap ManagerGroup/SceneControlManager CheckSceneStatus";
 
-	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
-
 	// A new player who skipped the tutorial, at the lobby of their second start; the entry popups are left open
 	// when keepPopups, else closed.
 	static Account Lobby(string prefix, bool keepPopups = false)
 	{
 		string nick = PlayerDriver.NewPlayer(prefix);
 		Run("tap ManagerGroup/TutorialManager OnButtonDown_Skip", "wait 1");
-		PlayerDriver.Start(false);
-		Run("wait 9", "tap TouchToStart", "wait 3");
+		Restart();
 		if (!keepPopups)
 			Run("tap MainLobbyUI/Popup_Notice(Clone) OnButtonDown_Close", "wait 2", "tap MainLobbyUI/Popup_Mission(Clone) OnButtonDown_Close", "wait 2",
 				"tap MainLobbyUI/Popup_DailyGift(Clone) OnButtonDown_Close", "wait 2");
@@ -92,8 +90,8 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 
 		lock (Store.Lock)
 			hero.dia += 5;
-		PlayerDriver.Start(false);
-		Assert.Contains("User_Dia_txt \"15\"", Run("wait 9", "tap TouchToStart", "wait 3", "show MainLobbyUI"));
+		Restart();
+		Assert.Contains("User_Dia_txt \"15\"", Run("show MainLobbyUI"));
 	}
 
 	[Fact]
@@ -247,8 +245,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 		Run("tap _settingPanel/languageButton_kor", "wait 10");
 		Assert.Equal("Korean", PlayerPrefs.GetString("DeviceLanguage"));
 		Assert.Equal("3Login", Application.loadedLevelName);
-		PlayerDriver.Start(false);
-		Run("wait 9", "tap TouchToStart", "wait 3");
+		Restart();
 		Assert.False(GameData.GetInstance.on_off_BGM);
 	}
 
@@ -260,11 +257,10 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 		using (WebSocket chat = new WebSocket("ws://127.0.0.1:" + ServerFixture.Port + "/chat"))
 		{
 			chat.Connect();
-			Func<string, Dictionary<string, object>, string> frame = (n, a) => Json.Serialize(new Dictionary<string, object> { { "name", n }, { "args", new List<object> { Json.Serialize(a) } } });
-			chat.Send(frame("join", new Dictionary<string, object> { { "channel", 1 } }));
+			chat.Send(GameServer.ChatService.Frame("join", new Dictionary<string, object> { { "channel", 1 } }));
 			Run("tap MainLobbyUI/Button_Chatting", "wait 1", "type Chatting(Clone)/_Input hello all", "tap Chatting(Clone) InputMessage", "wait 3");
 			Assert.Contains("hello all", Run("show Chatting(Clone)/chatTable"));
-			chat.Send(frame("msg", new Dictionary<string, object> { { "type", "global" }, { "msg", "hi hero" }, { "nickname", pal.Nick }, { "userno", pal.Usn.ToString() } }));
+			chat.Send(GameServer.ChatService.Frame("msg", new Dictionary<string, object> { { "type", "global" }, { "msg", "hi hero" }, { "nickname", pal.Nick }, { "userno", pal.Usn.ToString() } }));
 			Run("wait 3");
 			Assert.Contains("hi hero", Run("show Chatting(Clone)/chatTable/ChattingLabelItem(Clone)[2]"));
 			Run("tap Chatting(Clone)/chatTable/ChattingLabelItem(Clone)[2]/buttonGroup/Button_addfriend", "wait 2");

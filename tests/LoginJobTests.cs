@@ -44,7 +44,7 @@ public class LoginJobTests : IClassFixture<ServerFixture>
 		string nick = "Login" + Environment.TickCount % 100000;
 		PlayerDriver.Run("type profilePanel/Label_NickName " + nick, "tap profilePanel/Button_Register", "wait 8");
 		string token = PlayerPrefs.GetString(GameData.GetInstance._tokenKey);
-		Assert.Equal(token, Store.Accounts.Values.Single(a => a.nick == nick).token);
+		Assert.Equal(token, PlayerDriver.Account(nick).token);
 		Assert.Contains("== scene 5Lobby", PlayerDriver.Run("tap TouchToStart", "wait 3"));
 		Assert.Equal(nick, GameData.GetInstance.user.nickname);
 

@@ -9,13 +9,12 @@ using MiniJSON;
 using UnityEngine;
 using WebSocketSharp;
 using Xunit;
+using static ServerFixture;
 
 [Collection("engine")]
 public class NetworkTests : IClassFixture<ServerFixture>
 {
 	static int players;
-
-	static bool Pump(Func<bool> done, float seconds = 10f) { return ServerFixture.Pump(done, seconds); }
 
 	static void Tap(GameObject go)
 	{
@@ -25,12 +24,7 @@ public class NetworkTests : IClassFixture<ServerFixture>
 
 	static void StartGame(bool forget)
 	{
-		Application.Quit();
-		Engine.Reset();
-		if (forget)
-			File.Delete(Path.Combine(Environment.GetEnvironmentVariable("UNITY_PREFS_DIR"), "prefs.txt"));
-		Scenes.Register();
-		Application.LoadLevel("1Splash");
+		PlayerDriver.Start(forget);
 		Assert.True(Pump(() => GameObject.Find("Prologue/Button_Skip") != null), "no prologue");
 		Tap(GameObject.Find("Prologue/Button_Skip"));
 	}
@@ -64,7 +58,7 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		lock (Store.Lock)
 		{
 			Assert.DoesNotContain(Store.Accounts.Values, a => refused.Contains(a.nick));
-			return Store.Accounts.Values.Single(a => a.nick == nick);
+			return PlayerDriver.Account(nick);
 		}
 	}
 
@@ -100,20 +94,18 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		{
 			other.OnMessage += (s, e) => { lock (heard) heard.Add(e.Data); };
 			other.Connect();
-			Func<string, Dictionary<string, object>, string> frame = (name, args) =>
-				Json.Serialize(new Dictionary<string, object> { { "name", name }, { "args", new List<object> { Json.Serialize(args) } } });
-			other.Send(frame("join", new Dictionary<string, object> { { "channel", 1 }, { "nickname", "Bob" } }));
+			other.Send(GameServer.ChatService.Frame("join", new Dictionary<string, object> { { "channel", 1 }, { "nickname", "Bob" } }));
 			Assert.True(Pump(() => { chat.SendPacket(ChattingManager.chatType.global, "hello"); lock (heard) return heard.Count > 0; }, 5f));
 			Dictionary<string, object> got = Json.Deserialize((string)((List<object>)((Dictionary<string, object>)Json.Deserialize(heard[0]))["args"])[0]) as Dictionary<string, object>;
 			Assert.Equal(new object[] { "hello", "Alice", "global" }, new[] { got["msg"], got["nickname"], got["type"] });
 
-			other.Send(frame("msg", new Dictionary<string, object> { { "type", "global" }, { "msg", "hi" }, { "nickname", "Bob" } }));
+			other.Send(GameServer.ChatService.Frame("msg", new Dictionary<string, object> { { "type", "global" }, { "msg", "hi" }, { "nickname", "Bob" } }));
 			Assert.True(Pump(() => chat.getRecviedData().Any(e => e.name == "msg" && ((string)e.args[0]).Contains("\"hi\""))));
 
 			chat.ChangeChannel(7);
 			chat.SendPacket(ChattingManager.chatType.global, "moved");
 			Assert.True(Pump(() => chat.getRecviedData().Any(e => ((string)e.args[0]).Contains("moved"))));
-			other.Send(frame("msg", new Dictionary<string, object> { { "type", "global" }, { "msg", "gone" }, { "nickname", "Bob" } }));
+			other.Send(GameServer.ChatService.Frame("msg", new Dictionary<string, object> { { "type", "global" }, { "msg", "gone" }, { "nickname", "Bob" } }));
 			Assert.True(Pump(() => { lock (heard) return heard.Any(h => h.Contains("gone")); }));
 			Assert.DoesNotContain(chat.getRecviedData(), e => ((string)e.args[0]).Contains("gone"));
 		}
@@ -137,13 +129,7 @@ public class NetworkTests : IClassFixture<ServerFixture>
 		return new Case { screen = screen, cmd = cmd, param = param ?? ((a, b) => P()), open = open, check = check, before = before, send = send, settle = settle };
 	}
 
-	static Dictionary<string, object> P(params object[] kv)
-	{
-		Dictionary<string, object> d = new Dictionary<string, object>();
-		for (int i = 0; i < kv.Length; i += 2)
-			d[(string)kv[i]] = kv[i + 1];
-		return d;
-	}
+	static Dictionary<string, object> P(params object[] kv) { return GameServer.LobbyService.O(kv); }
 
 	static void SendLobby(string cmd, object param)
 	{

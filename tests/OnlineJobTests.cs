@@ -6,6 +6,7 @@ using MiniJSON;
 using UnityEngine;
 using WebSocketSharp;
 using Xunit;
+using static PlayerDriver;
 using Account = GameServer.Account;
 using Store = GameServer.Store;
 
@@ -14,8 +15,6 @@ using Store = GameServer.Store;
 [Collection("engine")]
 public class OnlineJobTests : IClassFixture<ServerFixture>
 {
-	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
-
 	static bool Shown(string path) { return !Run("show " + path).StartsWith("!!"); }
 
 	sealed class Rival : IDisposable
@@ -32,7 +31,7 @@ public class OnlineJobTests : IClassFixture<ServerFixture>
 		{
 			lock (Store.Lock)
 			{
-				Acc = Store.Create("Rival" + count, null, null);
+				Acc = Store.Create("Rival" + count, null);
 				Acc.decks[0].Add(new GameServer.Deck { no = deck, name = "Sprites", card = string.Join(",", Enumerable.Repeat("29", 30)) });
 			}
 			lobby = Open("");
@@ -51,10 +50,7 @@ public class OnlineJobTests : IClassFixture<ServerFixture>
 
 		static void Send(WebSocket ws, string cmd, string sub, params object[] kv)
 		{
-			Dictionary<string, object> p = new Dictionary<string, object>();
-			for (int i = 0; i < kv.Length; i += 2)
-				p[(string)kv[i]] = kv[i + 1];
-			Dictionary<string, object> m = new Dictionary<string, object> { { "cmd", cmd }, { "param", p } };
+			Dictionary<string, object> m = new Dictionary<string, object> { { "cmd", cmd }, { "param", GameServer.LobbyService.O(kv) } };
 			if (sub != null)
 				m["subcmd"] = sub;
 			ws.Send(Json.Serialize(m));
@@ -100,8 +96,6 @@ public class OnlineJobTests : IClassFixture<ServerFixture>
 		Run("tap ManagerGroup/TutorialManager OnButtonDown_Skip", "wait 2");
 		return PlayerDriver.Account(nick);
 	}
-
-	static string Text(string path) { return Run("show " + path).Split('"')[1]; }
 
 	// Past the start hand of an online battle, on both sides.
 	static void StartHand(Rival rival)

@@ -24,6 +24,16 @@ public static class PlayerDriver
 		return sw.ToString();
 	}
 
+	// The quoted text that `show` prints for one object.
+	public static string Text(string path) { return Run("show " + path).Split('"')[1]; }
+
+	// Starts the game again with the saved sign-in, into the lobby.
+	public static void Restart()
+	{
+		Start(false);
+		Run("wait 9", "tap TouchToStart", "wait 3");
+	}
+
 	// The server stand-in's account of that nickname.
 	public static GameServer.Account Account(string nick)
 	{

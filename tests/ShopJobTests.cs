@@ -3,15 +3,13 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PlayerDriver;
 using Account = GameServer.Account;
 using Store = GameServer.Store;
 
 [Collection("engine")]
 public class ShopJobTests : IClassFixture<ServerFixture>
 {
-
-	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
-
 	// A new player past the tutorial, in the shop.
 	static Account EnterShop()
 	{

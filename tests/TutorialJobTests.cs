@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PlayerDriver;
 using Account = GameServer.Account;
 using Store = GameServer.Store;
 
@@ -10,8 +11,6 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 {
 	const string Screen = "tap TutorialUI/_screenButton";
 	const string Confirm = "tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)";
-
-	static string Run(params string[] lines) { return PlayerDriver.Run(lines); }
 
 	static TutorialManager Tuto { get { return TutorialManager.GetInstance; } }
 
@@ -29,8 +28,7 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		{
 			lock (Store.Lock)
 				acc.tutorial = stage;
-			PlayerDriver.Start(false);
-			Run("wait 9", "tap TouchToStart", "wait 3");
+			Restart();
 		}
 		Assert.Equal("5Lobby", Application.loadedLevelName);
 		return acc;
@@ -239,8 +237,7 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		Assert.True(Unlocked("MainLobbyUI/Button_Friend"));
 		Assert.NotNull(GameObject.Find("Popup_Notice(Clone)"));
 
-		PlayerDriver.Start(false);
-		Run("wait 9", "tap TouchToStart", "wait 3");
+		Restart();
 		Assert.Equal("5Lobby", Application.loadedLevelName);
 		Assert.False(Tuto._isTutorialPlay);
 		Assert.False(Tuto.tutoUICpmpo._screenButton.activeSelf);

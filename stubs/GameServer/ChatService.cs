@@ -13,7 +13,7 @@ namespace GameServer
 		const int ChannelMax = 100;
 		static readonly Dictionary<string, int> channels = new Dictionary<string, int>();
 
-		static string Frame(string name, Dictionary<string, object> args) =>
+		public static string Frame(string name, Dictionary<string, object> args) =>
 			Json.Write(LobbyService.O("name", name, "args", new List<object> { Json.Write(args) }));
 
 		protected override void OnMessage(MessageEventArgs e)

@@ -64,12 +64,7 @@ namespace GameServer
 				if (acc == null || acc.lobby != this) return;
 				acc.lobby = null;
 				foreach (var k in invites.Where(i => i.Key == acc.usn || i.Value == acc.usn).Select(i => i.Key).ToList()) invites.Remove(k);
-				if (friendRooms.TryGetValue(acc.usn, out FriendRoom fr))
-				{
-					friendRooms.Remove(fr.a.usn);
-					friendRooms.Remove(fr.b.usn);
-					(fr.a == acc ? fr.b : fr.a).lobby?.Push(Msg("rec_fs", 0, O("si", 3)));
-				}
+				FriendReady(3);
 			}
 		}
 
@@ -121,7 +116,6 @@ namespace GameServer
 					}
 				case "tp":
 					if (p.ContainsKey("on")) acc.push = I(p, "on") != 0 || S(p, "on") == "True";
-					if (p.ContainsKey("pk")) acc.pushKey = S(p, "pk");
 					return Msg(cmd, 0, O("on", acc.push));
 				case "ts":
 					acc.tutorial = Math.Max(acc.tutorial, I(p, "st", acc.tutorial));
@@ -287,7 +281,7 @@ namespace GameServer
 			if (Store.Accounts.Values.Any(x => x.nick == nn)) return Msg("rp", 5, O());
 			string an = S(p, "an").Length > 0 ? S(p, "an") : pendingAn;
 			if (!string.IsNullOrEmpty(an) && Store.Accounts.Values.Any(x => x.an == an)) return Msg("rp", 3, O());
-			var a = Store.Create(nn, S(p, "lang"), an);
+			var a = Store.Create(nn, an);
 			return Msg("rp", 0, O("ut", a.token, "usn", a.usn));
 		}
 
@@ -308,7 +302,6 @@ namespace GameServer
 			a.lobby = this;
 			if (a.room != null && a.room.ses.All(x => x == null)) a.room.Close();
 			if (p.ContainsKey("pu")) a.pic = S(p, "pu");
-			if (p.ContainsKey("lan")) a.lang = S(p, "lan");
 			Store.RefreshDaily(a);
 			string season = DateTime.Now.ToString("yyyyMM");
 			Dictionary<string, object> seasonEnd = null;

@@ -20,7 +20,7 @@ namespace GameServer
 	public class Account
 	{
 		public int usn, level = 1, exp, tutorial, medal, userClass = 1, gradePoint, weekPoint, weekNo, adViews;
-		public string token, nick, lang = "Korean", pic = "", an = "", giftDay = "", adDay = "", season = "", missionDay = "", giftedDay = "", pushKey = "";
+		public string token, nick, pic = "", an = "", giftDay = "", adDay = "", season = "", missionDay = "", giftedDay = "";
 		public bool push = true;
 		public string payload;
 		public int payAmount;
@@ -151,9 +151,9 @@ namespace GameServer
 		public static Account Find(int usn) => Accounts.TryGetValue(usn, out var a) ? a : null;
 		public static Account ByToken(string t) => string.IsNullOrEmpty(t) ? null : Accounts.Values.FirstOrDefault(a => a.token == t);
 
-		public static Account Create(string nick, string lang, string an)
+		public static Account Create(string nick, string an)
 		{
-			var a = new Account { usn = nextUsn++, token = Guid.NewGuid().ToString("N"), nick = nick, lang = lang ?? "Korean", an = an ?? "" };
+			var a = new Account { usn = nextUsn++, token = Guid.NewGuid().ToString("N"), nick = nick, an = an ?? "" };
 			for (int i = 0; i < 4; i++)
 			{
 				a.decks[i] = new List<Deck>

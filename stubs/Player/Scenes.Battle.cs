@@ -50,7 +50,7 @@ public static partial class Scenes
 		{
 			Control_BattleSetScrollItem item = g.AddComponent<Control_BattleSetScrollItem>();
 			g.AddComponent<BoxCollider>();
-			ButtonWith(g, item, "OnButtonDown", g);
+			ArgButton(g, item, "OnButtonDown");
 		});
 	}
 
@@ -71,10 +71,10 @@ public static partial class Scenes
 		Button(set.leftButton, set, "OnButtonDown_BattleMode_Left");
 		Button(Child(scene, "Button_Close"), set, "OnButtonDown_Close");
 		GameObject deckBox = Child(scene, "02_DeckselectBox");
-		ButtonWith(deckBox, set, "OnButtonDown", deckBox);
+		ArgButton(deckBox, set, "OnButtonDown");
 		set.DeckNameTxt.transform.parent = deckBox.transform;
 		GameObject skillBox = Child(scene, "02_TamerSkillBox");
-		ButtonWith(skillBox, set, "OnButtonDown", skillBox);
+		ArgButton(skillBox, set, "OnButtonDown");
 		foreach (Component c in new Component[] { set.tamerSkill_img, set.skillNameTxt, set.skillManaTxt, set.skillExplainTxt })
 			c.transform.parent = skillBox.transform;
 		GameObject scroll = Child(ani.BattleSetUI, "07_item_scroll");
@@ -234,12 +234,5 @@ public static partial class Scenes
 
 		bm.cardUtilsCompo._currentDragCard = null;
 		bm.turnManagerCompo.currentMovingCard = null;
-	}
-
-	static void ButtonWith(GameObject g, MonoBehaviour target, string method, UnityEngine.Object arg)
-	{
-		EventDelegate d = new EventDelegate(target, method);
-		d.parameters[0].obj = arg;
-		g.AddComponent<UIButton>().onClick.Add(d);
 	}
 }

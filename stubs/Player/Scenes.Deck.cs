@@ -54,7 +54,7 @@ public static partial class Scenes
 		for (int i = 0; i < filters.Length; i++)
 		{
 			GameObject f = Child(toggles, filters[i]);
-			ButtonWith(f, scene, "OnButtonDown_FilterTamer", f);
+			ArgButton(f, scene, "OnButtonDown_FilterTamer");
 			tb.ToggleButton_Filter[i] = f;
 			tb.ToggleButton_Filter_Under[i] = Child(f, "Under");
 			tb.ToggleButton_Label[i] = Child(f, "NewCount").AddComponent<UILabel>();
@@ -64,7 +64,7 @@ public static partial class Scenes
 		for (int i = 1; i <= 7; i++)
 		{
 			GameObject m = Child(mana, "Button_Mana" + i);
-			ButtonWith(m, scene, "OnButtonDown_FilterMANA", m);
+			ArgButton(m, scene, "OnButtonDown_FilterMANA");
 		}
 
 		DeckUIAniManager ani = Child(ui, "DeckUIAniManager").AddComponent<DeckUIAniManager>();

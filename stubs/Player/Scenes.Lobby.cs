@@ -20,14 +20,7 @@ public static partial class Scenes
 			TutorialPost(p);
 		});
 		Engine.RegisterPrefab("Prefabs/Lobby/PopUp_Ranking", g => Wrap(g, g.AddComponent<Control_Popup_Ranking>().pScrollView, w => g.GetComponent<Control_Popup_Ranking>().pWrapContent = w));
-		Engine.RegisterPrefab("Prefabs/Shop/Popup_BoosterPackEffectObj", g =>
-		{
-			g.AddComponent<BoxCollider>();
-			Control_Popup_BoosterPackEffect be = g.AddComponent<Control_Popup_BoosterPackEffect>();
-			be._blockModal.AddComponent<BoxCollider>();
-			be._recieveDone.name = "02_Button_Recieve";
-			Button(be._recieveDone, be, "OnButtonDown_Done");
-		});
+		Engine.RegisterPrefab("Prefabs/Shop/Popup_BoosterPackEffectObj", g => BoosterEffect(g));
 		Engine.RegisterPrefab("Prefabs/Lobby/Messageitem_Social", g => g.AddComponent<Control_MessageBoxSocial>());
 		Engine.RegisterPrefab("Prefabs/Lobby/Messageitem_Post", g => { g.AddComponent<Control_MessageBoxPost>(); Child(g, "04_Title").AddComponent<UILabel>(); });
 		Engine.RegisterPrefab("Prefabs/Lobby/Messageitem_Rank", g => g.AddComponent<Control_MessageBoxRank>());

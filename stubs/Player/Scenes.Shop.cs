@@ -35,15 +35,11 @@ public static partial class Scenes
 		Button(pp.closeButton, pp, "OnButtonDown_Close");
 		GameObject open = shop._popup_BoosterPackOpen;
 		open.name = "Popup_BoosterPackEffectObj";
-		open.AddComponent<BoxCollider>();
-		Control_Popup_BoosterPackEffect be = open.AddComponent<Control_Popup_BoosterPackEffect>();
-		be._blockModal.AddComponent<BoxCollider>();
+		Control_Popup_BoosterPackEffect be = BoosterEffect(open);
 		be._repurchaseButton.transform.parent = be._repurchaseButtonGroup.transform;
 		be._repurchaseQuitButton.transform.parent = be._repurchaseButtonGroup.transform;
 		Button(be._repurchaseButton, be, "OnButtonDown_RePuchase");
 		Button(be._repurchaseQuitButton, be, "OnButtonDown_Done");
-		be._recieveDone.name = "02_Button_Recieve";
-		Button(be._recieveDone, be, "OnButtonDown_Done");
 		be._recieveDone_label.transform.parent = be._recieveDone.transform;
 		be._recieveDone_label.text = Singleton<LocalizationManager>.GetInstance.GetLanguageValue("Done");
 		be._rePurchasePrice.transform.parent = be._repurchaseButton.transform;
@@ -54,5 +50,16 @@ public static partial class Scenes
 		Button(Child(ui, "Button_PackTab"), shop, "OnButtonDown_PackTab");
 		Button(Child(ui, "Button_GemGold"), shop, "GotoGemGoldTab");
 		TutorialShop();
+	}
+
+	// The booster pack popup, as the shop holds it and as mail rewards open it.
+	static Control_Popup_BoosterPackEffect BoosterEffect(GameObject g)
+	{
+		g.AddComponent<BoxCollider>();
+		Control_Popup_BoosterPackEffect be = g.AddComponent<Control_Popup_BoosterPackEffect>();
+		be._blockModal.AddComponent<BoxCollider>();
+		be._recieveDone.name = "02_Button_Recieve";
+		Button(be._recieveDone, be, "OnButtonDown_Done");
+		return be;
 	}
 }
