@@ -24,6 +24,7 @@ public class AssetManager : Singleton<AssetManager> {
 	public Dictionary<int, string[]> _gradeDictionary;
 	public Dictionary<int, string[]> _userClassDictionary;
 	public Dictionary<int, string[]> _itemInfoDictionary;
+	public Dictionary<int, string[]> _missionDictionary;
 
 	// One-shot effects are removed this long after they start.
 	const float ONE_SHOT_TIME = 2f;
@@ -53,6 +54,7 @@ public class AssetManager : Singleton<AssetManager> {
 		_gradeDictionary				= LoadTable("Grade", true);
 		_userClassDictionary			= LoadTable("UserClass", false);
 		_itemInfoDictionary				= LoadTable("ItemInfo", false);
+		_missionDictionary				= LoadTable("Mission", false);
 	}
 
 	/// <summary>

@@ -85,7 +85,7 @@ public class BattleData : Singleton<BattleData> {
 			ReadDeck(me, _myCardDeck);
 		}
 
-		setOpinfos(data);
+		ReadOp(param);
 	}
 
 	/// <summary>
@@ -93,7 +93,11 @@ public class BattleData : Singleton<BattleData> {
 	/// </summary>
 	public void setOpinfos(string data)
 	{
-		Dictionary<string, object> param = GetParam(data);
+		ReadOp(GetParam(data));
+	}
+
+	void ReadOp(Dictionary<string, object> param)
+	{
 		Dictionary<string, object> op = (param != null && param.ContainsKey("op")) ? param["op"] as Dictionary<string, object> : null;
 		if (op == null)
 			return;

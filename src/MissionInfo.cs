@@ -8,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public class MissionInfo {
 
-	static Dictionary<int, string[]> _missionTable;
-
 	public int MissionIdx = -1;
 	public int CurCnt;
 	/// <summary>
@@ -32,7 +30,7 @@ public class MissionInfo {
 		isNew = bNew;
 
 		string[] row;
-		if (GetMissionTable().TryGetValue(idx, out row))
+		if (Singleton<AssetManager>.GetInstance._missionDictionary.TryGetValue(idx, out row))
 		{
 			Title = row[(int)MissionManager.en_mission.name];
 			Explain = row[(int)MissionManager.en_mission.needs];
@@ -59,25 +57,5 @@ public class MissionInfo {
 	{
 		if (State == 0)
 			CurCnt = 0;
-	}
-
-	static Dictionary<int, string[]> GetMissionTable()
-	{
-		if (_missionTable == null)
-		{
-			_missionTable = new Dictionary<int, string[]>();
-			TextAsset csv = Resources.Load("csv/Mission") as TextAsset;
-			if (csv != null)
-			{
-				foreach (string line in csv.text.Split('\n'))
-				{
-					string[] cell = line.Trim().Split(',');
-					int seq;
-					if (cell.Length > (int)MissionManager.en_mission.rewardtype && int.TryParse(cell[(int)MissionManager.en_mission.seq], out seq))
-						_missionTable[seq] = cell;
-				}
-			}
-		}
-		return _missionTable;
 	}
 }

@@ -19,21 +19,9 @@ public class Table_Custom : UITable {
 	public override void Reposition()
 	{
 		children.Clear();
-		for (int i = 0; i < transform.childCount; i++)
-		{
-			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf)
-				children.Add(t);
-		}
+		children.AddRange(GetChildList());
 		if (bSortByName)
 			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-
-		float y = -padding.y;
-		foreach (Transform t in children)
-		{
-			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t);
-			t.localPosition = new Vector3(padding.x - b.min.x, y - b.max.y, t.localPosition.z);
-			y -= b.size.y + padding.y * 2f;
-		}
+		RepositionVariableSize(children);
 	}
 }

@@ -36,8 +36,13 @@ public class UITable : MonoBehaviour
 
 	public virtual void Reposition()
 	{
+		RepositionVariableSize(GetChildList());
+	}
+
+	protected void RepositionVariableSize(List<Transform> children)
+	{
 		float y = -padding.y;
-		foreach (Transform t in GetChildList())
+		foreach (Transform t in children)
 		{
 			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t);
 			t.localPosition = new Vector3(padding.x - b.min.x, y - b.max.y, t.localPosition.z);
