@@ -6,11 +6,9 @@ public class UICamera : MonoBehaviour
 {
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
 		public Vector2 delta;
 		public GameObject current;
 		public GameObject pressed;
-		public GameObject dragged;
 	}
 
 	public static MouseOrTouch currentTouch;

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: a text field holding its value, shown on its label, with onChange and onSubmit.
+// Stand-in for NGUI's UIInput: a text field holding its value, shown on its label, with onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,7 +6,6 @@ public class UIInput : MonoBehaviour
 {
 	public static UIInput current;
 
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] protected string mValue = "";
 	UILabel mLabel;
@@ -50,14 +49,6 @@ public class UIInput : MonoBehaviour
 		UIInput prev = current;
 		current = this;
 		try { EventDelegate.Execute(onChange); }
-		finally { current = prev; }
-	}
-
-	public void Submit()
-	{
-		UIInput prev = current;
-		current = this;
-		try { EventDelegate.Execute(onSubmit); }
 		finally { current = prev; }
 	}
 }

@@ -17,7 +17,6 @@ public class UIPanel : UIRect
 
 	public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
-	public Vector4 baseClipRegion { get { return mClipRange; } set { mClipRange = value; } }
 
 	public Vector2 clipOffset
 	{

@@ -6,7 +6,6 @@ public class UIScrollView : MonoBehaviour
 	public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
 
 	public Movement movement = Movement.Horizontal;
-	public bool isDragging;
 	UIProgressBar mVertical;
 	bool mPressed, mSaved;
 	Vector3 mStartPos;
@@ -70,13 +69,11 @@ public class UIScrollView : MonoBehaviour
 	public void Press(bool pressed)
 	{
 		mPressed = pressed;
-		if (!pressed) isDragging = false;
 	}
 
 	public void Drag()
 	{
 		if (!mPressed || UICamera.currentTouch == null) return;
-		isDragging = true;
 		Vector2 d = UICamera.currentTouch.delta;
 		if (movement == Movement.Horizontal) d.y = 0f;
 		else if (movement == Movement.Vertical) d.x = 0f;

@@ -40,8 +40,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
 	protected virtual void Start() { Update(); }
 
 	void OnDisable() { mStarted = false; }
@@ -94,7 +92,7 @@ public abstract class UITweener : MonoBehaviour
 				onFinished = new List<EventDelegate>();
 				EventDelegate.Execute(list);
 				foreach (EventDelegate d in list)
-					if (d != null && !d.oneShot && !onFinished.Contains(d)) onFinished.Add(d);
+					if (d != null && !onFinished.Contains(d)) onFinished.Add(d);
 				if (mEventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 					mEventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 			}

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 5 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	public class AnimationClip : Object
 	{
@@ -49,7 +48,6 @@ namespace UnityEngine
 		readonly List<string> queue = new List<string>();
 
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 
 		public AnimationState this[string name] { get { return State(name); } }
@@ -117,9 +115,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string name, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) { Play(name); }
-
-		public AnimationState PlayQueued(string name, QueueMode queueMode = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
+		public AnimationState PlayQueued(string name, QueueMode queueMode = QueueMode.CompleteOthers)
 		{
 			Advance();
 			if (queueMode == QueueMode.PlayNow || !AnyPlaying)
@@ -129,9 +125,9 @@ namespace UnityEngine
 			return State(name);
 		}
 
-		public AnimationState CrossFadeQueued(string name, float fadeLength = 0.3f, QueueMode queueMode = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
+		public AnimationState CrossFadeQueued(string name, float fadeLength = 0.3f, QueueMode queueMode = QueueMode.CompleteOthers)
 		{
-			return PlayQueued(name, queueMode, mode);
+			return PlayQueued(name, queueMode);
 		}
 
 		public void Stop()

@@ -10,14 +10,10 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		[SerializeField] float m_FieldOfView = 60f, m_OrthographicSize = 5f, m_Near = 0.3f;
-		[SerializeField] bool m_Orthographic;
+		[SerializeField] float m_FieldOfView = 60f, m_Near = 0.3f;
 		[SerializeField] int m_CullingMask = -1;
 
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-		public float nearClipPlane { get { return m_Near; } set { m_Near = value; } }
 		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 
 		public static Camera main
@@ -33,17 +29,8 @@ namespace UnityEngine
 
 		Vector2 Half(float z)
 		{
-			float hh = m_Orthographic ? m_OrthographicSize : Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * z;
+			float hh = Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad) * z;
 			return new Vector2(hh * Screen.width / Mathf.Max(1, Screen.height), hh);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 l = transform.InverseTransformPoint(p);
-			Vector2 h = Half(l.z);
-			if (h.y == 0f)
-				return new Vector3(Screen.width / 2, Screen.height / 2, l.z);
-			return new Vector3((0.5f + l.x / h.x * 0.5f) * Screen.width, (0.5f + l.y / h.y * 0.5f) * Screen.height, l.z);
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 s)
@@ -55,7 +42,7 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 s)
 		{
 			Vector3 near = ScreenToWorldPoint(new Vector3(s.x, s.y, m_Near));
-			return new Ray(m_Orthographic ? near : transform.position, m_Orthographic ? transform.forward : near - transform.position);
+			return new Ray(transform.position, near - transform.position);
 		}
 	}
 
@@ -71,11 +58,7 @@ namespace UnityEngine
 		public Vector3 center, size = Vector3.one;
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-	}
+	public class SphereCollider : Collider { }
 
 	public struct RaycastHit
 	{

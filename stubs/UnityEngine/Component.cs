@@ -60,7 +60,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_Enabled && go != null && go.activeInHierarchy; } }
 	}
 }

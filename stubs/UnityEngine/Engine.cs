@@ -33,7 +33,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
 		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
+		static readonly Dictionary<(Type, string, bool), Target> picks = new Dictionary<(Type, string, bool), Target>();
 		static readonly Dictionary<Type, List<FieldInfo>> fields = new Dictionary<Type, List<FieldInfo>>();
 		static readonly Assembly stubs = typeof(Engine).Assembly;
 		static string pendingScene;
@@ -113,7 +114,6 @@ namespace UnityEngine
 
 		public static void Touch(GameObject target) { Input.Queue(target, target); }
 		public static void Touch(GameObject from, GameObject to) { Input.Queue(from, to); }
-		public static void Key(KeyCode k) { Input.Queue(k); }
 
 		public static void Reset()
 		{
@@ -547,7 +547,7 @@ namespace UnityEngine
 
 		static MethodInfo[] Methods(Type type, string name)
 		{
-			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
+			(Type, string) key = (type, name);
 			MethodInfo[] found;
 			if (methods.TryGetValue(key, out found))
 				return found;
@@ -561,17 +561,37 @@ namespace UnityEngine
 			return found;
 		}
 
-		static MethodInfo Pick(MonoBehaviour mb, string name, bool withArg)
+		// A method picked by name, with the type of its one parameter (null when it takes none).
+		sealed class Target
 		{
+			public MethodInfo method;
+			public Type arg;
+		}
+
+		static Target Pick(MonoBehaviour mb, string name, bool withArg)
+		{
+			(Type, string, bool) key = (mb.GetType(), name, withArg);
+			Target found;
+			if (picks.TryGetValue(key, out found))
+				return found;
 			MethodInfo best = null;
-			foreach (MethodInfo m in Methods(mb.GetType(), name))
+			foreach (MethodInfo m in Methods(key.Item1, name))
 			{
 				if ((m.GetParameters().Length == 1) == withArg)
-					return m;
+				{
+					best = m;
+					break;
+				}
 				if (best == null)
 					best = m;
 			}
-			return best;
+			if (best != null)
+			{
+				ParameterInfo[] ps = best.GetParameters();
+				found = new Target { method = best, arg = ps.Length == 1 ? ps[0].ParameterType : null };
+			}
+			picks[key] = found;
+			return found;
 		}
 
 		internal static void Message(MonoBehaviour mb, string name)
@@ -581,7 +601,7 @@ namespace UnityEngine
 
 		internal static bool Send(MonoBehaviour mb, string name, object value, bool withArg = true)
 		{
-			MethodInfo m = Pick(mb, name, withArg && value != null);
+			Target m = Pick(mb, name, withArg && value != null);
 			if (m == null)
 				return false;
 			Call(mb, m, value);
@@ -590,7 +610,7 @@ namespace UnityEngine
 
 		internal static object CallByName(MonoBehaviour mb, string name, object value, bool coroutine)
 		{
-			MethodInfo m = Pick(mb, name, value != null);
+			Target m = Pick(mb, name, value != null);
 			if (m == null)
 			{
 				Debug.LogError((coroutine ? "Coroutine '" : "Method '") + name + "' couldn't be started!");
@@ -599,18 +619,14 @@ namespace UnityEngine
 			return Invoke(mb, m, value);
 		}
 
-		static object Invoke(MonoBehaviour mb, MethodInfo m, object value)
+		static object Invoke(MonoBehaviour mb, Target m, object value)
 		{
-			ParameterInfo[] ps = m.GetParameters();
 			object[] args = null;
-			if (ps.Length == 1)
-			{
-				Type pt = ps[0].ParameterType;
-				args = new[] { value == null && pt.IsValueType ? Activator.CreateInstance(pt) : value };
-			}
+			if (m.arg != null)
+				args = new[] { value == null && m.arg.IsValueType ? Activator.CreateInstance(m.arg) : value };
 			try
 			{
-				return m.Invoke(mb, args);
+				return m.method.Invoke(mb, args);
 			}
 			catch (TargetInvocationException e)
 			{
@@ -623,7 +639,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		static void Call(MonoBehaviour mb, MethodInfo m, object value)
+		static void Call(MonoBehaviour mb, Target m, object value)
 		{
 			IEnumerator e = Invoke(mb, m, value) as IEnumerator;
 			if (e != null && mb)
@@ -744,13 +760,6 @@ namespace UnityEngine
 				if (inv.owner)
 					CallByName(inv.owner, inv.method, null, false);
 			}
-		}
-
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.onEnabled)
-					Send(mb, "OnApplicationPause", paused, true);
 		}
 
 		internal static void Quit()

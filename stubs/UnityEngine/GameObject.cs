@@ -38,7 +38,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
 		public bool activeSelf { get { return selfActive; } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public bool activeInHierarchy
 		{
@@ -61,10 +60,6 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { rc.m_Type0, rc.m_Type1 })
-					if (t != null && GetComponent(t) == null && !t.IsAbstract)
-						AddComponent(t);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			comps.Add(c);
@@ -78,8 +73,6 @@ namespace UnityEngine
 			}
 			return c;
 		}
-
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
 		internal Component Find(Type type)
 		{

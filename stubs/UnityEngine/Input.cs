@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Input: scripted touches (see Engine.Touch: Began on one object, a few Moved frames and
-// Ended on another, one phase a frame, the ray hitting the object under the finger) and key presses from Engine.Key.
+// Ended on another, one phase a frame, the ray hitting the object under the finger).
 using System;
 using System.Collections.Generic;
 
@@ -13,17 +13,10 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319
-	}
-
 	public static class Input
 	{
 		static readonly Queue<Touch> touches = new Queue<Touch>();
 		static readonly Queue<GameObject> targets = new Queue<GameObject>();
-		static KeyCode keyQueued, key;
 		static Touch? touch;
 		internal static GameObject target;
 
@@ -42,12 +35,8 @@ namespace UnityEngine
 			touches.Enqueue(new Touch { position = at, phase = phase });
 		}
 
-		internal static void Queue(KeyCode k) { keyQueued = k; }
-
 		internal static void BeginFrame()
 		{
-			key = keyQueued;
-			keyQueued = KeyCode.None;
 			touch = touches.Count > 0 ? touches.Dequeue() : (Touch?)null;
 			target = targets.Count > 0 ? targets.Dequeue() : null;
 		}
@@ -58,7 +47,6 @@ namespace UnityEngine
 			targets.Clear();
 			touch = null;
 			target = null;
-			keyQueued = key = KeyCode.None;
 		}
 
 		public static int touchCount { get { return touch != null ? 1 : 0; } }
@@ -74,6 +62,5 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && touch != null && touch.Value.phase == TouchPhase.Began; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && touch != null && touch.Value.phase == TouchPhase.Ended; }
-		public static bool GetKeyDown(KeyCode k) { return k == key; }
 	}
 }

@@ -1,4 +1,4 @@
-// Stands in for Unity's device facilities: QualitySettings, SystemInfo, Handheld.
+// Stands in for Unity's device facilities: QualitySettings and SystemInfo.
 namespace UnityEngine
 {
 	public static class QualitySettings
@@ -8,12 +8,6 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier { get { return "0123456789abcdef"; } }
 		public static string deviceModel { get { return "StandIn Phone"; } }
-	}
-
-	public static class Handheld
-	{
-		public static void Vibrate() { }
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		string err;
 
 		public string url { get; private set; }
-		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
@@ -81,8 +80,6 @@ namespace UnityEngine
 
 		void Read(HttpWebResponse res)
 		{
-			foreach (string k in res.Headers.AllKeys)
-				responseHeaders[k.ToUpperInvariant()] = res.Headers[k];
 			using (MemoryStream m = new MemoryStream())
 			{
 				res.GetResponseStream().CopyTo(m);
@@ -97,7 +94,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return Settle(); } }
-		public float progress { get { return Settle() ? 1f : 0f; } }
 		public string error { get { return Settle() ? err : null; } }
 		public byte[] bytes { get { return Settle() ? data : new byte[0]; } }
 		public string text { get { return Settle() ? new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF') : ""; } }
@@ -118,7 +114,5 @@ namespace UnityEngine
 				body.Append('&');
 			body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
 		}
-
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 }
