@@ -762,6 +762,13 @@ namespace UnityEngine
 			}
 		}
 
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.onEnabled)
+					Send(mb, "OnApplicationPause", paused, true);
+		}
+
 		internal static void Quit()
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
