@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using MiniJSON;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 using static GameServer.LobbyService;
@@ -66,8 +67,8 @@ namespace GameServer
 		{
 			if (timer == null) return;
 			time++;
-			if (time <= TurnLimit) Both(Json.Write(O("cmd", "system", "subcmd", "tick", "param", O("t", time, "l", TurnLimit))));
-			if (time == TurnLimit) Send(turn, Json.Write(O("cmd", "system", "subcmd", "timeOver", "param", O())));
+			if (time <= TurnLimit) Both(Json.Serialize(O("cmd", "system", "subcmd", "tick", "param", O("t", time, "l", TurnLimit))));
+			if (time == TurnLimit) Send(turn, Json.Serialize(O("cmd", "system", "subcmd", "timeOver", "param", O())));
 			if (time >= TurnLimit + 3) EndTurn();
 		}
 
@@ -75,7 +76,7 @@ namespace GameServer
 		{
 			turn = 1 - turn;
 			time = 0;
-			Both(Json.Write(O("cmd", "battle", "subcmd", "et", "param", O())));
+			Both(Json.Serialize(O("cmd", "battle", "subcmd", "et", "param", O())));
 		}
 
 		public void Close()
@@ -96,7 +97,7 @@ namespace GameServer
 
 		protected override void OnMessage(MessageEventArgs e)
 		{
-			var msg = Json.Parse(e.Data) as Dictionary<string, object>;
+			var msg = Json.Deserialize(e.Data) as Dictionary<string, object>;
 			if (msg == null) return;
 			var p = msg.TryGetValue("param", out object po) && po is Dictionary<string, object> pd ? pd : O();
 			string cmd = S(msg, "cmd"), sub = S(msg, "subcmd");
@@ -110,7 +111,7 @@ namespace GameServer
 
 		void Handle(string cmd, string sub, Dictionary<string, object> p, string raw)
 		{
-			if (cmd == "ping") { Push(Json.Write(O("cmd", "pong", "sub", ""))); return; }
+			if (cmd == "ping") { Push(Json.Serialize(O("cmd", "pong", "sub", ""))); return; }
 			if (cmd == "login_game")
 			{
 				var r = Room.Get(I(p, "rsn"));
@@ -151,7 +152,7 @@ namespace GameServer
 							room.scrd[me] = p.TryGetValue("sci", out object l) && l is List<object> lo ? lo : new List<object>();
 							if (room.scrd[op] != null)
 								for (int i = 0; i < 2; i++)
-									room.Send(i, Json.Write(O("cmd", "battle", "subcmd", "scrd", "param", O("md", room.scrd[i], "od", room.scrd[1 - i]))));
+									room.Send(i, Json.Serialize(O("cmd", "battle", "subcmd", "scrd", "param", O("md", room.scrd[i], "od", room.scrd[1 - i]))));
 							break;
 						case "et": if (room.turn == me) room.EndTurn(); break;
 						case "startTimer": room.time = 0; break;

@@ -3,6 +3,7 @@
 // {"name": event, "args": [json text]}; errors go back as "err" with {"type": ...}.
 using System.Collections.Generic;
 using System.Linq;
+using MiniJSON;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 
@@ -14,13 +15,13 @@ namespace GameServer
 		static readonly Dictionary<string, int> channels = new Dictionary<string, int>();
 
 		public static string Frame(string name, Dictionary<string, object> args) =>
-			Json.Write(LobbyService.O("name", name, "args", new List<object> { Json.Write(args) }));
+			Json.Serialize(LobbyService.O("name", name, "args", new List<object> { Json.Serialize(args) }));
 
 		protected override void OnMessage(MessageEventArgs e)
 		{
-			var frame = Json.Parse(e.Data) as Dictionary<string, object>;
+			var frame = Json.Deserialize(e.Data) as Dictionary<string, object>;
 			var list = frame != null && frame.TryGetValue("args", out object a) ? a as List<object> : null;
-			var args = list != null && list.Count > 0 ? Json.Parse(list[0].ToString()) as Dictionary<string, object> : null;
+			var args = list != null && list.Count > 0 ? Json.Deserialize(list[0].ToString()) as Dictionary<string, object> : null;
 			if (args == null) return;
 			string name = LobbyService.S(frame, "name");
 			lock (channels)

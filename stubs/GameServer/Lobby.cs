@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MiniJSON;
 using WebSocketSharp;
 using WebSocketSharp.Server;
 
@@ -28,7 +29,7 @@ namespace GameServer
 		}
 
 		public static string Msg(string cmd, int rs, Dictionary<string, object> param) =>
-			Json.Write(O("cmd", cmd, "rs", rs, "param", param ?? O()));
+			Json.Serialize(O("cmd", cmd, "rs", rs, "param", param ?? O()));
 
 		public static int I(Dictionary<string, object> p, string k, int def = 0)
 		{
@@ -40,7 +41,7 @@ namespace GameServer
 
 		protected override void OnMessage(MessageEventArgs e)
 		{
-			var msg = Json.Parse(e.Data) as Dictionary<string, object>;
+			var msg = Json.Deserialize(e.Data) as Dictionary<string, object>;
 			if (msg == null) return;
 			string cmd = S(msg, "cmd");
 			var p = msg.TryGetValue("param", out object po) && po is Dictionary<string, object> pd ? pd : O();
@@ -72,7 +73,7 @@ namespace GameServer
 		{
 			switch (cmd)
 			{
-				case "ping": return Json.Write(O("cmd", "pong", "sub", S(p, "sub")));
+				case "ping": return Json.Serialize(O("cmd", "pong", "sub", S(p, "sub")));
 				case "rut": return UniqueToken(p);
 				case "rp": return Register(p);
 				case "login": return Login(p);

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading;
+using MiniJSON;
 using WebSocketSharp.Server;
 using static GameServer.LobbyService;
 
@@ -40,7 +41,7 @@ namespace GameServer
 				bool english = (e.Request.QueryString["lang"] ?? "").ToUpperInvariant() == "EN";
 				// A POST (the settings' version confirm) is answered with the version as plain text.
 				byte[] body = Encoding.UTF8.GetBytes(e.Request.HttpMethod == "POST" ? Major + "." + Minor
-					: Json.Write(path.StartsWith("/notice") ? Notices(english) : Version()));
+					: Json.Serialize(path.StartsWith("/notice") ? Notices(english) : Version()));
 				e.Response.ContentType = "application/json";
 				e.Response.ContentEncoding = Encoding.UTF8;
 				e.Response.ContentLength64 = body.Length;
