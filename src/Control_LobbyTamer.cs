@@ -193,7 +193,7 @@ public class Control_LobbyTamer : MonoBehaviour
 		if(Singleton<BattleSetSceneAniMnager>.GetInstance.bLobbyScene)
 		{
 			if(Singleton<BattleSetSceneAniMnager>.GetInstance.BattleSettingScene != null)
-				StartCoroutine(Singleton<BattleSetSceneAniMnager>.GetInstance.BattleSettingScene.GetComponent<Control_PopUp_CardBattleSetting>().RefreshUI());
+				Singleton<BattleSetSceneAniMnager>.GetInstance.BattleSettingScene.GetComponent<Control_PopUp_CardBattleSetting>().RefreshUI();
 		}
     }
 	

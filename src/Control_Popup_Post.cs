@@ -269,6 +269,7 @@ public class Control_Popup_Post : MonoBehaviour
 		// was removed.
 		this._minPointer = _removeindex;
 		this.MessageList.RemoveAt(_removeindex);
+		Singleton<LobbySceneManager>.GetInstance._postcnt = this.MessageList.Count;
 		Singleton<LobbySceneManager>.GetInstance.PostCnt_txt.text = this.MessageList.Count.ToString();
 		yield return base.StartCoroutine(this.RemoveSlotAni(this._deleteObj));
 		yield break;

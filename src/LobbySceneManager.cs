@@ -29,7 +29,7 @@ public class LobbySceneManager : Singleton<LobbySceneManager>
 	public bool _bClick;								// 팝업 중복 열기 방지
 	public bool _owlClickable;
 	public int _requestcnt;
-	private int _postcnt;
+	public int _postcnt;
 
 	void Awake()
 	{
@@ -145,7 +145,7 @@ public class LobbySceneManager : Singleton<LobbySceneManager>
 		{
 			GameObject popup = CreatePopup("Popup_RankGameSeasonResult");
 			Singleton<SceneControlManager>.GetInstance.lobbyStatus = SceneControlManager.en_Lobby_status.openSeasonOffPopup;
-			popup.GetComponent<Control_Popup_RankGameSeasonResult>().InitializeUI(gameData.user.grade, gameData.user.gradePoint);
+			popup.GetComponent<Control_Popup_RankGameSeasonResult>().InitializeUI(Convert.ToInt32(gameData.seasonOffJson["grade"]), Convert.ToInt32(gameData.seasonOffJson["gradePoint"]));
 			gameData.seasonOffJson = null;
 			return;
 		}
@@ -310,6 +310,24 @@ public class LobbySceneManager : Singleton<LobbySceneManager>
 		if (Singleton<TutorialManager>.GetInstance._isTutorialPlay)
 			Singleton<TutorialManager>.GetInstance.tutoUICpmpo.InitTutoriaUI();
 		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_subScene.BattleSet));
+	}
+
+	public void OnButtonDown_CardBook()
+	{
+		if (!LockClick())
+			return;
+		if (Singleton<TutorialManager>.GetInstance._isTutorialPlay)
+			Singleton<TutorialManager>.GetInstance.tutoUICpmpo.InitTutoriaUI();
+		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_scene.CardDeck));
+	}
+
+	public void OnButtonDown_Shop()
+	{
+		if (!LockClick())
+			return;
+		if (Singleton<TutorialManager>.GetInstance._isTutorialPlay)
+			Singleton<TutorialManager>.GetInstance.tutoUICpmpo.InitTutoriaUI();
+		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_scene.Shop));
 	}
 
 	/// <summary>

@@ -197,7 +197,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		lock (Store.Lock)
 		{
 			acc.missions.RemoveAll(m => m.no == 0);
-			acc.missions.Insert(0, new GameServer.Mission { no = 0 });
+			acc.missions.Insert(0, new GameServer.Mission { no = 0, prog = 2, seen = true });
 		}
 		Run("tap ManagerGroup/MissionManager RequestMission", "wait 2");
 		Practice();
@@ -218,8 +218,14 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		lock (Store.Lock)
 		{
 			Assert.Equal(1, acc.losses.Sum());
-			Assert.Equal(1, acc.missions.Single(m => m.no == 0).prog);
+			Assert.Equal(1, acc.missions.Single(m => m.no == 0).state);
 		}
+		Run("wait 30 DialogParent/Popup_ResultGame(Clone)/_commitButton", "tap DialogParent/Popup_ResultGame(Clone)/_commitButton",
+			"wait 30 DialogParent/Popup_ResultGame(Clone)/quitButton", "tap DialogParent/Popup_ResultGame(Clone)/quitButton", "wait 8");
+		Assert.Equal("5Lobby", Application.loadedLevelName);
+		int csn = (int)GameData.GetInstance.tamerIndex;
+		lock (Store.Lock)
+			Assert.Equal(GameData.GetInstance.characterList[csn].exp, acc.charExp[csn]);
 	}
 
 	// A card from the deck into the hand, face up, as a draw leaves it.

@@ -81,7 +81,12 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 		Assert.Contains("RequestCnt_txt \"1\"", Run("wait 1", "show MainLobbyUI"));
 
 		string first = Run("show 04_LobbyTamerInfo/_tamerName_txt");
+		int inactive = 0;
+		Application.LogCallback log = (text, stack, type) => inactive += text.Contains("is inactive") ? 1 : 0;
+		Application.logMessageReceived += log;
 		Run("tap 04_LobbyTamerInfo/Button_Pre", "wait 1");
+		Application.logMessageReceived -= log;
+		Assert.Equal(0, inactive);
 		Assert.Equal(3, PlayerPrefs.GetInt("TamerIndex"));
 		Assert.NotEqual(first, Run("show 04_LobbyTamerInfo/_tamerName_txt"));
 
@@ -158,20 +163,24 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 		lock (Store.Lock)
 		{
 			hero.mail.Clear();
-			Store.AddMail(hero, "GM", "Gold", "gold for you", "Gold", 4, 300);
 			Store.AddMail(hero, "GM", "Dia", "dia for you", "Dia", 3, 7);
+			Store.AddMail(hero, "GM", "Gold", "gold for you", "Gold", 4, 300);
+			Store.AddMail(hero, "GM", "Gold", "gold for you", "Gold", 4, 300);
 		}
 		Run("tap MainLobbyUI/Button_Post", "wait 2", "tap " + Mail + " OnButtonDown_Detail", "wait 1", "tap PopUp_Post(Clone)/_detailPopup OnButtonDown_ItemOpen", "wait 5");
-		Assert.Equal(1300, GameData.GetInstance.wallet._gold);
-		Assert.Contains("User_Gold_txt \"1300\"", Run("show MainLobbyUI"));
+		Assert.Equal(17, GameData.GetInstance.wallet._dia);
+		string lobby = Run("show MainLobbyUI");
+		Assert.Contains("User_Dia_txt \"17\"", lobby);
+		Assert.Contains("PostCnt_txt \"2\"", lobby);
+		Assert.DoesNotContain("UIPopup_Cast", Run("tap ManagerGroup/RefreashDia RequestDiaGet", "wait 1", "show DialogParent"));
 		lock (Store.Lock)
 		{
-			Assert.Equal(1300, hero.gold);
+			Assert.Equal(17, hero.dia);
 			hero.mail.Clear();
 		}
 		Run("tap " + Mail + " OnButtonDown_Detail", "wait 1", "tap PopUp_Post(Clone)/_detailPopup OnButtonDown_ItemOpen", "wait 5");
-		Assert.Contains("dia for you", Run("show " + Mail));
-		Assert.Equal(10, GameData.GetInstance.wallet._dia);
+		Assert.Contains("gold for you", Run("show " + Mail));
+		Assert.Equal(1000, GameData.GetInstance.wallet._gold);
 	}
 
 	[Fact]
@@ -189,6 +198,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 		}
 		Run("tap MainLobbyUI/Button_Rank", "wait 3");
 		Assert.Contains(hero.nick, Run("show PopUp_Ranking(Clone)/pScrollView/pWrapContent/00Messageitem_Rank(Clone)"));
+		Assert.Equal("9", Text("PopUp_Ranking(Clone)/_userScore"));
 		Run("tap PopUp_Ranking(Clone) OnButtonDown_RequestTotalRank", "wait 3");
 		Assert.Contains(other.nick, Run("show PopUp_Ranking(Clone)/pScrollView/pWrapContent/00Messageitem_Rank(Clone)"));
 		lock (Store.Lock)
@@ -298,11 +308,13 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 		Assert.Contains("userWindcnt \"" + LocalizationManager.GetInstance.GetLanguageValue("Text_CurGrade") + "\"", profile);
 		Run(Back, "wait 1");
 
-		GameData.GetInstance.user.grade = 1;
-		GameData.GetInstance.user.gradePoint = 4;
-		GameData.GetInstance.seasonOffJson = new Dictionary<string, object> { { "reward", new Dictionary<string, object> { { "isn", 12 }, { "medal", 2 } } } };
-		LobbySceneManager.GetInstance.CheckOpenNotice();
-		Run("wait 5");
+		lock (Store.Lock)
+		{
+			hero.season = "200001";
+			hero.gradePoint = 4;
+		}
+		Restart();
+		Run("wait 2");
 		string badge = Run("show DialogParent/UserGradeInfo_Item(Clone)");
 		Assert.Contains("<grade_1>", badge);
 		Assert.Contains("point_1_bg", badge);
@@ -331,5 +343,8 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 		Assert.Equal(SceneControlManager.en_Lobby_status.openChatting, SceneControlManager.GetInstance.lobbyStatus);
 		Run(Back, "wait 1");
 		Assert.Equal(SceneControlManager.en_Lobby_status.main, SceneControlManager.GetInstance.lobbyStatus);
+		Run("tap MainLobbyUI/Button_Setting", "wait 1", "tap _settingDialog OnButtonDown_help", "wait 1", Back, "wait 1");
+		Assert.Contains("no active object", Run("show _settingDialog/tipPanel"));
+		Assert.Equal(SceneControlManager.en_Lobby_status.opensetting, SceneControlManager.GetInstance.lobbyStatus);
 	}
 }

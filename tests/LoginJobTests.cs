@@ -54,4 +54,27 @@ public class LoginJobTests : IClassFixture<ServerFixture>
 		Assert.Equal(nick, GameData.GetInstance.user.nickname);
 		Assert.Contains("== scene 5Lobby", PlayerDriver.Run("tap TouchToStart", "wait 3"));
 	}
+
+	[Fact]
+	public void Platform_account_logs_in_logs_out_in_the_settings_and_logs_in_again()
+	{
+		string an = (100000 + Environment.TickCount % 100000).ToString();
+		Environment.SetEnvironmentVariable("UNITY_ACCOUNT", an);
+		try
+		{
+			string nick = PlayerDriver.NewPlayer("Acct");
+			Assert.Equal(int.Parse(an), GameData.GetInstance.user.accountNO);
+			PlayerDriver.Run("tap ManagerGroup/TutorialManager OnButtonDown_Skip", "wait 1", "tap MainLobbyUI/Button_Setting", "wait 1",
+				"tap _settingDialog OnButtonDown_ConnectHighbrow", "tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)[1]");
+			Assert.Equal("", PlayerPrefs.GetString(GameData.GetInstance._tokenKey));
+			PlayerDriver.Run("wait 9");
+			Assert.Equal(PlayerDriver.Account(nick).token, PlayerPrefs.GetString(GameData.GetInstance._tokenKey));
+			Assert.Contains("== scene 5Lobby", PlayerDriver.Run("tap TouchToStart", "wait 3"));
+			Assert.Equal(nick, GameData.GetInstance.user.nickname);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("UNITY_ACCOUNT", null);
+		}
+	}
 }

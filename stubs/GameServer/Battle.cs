@@ -187,11 +187,13 @@ namespace GameServer
 		{
 			bool iw = Bool(p, "iw");
 			int csn = I(p, "csn", -1);
+			int add = (iw ? 20 : 10) / (mode == 1 ? 2 : 1);
 			if (csn >= 0 && csn < 4)
 			{
 				if (iw) a.wins[csn]++; else a.losses[csn]++;
-				a.charExp[csn] += iw ? 2 : 1;
-				if (a.charExp[csn] >= a.charLevel[csn] * 2 + 4 && a.charLevel[csn] < 20) { a.charExp[csn] = 0; a.charLevel[csn]++; }
+				a.charExp[csn] += add;
+				while (a.charLevel[csn] < 20 && a.charExp[csn] >= a.charLevel[csn] * 2 + 4) a.charExp[csn] -= a.charLevel[csn]++ * 2 + 4;
+				if (a.charLevel[csn] == 20) a.charExp[csn] = 44;
 			}
 			if (p.TryGetValue("mission", out object ml) && ml is List<object> list)
 				foreach (var o in list.OfType<Dictionary<string, object>>())
@@ -201,7 +203,6 @@ namespace GameServer
 					m.prog = Math.Max(m.prog, I(o, "prog"));
 					if (m.prog >= Store.Need(m.no)) { m.state = 1; Store.Reward(a, m.no); }
 				}
-			int add = (iw ? 20 : 10) / (mode == 1 ? 2 : 1);
 			a.exp += add;
 			while (a.exp >= a.level * 100) { a.exp -= a.level * 100; a.level++; }
 			int grade = a.Grade;

@@ -148,7 +148,7 @@ namespace GameServer
 						return Msg(cmd, 0, O("fr", list.Where(x => x.f != null).Select(x =>
 						{
 							var row = FriendRow(acc, x.f);
-							row["expire"] = Math.Max(0, (int)(x.t.AddDays(7) - DateTime.Now).TotalSeconds);
+							row["expire"] = Math.Max(0, (int)(x.t.AddDays(1) - DateTime.Now).TotalSeconds);
 							return (object)row;
 						}).ToList()));
 					}
@@ -372,7 +372,7 @@ namespace GameServer
 			{
 				case 1: case 13: r["cards"] = Give(Store.RandomCards(m.cnt)); break;
 				case 2: r["cards"] = Give(Store.RandomCards(5 * m.cnt)); break;
-				case 3: acc.dia += m.cnt; break;
+				case 3: acc.dia += m.cnt; acc.diaSeen += m.cnt; break;
 				case 4: acc.gold += m.cnt; break;
 				case 5: acc.gold += 100 * m.cnt; r["cards"] = Give(Store.RandomCards(m.cnt)); break;
 				case 12: acc.medal += m.cnt; acc.userClass = Math.Min(50, 1 + acc.medal / 10); r["Class"] = acc.userClass; break;
@@ -394,7 +394,7 @@ namespace GameServer
 			var sorted = Store.Accounts.Values.OrderByDescending(x => weekly ? x.weekPoint : x.gradePoint).ThenBy(x => x.usn).ToList();
 			var rows = sorted.Skip(sr - 1).Take(er - sr + 1).Select(x => (object)string.Join(";",
 				Rank(x, weekly), x.nick, weekly ? x.weekPoint : x.gradePoint, x.level, x.userClass, x.pic, x.usn)).ToList();
-			return Msg("tr", 0, O("user", Rank(acc, weekly), "userMedal", acc.medal, "type", weekly ? 1 : 2, "rank", rows));
+			return Msg("tr", 0, O("user", Rank(acc, weekly), "userMedal", weekly ? acc.weekPoint : acc.gradePoint, "type", weekly ? 1 : 2, "rank", rows));
 		}
 
 		string SaveDeck(Dictionary<string, object> p)

@@ -19,6 +19,7 @@ public static partial class Scenes
 		{
 			Control_Popup_ResultGame r = g.AddComponent<Control_Popup_ResultGame>();
 			Button(r._commitButton, r, "OnButtonDown_Yes");
+			Button(r.quitButton, r, "MoveToLobboy");
 			Control_ClassResult c = r.classResultObj.AddComponent<Control_ClassResult>();
 			Button(c.CommitButton, c, "OnButtonDown_Commit");
 			Badge(c.userGradeObj.AddComponent<Control_UserGradeBadge>());

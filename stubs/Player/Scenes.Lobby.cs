@@ -126,6 +126,11 @@ public static partial class Scenes
 		GameObject code = Child(setting.CodeInput_Panel, "CodeInput");
 		code.AddComponent<UIInput>().label = setting.Input_code;
 		setting.Input_code.transform.parent = code.transform;
+		setting.tipPanel.SetActive(false);
+		TipControl tip = setting.tipPanel.AddComponent<TipControl>();
+		tip.textureTipArr = new UITexture[8];
+		for (int i = 0; i < 8; i++)
+			tip.textureTipArr[i] = Child(setting.tipPanel, "tip" + i).AddComponent<UITexture>();
 		lobby._settingDialog.SetActive(false);
 		MyInfos infos = lobby._myProfilePopup.AddComponent<MyInfos>();
 		Badge(infos._gradeBadge.AddComponent<Control_UserGradeBadge>());

@@ -35,8 +35,8 @@ public static partial class Scenes
 		GameObject main = GameObject.Find("MainLobbyUI");
 		LobbySceneManager lobby = main.GetComponent<LobbySceneManager>();
 		TutorialButton(main, "04_Battle_Button", "Background", () => lobby.OnButtonDown_Battle());
-		TutorialButton(main, "03_CardBookButton", "5_Background", () => Load(GameElements.en_scene.CardDeck));
-		TutorialButton(main, "01_ShopButton", "Background", () => Load(GameElements.en_scene.Shop));
+		TutorialButton(main, "03_CardBookButton", "5_Background", () => lobby.OnButtonDown_CardBook());
+		TutorialButton(main, "01_ShopButton", "Background", () => lobby.OnButtonDown_Shop());
 		TutorialButton(main, "MissionButton", "Background", () => lobby.OnButtonDown_Mission());
 		Child(GameObject.Find("3D_GameBoard"), "Next_Button");
 		Locks(main, "LobbyTutorialManager");
@@ -82,10 +82,5 @@ public static partial class Scenes
 		b.AddComponent<BoxCollider>();
 		b.AddComponent<UIButton>().onClick.Add(new EventDelegate(click));
 		Child(b, background).AddComponent<UISprite>();
-	}
-
-	static void Load(GameElements.en_scene scene)
-	{
-		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(scene));
 	}
 }

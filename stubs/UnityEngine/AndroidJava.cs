@@ -1,6 +1,7 @@
 // Stands in for the native Android bridge (AndroidJavaClass/AndroidJavaObject) that NativeManager calls.
-// Plays the phone's part: sign-in answers "guest", billing answers "unpaid" (both to the NativeManager
-// object, or the one holding NativeManager, on the next frame, as UnitySendMessage would), device queries give fixed strings, the rest does nothing.
+// Plays the phone's part: sign-in answers "guest" (or the platform account numbered by $UNITY_ACCOUNT), billing answers
+// "unpaid" (both to the NativeManager object, or the one holding NativeManager, on the next frame, as UnitySendMessage
+// would), device queries give fixed strings, the rest does nothing.
 using System;
 
 namespace UnityEngine
@@ -12,8 +13,9 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args)
 		{
 			string arg = args.Length > 0 ? Convert.ToString(args[0]) : "";
+			string an = Environment.GetEnvironmentVariable("UNITY_ACCOUNT");
 			if (methodName == "openHighbrow" && arg.Contains("openSignin"))
-				Answer("HighbrowResult", "{\"rs\":1}");
+				Answer("HighbrowResult", string.IsNullOrEmpty(an) ? "{\"rs\":1}" : "{\"rs\":0,\"an\":\"" + an + "\",\"sig\":\"stand-in-sig\",\"at\":\"stand-in-at\"}");
 			else if (methodName == "openMarket" || methodName == "PaymentRequest")
 				Answer("BillingError", "unpaid");
 		}
