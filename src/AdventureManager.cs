@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using MiniJSON;
 
 /// <summary>
-/// Adventure scene: asks the server for the player's adventure info (`ai`), shows it in the info
-/// panel, and goes back to the lobby.
+/// Adventure scene: shows the player's adventure info (`ai`) in the info panel, and goes back to
+/// the lobby.
 /// </summary>
 public class AdventureManager : Singleton<AdventureManager>
 {
@@ -35,33 +35,9 @@ public class AdventureManager : Singleton<AdventureManager>
 
 	public InfoPanel AdventureInfoPanel;
 
-	void Awake()
-	{
-		instance = this;
-		if (AdventureInfoPanel == null)
-		{
-			GameObject panel = new GameObject("AdventureInfoPanel");
-			panel.transform.parent = transform;
-			AdventureInfoPanel = panel.AddComponent<InfoPanel>();
-			panel.SetActive(false);
-		}
-	}
-
-	void Start()
-	{
-		Singleton<SceneControlManager>.GetInstance.adventure_status = SceneControlManager.en_story_status.main;
-
-		Dictionary<string, object> packet = new Dictionary<string, object>();
-		packet.Add("cmd", "ai");
-		Singleton<NetworkManager>.GetInstance.compo_Lobby.Send(Json.Serialize(packet).ToString());
-	}
-
 	public void ReceiveAdventureInfo(string data)
 	{
 		Dictionary<string, object> dict = Json.Deserialize(data) as Dictionary<string, object>;
-		if (dict == null || !dict.ContainsKey("param") || System.Convert.ToInt32(dict["rs"]) != 0)
-			return;
-
 		AdventureInfoPanel.Show(dict["param"] as Dictionary<string, object>);
 	}
 

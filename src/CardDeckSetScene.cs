@@ -192,13 +192,13 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 		_wholeCardinfo = string.Empty;
 		// Owned cards and default cards are joined into one string. The comma goes in only when
 		// the owned part has text and is not a single space. For example "12,12,40" plus "7" gives
-		// "12,12,40,7".
+		// "12,12,40,7". Default cards cannot be disassembled, so that mode joins none.
 		if (Singleton<GameData>.GetInstance.cards._allCard.Trim().Length > 0 )
 		{
 			_wholeCardinfo = Singleton<GameData>.GetInstance.cards._allCard;
 		}
 		
-		if (Singleton<GameData>.GetInstance.cards._defaultCard.Length > 0 )
+		if (Singleton<GameData>.GetInstance.cards._defaultCard.Length > 0 && Singleton<DeckUIAniManager>.GetInstance.bBookEditMode != DeckUIAniManager.BookMode.DISASSEMBLE)
 		{
 			if (Singleton<GameData>.GetInstance.cards._allCard.Length > 0 && Singleton<GameData>.GetInstance.cards._allCard != " ")
 			{
@@ -2194,7 +2194,7 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 
 	/// <summary>
 	/// Server reply to the "sd" save: 0 stores the name and cards locally and makes this the main
-	/// deck, 2 shows a failure. The block stays up until a dialog button is pressed.
+	/// deck, any other result shows a failure. The block stays up until a dialog button is pressed.
 	/// </summary>
 	public void DeckSaveResult(int result)
 	{

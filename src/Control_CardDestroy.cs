@@ -846,11 +846,13 @@ public class Control_CardDestroy : MonoBehaviour {
 			for(int j=0;j <= 3; j++)
 			{
 				CardInfo temp = Singleton<CardDeckSetScene>.GetInstance.FindAllCardinfo( removeSeqList[i].Seq );
-				// Two or more copies still left means no deck check is needed for this card.
-				if(temp.Cnt >= 2) continue;
+				int spare = temp.Cnt + System.Array.FindAll(Singleton<GameData>.GetInstance.cards._defaultCard.Split(','), s => s == temp._seq.ToString()).Length;
+				// Two or more copies still left, starter copies included, means no deck check is needed
+				// for this card.
+				if(spare >= 2) continue;
 
 				// 현재 테이머의 카드 갯수 중 분해 하려는 카드 수가 많으면 삭제 불가.
-				if(!CardContainDeck(j, removeSeqList[i], temp.Cnt))
+				if(!CardContainDeck(j, removeSeqList[i], spare))
 				{
 					bCheck = true;
 					break;

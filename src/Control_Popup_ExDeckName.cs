@@ -16,16 +16,6 @@ public class Control_Popup_ExDeckName : MonoBehaviour
 	public void OnButtonDown_Confirm()
 	{
 		string _name = InputDeckName.value.Trim();
-
-		// Same limit as CardDeckInfoGroup.CheckEnableDeckName: 1 to 14 characters.
-		if (_name.Length < 1 || _name.Length > 14)
-		{
-			CustomDialog _dialog = Singleton<DialogManager>.GetInstance.CreateDialog(
-				Singleton<LocalizationManager>.GetInstance.GetLanguageValue("NoticeTitle"), Singleton<LocalizationManager>.GetInstance.GetLanguageValue("Maximum8"), false);
-			_dialog.AddButton(Singleton<LocalizationManager>.GetInstance.GetLanguageValue("BtnConfirm"), ButtonColorType.GRAY);
-			return;
-		}
-
 		Singleton<CardDeckSetScene>.GetInstance.pCardDeckInfoGroup.TxtDeckName.text = _name;
 		ClosePopup();
 	}

@@ -232,7 +232,7 @@ public class Control_TamerSelect : MonoBehaviour {
 		// modes unlock later, in AniFinish.
 		if(Singleton<DeckUIAniManager>.GetInstance.bBookEditMode == BookMode.DISASSEMBLE)
 		{
-			Singleton<CardDeckSetScene>.GetInstance.pmydeckCardSortList.SetDisassembleCardList();
+			Singleton<CardDeckSetScene>.GetInstance.InitializeCardDeck();
 			_isAniNow									= false;
 		}
 		else if(Singleton<DeckUIAniManager>.GetInstance.bBookEditMode == BookMode.MANUFACTURE)

@@ -518,13 +518,9 @@ public partial class DeckUIAniManager : Singleton<DeckUIAniManager> {
 		// button's enabled state is checked again before the main screen comes back.
 		DisassembleCheck();
 		
-		// In DISASSEMBLE mode the stored mode is left as it is, and the scene restores the
-		// original deck list. MANUFACTURE resets to BOOK and shows both mode buttons again.
-		if(bBookEditMode == BookMode.DISASSEMBLE) {
-
-			Singleton<CardDeckSetScene>.GetInstance.BackToOriginDeckList();
-
-		} else if(bBookEditMode == BookMode.MANUFACTURE) {
+		// Both modes fill the book with a list of their own, so leaving either resets to BOOK,
+		// shows both mode buttons again and rebuilds the book.
+		if(bBookEditMode == BookMode.DISASSEMBLE || bBookEditMode == BookMode.MANUFACTURE) {
 			bBookEditMode = BookMode.BOOK;
 			button_AssembleMode.SetActive(true);
 			button_DisassembleMode.SetActive(true);

@@ -24,9 +24,9 @@ public class GameElements {
     public enum en_language { Korean, English };
 
 	/// <summary>
-	/// VideoAd request states: check asks the server for the reward state, reward claims it.
+	/// VideoAd request state: check asks the server for the reward state.
 	/// </summary>
-	public enum en_video_ad_status { check = 0, reward = 1 }
+	public enum en_video_ad_status { check = 0 }
 
 	/// <summary>
 	/// user.tutorial from TurnEnd on means the tutorial is over.

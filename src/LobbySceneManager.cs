@@ -40,8 +40,6 @@ public class LobbySceneManager : Singleton<LobbySceneManager>
 
 	void Start()
 	{
-		if (pSceneChangeManager == null && GameObject.Find("SceneChangeManager") != null)
-			pSceneChangeManager = GameObject.Find("SceneChangeManager").GetComponent<SceneChangeManager>();
 		Singleton<SceneControlManager>.GetInstance.lobbyStatus = SceneControlManager.en_Lobby_status.main;
 		Singleton<SceneControlManager>.GetInstance.bAniScalePopup = false;
 

@@ -88,34 +88,9 @@ public class NetworkManager_Lobby : Singleton<NetworkManager_Lobby>
 			if (cmd != null && !cmd.Equals("pong") && LobbyCommandLib.dic_LobbyCommand.TryGetValue(cmd, out dg))
 			{
 				isNextDo = false;
-				StartCoroutine(RunCommand((IEnumerator)dg.DynamicInvoke(new object[] {getData})));
+				StartCoroutine((IEnumerator)dg.DynamicInvoke(new object[] {getData}));
 			}
 			yield return null;
-		}
-	}
-
-	/// <summary>
-	/// A handler that fails part way releases the queue instead of holding it for good.
-	/// </summary>
-	private IEnumerator RunCommand(IEnumerator handler)
-	{
-		while (true)
-		{
-			object current;
-			try
-			{
-				if (!handler.MoveNext()) {
-					yield break;
-				}
-				current = handler.Current;
-			}
-			catch (Exception e)
-			{
-				UnityEngine.Debug.LogException(e);
-				isNextDo = true;
-				yield break;
-			}
-			yield return current;
 		}
 	}
 
@@ -212,7 +187,7 @@ public class NetworkManager_Lobby : Singleton<NetworkManager_Lobby>
 	{
 		Dictionary<string, object> obj = Json.Deserialize(json) as Dictionary<string, object>;
 
-		if (obj != null && obj.ContainsKey(key) && obj[key] != null) {
+		if (obj.ContainsKey(key)) {
 			return obj[key].ToString();
 		} else {
 			return null;

@@ -62,7 +62,7 @@ public class ShopUI : Singleton<ShopUI>
 		send_data.Add("cmd", "shop");
 		Singleton<NetworkManager>.GetInstance.compo_Lobby.Send(Json.Serialize(send_data));
 
-		if (Singleton<GameData>.GetInstance.user.tutorial < 5)
+		if (Singleton<GameData>.GetInstance.user.tutorial == 3)
 		{
 			Singleton<TutorialManager>.GetInstance.tutoUtilCpmpo.tuto_scene = TutorialUtil.en_tuto_scene.shop;
 			Singleton<TutorialManager>.GetInstance.tutoUICpmpo.InitTutoriaUI();

@@ -274,13 +274,13 @@ public class TurnManager : Singleton<TurnManager>
 	{
 		if (!isSatisfiesMinimumActive)
 		{
-			if (_turnPlayer == BattleManager.en_tamer.myTamer && BattleBoard._myHandZone.Count > 0)
+			if (_turnPlayer == BattleManager.en_tamer.myTamer)
 			{
 				BattleBoard.en_zoneIndex selectCardZone = BattleBoard.en_zoneIndex.ZoneMyHand;
 				int selectCardIndex = GameData.random.Next(0, BattleBoard._myHandZone.Count);
 				yield return StartCoroutine(Singleton<BattleManager>.GetInstance.ReturnCard(selectCardZone, selectCardIndex));
 			}
-			else if (_turnPlayer == BattleManager.en_tamer.opponentTamer && BattleBoard._opponentHandZone.Count > 0)
+			else if (_turnPlayer == BattleManager.en_tamer.opponentTamer)
 			{
 				BattleBoard.en_zoneIndex selectCardZone = BattleBoard.en_zoneIndex.ZoneOpHand;
 				int selectCardIndex = GameData.random.Next(0, BattleBoard._opponentHandZone.Count);

@@ -19,7 +19,7 @@ public class WrapperList : MonoBehaviour {
         _index = myEnum;
         if (_index != BattleBoard.en_zoneIndex.none)
         {
-            // Relies on enum order: every zone declared before opponentDeck belongs to this
+            // Relies on enum order: every zone declared before ZoneOpDeck belongs to this
             // player, every later one to the opponent.
             if (_index < BattleBoard.en_zoneIndex.ZoneOpDeck)
                 _owner = BattleManager.en_tamer.myTamer;

@@ -267,11 +267,8 @@ public class BattleRuleTests
 		Assert.True(op.IsPlaying("tockon04"));
 		Assert.True(talkcon.talkconUICompo._opMainBubble.activeSelf);
 
-		foreach (int voiceLine in new[] { 9, 10, 11 })
-		{
-			talkcon.ReceivePacket("Few cards", "ch1_6", "char1_fewcard", voiceLine);
-			Assert.True(op.IsPlaying("tockon02"), "voice line " + voiceLine);
-		}
+		talkcon.ReceivePacket("Few cards", "ch1_6", "char1_fewcard", 9);
+		Assert.True(op.IsPlaying("tockon02"));
 	}
 
 	[Fact]

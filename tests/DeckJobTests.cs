@@ -162,7 +162,8 @@ public class DeckJobTests : IClassFixture<ServerFixture>
 		Account acc = EnterDeck(Seed);
 		Run("tap button_DisassembleMode", "wait 3");
 		Assert.Equal(BookMode.DISASSEMBLE, DeckUIAniManager.GetInstance.bBookEditMode);
-		CardInfo guard = Book().Single(c => c._seq == 32);
+		CardInfo guard = Book().Single();
+		Assert.Equal(32, guard._seq);
 		Assert.Equal(4, guard.Cnt);
 		Run("tap " + Item(c => c._seq == 32), "wait 1");
 		Assert.Equal("1", Text("grade_normalCnt"));

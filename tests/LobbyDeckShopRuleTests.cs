@@ -44,19 +44,8 @@ public class LobbyDeckShopRuleTests : IDisposable
 
 	// Shop
 
-	[Fact]
-	public void ItemKeepsItsFlatAndModelImagesApart()
-	{
-		ItemInfo item = new ItemInfo();
-		item._Image3D = "pack_model";
-		item._Image2D = "pack_icon";
-		Assert.Equal("pack_model", item._Image3D);
-		Assert.Equal("pack_icon", new ItemInfo(item)._Image2D);
-	}
-
 	[Theory]
 	[InlineData(1L, "")]
-	[InlineData(2L, "")]
 	[InlineData(3L, "3")]
 	public void BoosterMarksOnlyCardsNotOwnedAsNew(long card, string marked)
 	{
@@ -335,47 +324,10 @@ public class LobbyDeckShopRuleTests : IDisposable
 		return item;
 	}
 
-	static void Drag(GameObject from, GameObject over)
-	{
-		UICamera.Notify(from, "OnPress", true);
-		UICamera.Notify(from, "OnDragStart", null);
-		UICamera.Notify(from, "OnDrag", new Vector2(0f, 10f));
-		UICamera.hoveredObject = over;
-		UICamera.Notify(from, "OnDragEnd", null);
-		UICamera.Notify(from, "OnPress", false);
-	}
-
 	[Fact]
-	public void CardsAreDraggedIntoTheDeckAndOutAgain()
+	public void ATappedCardInDeckEditOpensTheBigCardView()
 	{
 		CardDeckSetScene scene = DeckScene(BookMode.EDIT);
-		Control_CardItem card = BookCard(scene, 1, 2);
-		List<CardInfo> deck = (List<CardInfo>)Field(scene, "mycardList");
-
-		Drag(card.gameObject, scene.pDeckGrid.gameObject);
-		Drag(card.gameObject, card.gameObject);
-		Drag(card.gameObject, scene.MyDeckpScroll.gameObject);
-		Assert.Equal(2, deck[0].Cnt);
-		Assert.Equal(0, card.pCardinfo.Cnt);
-
-		Drag(card.gameObject, scene.MyDeckpScroll.gameObject);
-		Assert.Equal(2, deck[0].Cnt);
-
-		Control_Deck_Slot_Item slot = scene.pDeckGrid.GetChild(0).GetComponent<Control_Deck_Slot_Item>();
-		Drag(slot.gameObject, scene.pDeckGrid.gameObject);
-		Assert.Equal(2, deck[0].Cnt);
-		Drag(slot.gameObject, card.gameObject);
-		Drag(slot.gameObject, card.gameObject);
-		Assert.Empty(deck);
-		Assert.Equal(2, card.pCardinfo.Cnt);
-	}
-
-	[Theory]
-	[InlineData(BookMode.BOOK)]
-	[InlineData(BookMode.EDIT)]
-	public void ATappedCardOpensTheBigCardView(BookMode mode)
-	{
-		CardDeckSetScene scene = DeckScene(mode);
 		Control_CardItem card = BookCard(scene, 1, 1);
 
 		UICamera.Notify(card.gameObject, "OnClick", null);

@@ -36,10 +36,13 @@ public class LoginJobTests : IClassFixture<ServerFixture>
 		PlayerDriver.Run("tap Prologue/Button_Skip", "wait 5");
 		Assert.True(LoginManager.GetInstance.profilePanel.activeInHierarchy);
 
-		string refused = PlayerDriver.Run("type profilePanel/Label_NickName A", "tap profilePanel/Button_Register", "wait 1", "show DialogParent");
-		Assert.Contains("_msg", refused);
-		PlayerDriver.Run("tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)", "wait 1");
-		Assert.Equal(0, Store.Accounts.Values.Count(a => a.nick == "A"));
+		foreach (string bad in new[] { "A", "a b" })
+		{
+			string refused = PlayerDriver.Run("type profilePanel/Label_NickName " + bad, "tap profilePanel/Button_Register", "wait 1", "show DialogParent");
+			Assert.Contains("_msg", refused);
+			PlayerDriver.Run("tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)", "wait 1");
+			Assert.Equal(0, Store.Accounts.Values.Count(a => a.nick == bad));
+		}
 
 		string nick = "Login" + Environment.TickCount % 100000;
 		PlayerDriver.Run("type profilePanel/Label_NickName " + nick, "tap profilePanel/Button_Register", "wait 8");
@@ -47,6 +50,11 @@ public class LoginJobTests : IClassFixture<ServerFixture>
 		Assert.Equal(token, PlayerDriver.Account(nick).token);
 		Assert.Contains("== scene 5Lobby", PlayerDriver.Run("tap TouchToStart", "wait 3"));
 		Assert.Equal(nick, GameData.GetInstance.user.nickname);
+		GameServer.Account acc = PlayerDriver.Account(nick);
+		User user = GameData.GetInstance.user;
+		Deck deck = GameData.GetInstance.characterList[2].deckList[0];
+		Assert.Equal(new object[] { acc.usn, acc.level, acc.tutorial, acc.userClass, acc.Grade, Store.DefaultCards, acc.decks[2][0].no, acc.decks[2][0].card },
+			new object[] { user.usn, user.level, user.tutorial, user.userClass, user.grade, GameData.GetInstance.cards._defaultCard, deck.deckNo, deck.card });
 
 		PlayerDriver.Start(false);
 		PlayerDriver.Run("wait 8");

@@ -30,7 +30,7 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 	{
 		Account acc = EnterShop();
 		string owned = GameData.GetInstance.cards._allCard;
-		Run("tap 02_ShopUI/pGrid/1_ShopItemSlot(Clone)", "tap _popup_Purchase/03_Button_purchase", "wait 5");
+		Run("tap 02_ShopUI/pGrid/1002_ShopItemSlot(Clone)", "tap _popup_Purchase/03_Button_purchase", "wait 5");
 		Assert.Equal(900, acc.gold);
 		Assert.Contains("_gold_txt \"900\"", Run("show 02_ShopUI/_gold_txt"));
 		Assert.Equal(5, acc.cards.Count);
@@ -51,7 +51,7 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 	public void Purchase_without_enough_diamonds_is_refused_with_its_dialog()
 	{
 		Account acc = EnterShop();
-		string screen = Run("tap 02_ShopUI/pGrid/4_ShopItemSlot(Clone)", "tap _popup_Purchase/03_Button_purchase", "wait 1", "show DialogParent");
+		string screen = Run("tap 02_ShopUI/pGrid/1004_ShopItemSlot(Clone)", "tap _popup_Purchase/03_Button_purchase", "wait 1", "show DialogParent");
 		Assert.Contains(LocalizationManager.GetInstance.GetLanguageValue("NotEnoughDia"), screen);
 		Assert.Equal(10, acc.dia);
 		Assert.Empty(acc.cards);
@@ -63,7 +63,7 @@ public class ShopJobTests : IClassFixture<ServerFixture>
 	public void Money_purchase_of_diamonds_is_refused_by_the_billing()
 	{
 		Account acc = EnterShop();
-		Run("tap Button_GemGold", "tap 02_ShopUI/pGrid/10_ShopItemSlot(Clone)", "tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)[1]", "wait 2");
+		Run("tap Button_GemGold", "tap 02_ShopUI/pGrid/2001_ShopItemSlot(Clone)", "tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)[1]", "wait 2");
 		Assert.NotNull(acc.payload);
 		Assert.Contains(LocalizationManager.GetInstance.GetLanguageValue("FailPurcase"), Run("show DialogParent"));
 		Assert.Equal(10, acc.dia);

@@ -180,11 +180,12 @@ public class TutorialJobTests : IClassFixture<ServerFixture>
 		Run("tap MainLobbyUI/01_ShopButton", "wait 5");
 		Assert.Equal("8Shop", Application.loadedLevelName);
 		Host(404, "Card packs hold new cards.");
+		Assert.False(Unlocked("02_ShopUI/pGrid/1001_ShopItemSlot(Clone)"));
 		Run(Screen, "wait 2");
 		Host(405, "Let's buy one.");
 		Run(Screen, "wait 2");
 		Assert.Equal(406, Tuto.currentTuto_index);
-		Run("tap 02_ShopUI/pGrid/1_ShopItemSlot(Clone)", "wait 2");
+		Run("tap 02_ShopUI/pGrid/1002_ShopItemSlot(Clone)", "wait 2");
 		Assert.Equal(407, Tuto.currentTuto_index);
 		Run("tap _popup_Purchase/03_Button_purchase", "wait 5");
 		Host(408, "Open your card pack.");

@@ -258,8 +258,6 @@ namespace GameServer
 						}
 						return Msg(cmd, 0, O("ADstate", acc.adViews < Store.AdsPerDay ? 0 : 1));
 					}
-				case "ai":
-					return Msg(cmd, 0, O("usn", acc.usn, "level", acc.level, "tutorial", acc.tutorial, "wins", acc.wins.Sum(), "losses", acc.losses.Sum()));
 				case "clientLog": return null;
 			}
 			return null;

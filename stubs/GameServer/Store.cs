@@ -78,11 +78,11 @@ namespace GameServer
 		public class Item { public int ssn, tab, price, packs, payType; public string name; }
 		public static readonly List<Item> Shop = new List<Item>
 		{
-			new Item { ssn = 1, tab = 0, name = "Booster Pack", price = 100, packs = 1, payType = 1 },
-			new Item { ssn = 2, tab = 0, name = "Booster Pack x5", price = 450, packs = 5, payType = 1 },
-			new Item { ssn = 3, tab = 0, name = "Booster Pack", price = 10, packs = 1, payType = 2 },
-			new Item { ssn = 4, tab = 0, name = "Booster Pack x5", price = 45, packs = 5, payType = 2 },
-			new Item { ssn = 10, tab = 2, name = "Diamond 100", price = 10, packs = 100, payType = 3 },
+			new Item { ssn = 1002, tab = 0, name = "Booster Pack", price = 100, packs = 1, payType = 1 },
+			new Item { ssn = 1003, tab = 0, name = "Booster Pack x5", price = 450, packs = 5, payType = 1 },
+			new Item { ssn = 1001, tab = 0, name = "Booster Pack", price = 10, packs = 1, payType = 2 },
+			new Item { ssn = 1004, tab = 0, name = "Booster Pack x5", price = 45, packs = 5, payType = 2 },
+			new Item { ssn = 2001, tab = 2, name = "Diamond 100", price = 10, packs = 100, payType = 3 },
 		};
 
 		public static readonly Dictionary<int, int[]> CardInfo = new Dictionary<int, int[]>();

@@ -37,8 +37,6 @@ public static class NGUITools
 	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
 
 	public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
-
-	public static void MarkParentAsChanged(GameObject go) { }
 }
 
 public static class NGUIMath

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIScrollView: moves its panel's content on drag, reset and absolute moves.
+// Stand-in for NGUI's UIScrollView: moves its panel's content on drag and reset.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -59,11 +59,6 @@ public class UIScrollView : MonoBehaviour
 		co.x -= relative.x;
 		co.y -= relative.y;
 		panel.clipOffset = co;
-	}
-
-	public void MoveAbsolute(Vector3 absolute)
-	{
-		MoveRelative(transform.InverseTransformPoint(absolute) - transform.InverseTransformPoint(Vector3.zero));
 	}
 
 	public void Press(bool pressed)

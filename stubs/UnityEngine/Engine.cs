@@ -17,7 +17,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour owner;
 			public string method;
-			public float at, rate;
+			public float at;
 		}
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -742,9 +742,9 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour mb, string method, float time)
 		{
-			invokes.Add(new Invocation { owner = mb, method = method, at = Time.time + time, rate = rate });
+			invokes.Add(new Invocation { owner = mb, method = method, at = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -753,10 +753,7 @@ namespace UnityEngine
 			{
 				if (!invokes.Contains(inv) || Time.time < inv.at)
 					continue;
-				if (inv.rate > 0f)
-					inv.at += inv.rate;
-				else
-					invokes.Remove(inv);
+				invokes.Remove(inv);
 				if (inv.owner)
 					CallByName(inv.owner, inv.method, null, false);
 			}

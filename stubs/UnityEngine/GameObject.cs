@@ -164,12 +164,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) { return Engine.FindGameObject(name); }
 
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.objects.FindAll(g => !g.destroyed && g.tagName == tag && g.activeInHierarchy).ToArray();
