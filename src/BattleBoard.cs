@@ -218,7 +218,7 @@ public class BattleBoard : Singleton<BattleBoard> {
 		FadeInOutMainLight(lightOn);
 		// In the tutorial the opponent tamer's highlight also lights the object with this name,
 		// which is removed again afterwards so the caller's list is left as it was.
-		if(Singleton<GameData>.GetInstance.user.tutorial<5 && creatureList.Contains(Singleton<BattleManager>.GetInstance.tamer_op))
+		if(Singleton<GameData>.GetInstance.user.tutorial<5 && creatureList.Contains(Singleton<BattleManager>.GetInstance.tamer_op) && GameObject.Find("Creature_00042_0_prefab(Clone)") != null)
 		{
 			// 오골몬을 체크리스트에 추가해준다.
 			creatureList.Add(GameObject.Find("Creature_00042_0_prefab(Clone)")) ;

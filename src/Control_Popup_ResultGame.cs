@@ -865,7 +865,7 @@ public class Control_Popup_ResultGame : MonoBehaviour {
 
 							StartCoroutine(Singleton<AudioManager>.GetInstance.SetAudioClip("Effect_LevelUp", 0.001f, 1.0f));
 
-							tamerNeedExpAmount_txt.text = ((Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].level * 2) + 4).ToString();
+							tamerNeedExpAmount_txt.text = ((Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].level + 1) * 2 + 4).ToString();
 
 							tamerLv_txt.text = (Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].level + 1).ToString();
 							tamerFilledExp_img.fillAmount = 0;

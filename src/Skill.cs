@@ -402,7 +402,7 @@ public class Skill : MonoBehaviour
         if (target.CompareTag("card"))
         {
 			Card targetCompo = target.GetComponent<Card>();
-            if (targetCompo.information[0].type == CardElements.en_type.dragon)
+            if (targetCompo.information[0].type == CardElements.en_type.dragon && targetCompo.evolutionPhase + 1 < targetCompo.information.Length)
             {
 				if (targetCompo._evolutionCondition != null)
 					yield return StartCoroutine(targetCompo._evolutionCondition.DestroyCondition());
@@ -426,7 +426,7 @@ public class Skill : MonoBehaviour
 			AudioManager.GetInstance.StartCoroutine(AudioManager.GetInstance.SetAudioClip("15_Metamorphosis"));
 			Card targetCompo = targetCard.GetComponent<Card>();
            	List<string[]> creature = AssetManager.GetInstance._cardDictionary[targetCompo.information[0].seq];
-			yield return StartCoroutine(_cardComponent.ReMakeCard(creature));
+			yield return _cardComponent.StartCoroutine(_cardComponent.ReMakeCard(creature));
 		}
 
 		yield return null;

@@ -269,14 +269,39 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		Assert.Equal(attack + " " + hp, monster.creature_attack_point_UILabel.text + " " + monster.creature_health_point_UILabel.text);
 	}
 
+	static Skill Cast(int skill, GameObject caster, Card target)
+	{
+		Skill s = BattleUtils.GetInstance.MakeSkillObject(caster, AssetManager.GetInstance._skillDictionary[skill]);
+		s.StartCoroutine(s.Action(s._skill.action[0], target.gameObject));
+		return s;
+	}
+
 	[Fact]
-	public void Awaken_evolves_a_dragon_that_has_no_evolution_condition_yet()
+	public void Awaken_evolves_a_dragon_with_no_evolution_condition_and_leaves_one_at_its_last_stage_as_it_is()
 	{
 		PracticeTurn();
 		Card dragon = Play(c => c.information.Length > 1 && c.information[0].type == CardElements.en_type.dragon);
 		Assert.Null(dragon._evolutionCondition);
-		Skill awaken = BattleUtils.GetInstance.MakeSkillObject(BattleManager.GetInstance.tamer_my, AssetManager.GetInstance._skillDictionary[23]);
-		awaken.StartCoroutine(awaken.Action(awaken._skill.action[0], dragon.gameObject));
-		Assert.True(ServerFixture.Pump(() => dragon.evolutionPhase == 1 && dragon._evolutionCondition != null, 10));
+		int last = dragon.information.Length - 1;
+		for (int phase = 1; phase <= last; phase++)
+		{
+			Cast(23, BattleManager.GetInstance.tamer_my, dragon);
+			Assert.True(ServerFixture.Pump(() => dragon.evolutionPhase == phase && !dragon.isEvolutionShowing && (phase > 1 || dragon._evolutionCondition != null), 10));
+		}
+		int skills = dragon.skillList.Count;
+		Cast(23, BattleManager.GetInstance.tamer_my, dragon);
+		Run("wait 5");
+		Assert.Equal(last + " " + skills + " False", dragon.evolutionPhase + " " + dragon.skillList.Count + " " + dragon.isEvolutionShowing);
+	}
+
+	[Fact]
+	public void Shapeshift_makes_its_creature_a_copy_of_the_target_with_the_copy_s_models()
+	{
+		PracticeTurn();
+		Card shifter = Play(c => c.GetIsCreature() && c.information.Length == 1);
+		Card target = Play(c => c.GetIsCreature() && c.information.Length > 1 && !BattleBoard._myBattleZone._zone.Contains(c.gameObject));
+		shifter.skillList.Add(Cast(24, shifter.gameObject, target));
+		Assert.True(ServerFixture.Pump(() => shifter.creature3D.Length == target.information.Length && shifter.creature3D.All(m => m != null), 10));
+		Assert.Equal(target.information[0].seq, shifter.GetSequence());
 	}
 }

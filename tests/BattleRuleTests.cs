@@ -212,6 +212,16 @@ public class BattleRuleTests
 		Assert.Contains(op.gameObject, BattleData.finishExtinctionList);
 	}
 
+	[Fact]
+	public void In_the_tutorial_the_enemy_tamer_is_lit_without_the_tutorial_creature_on_the_board()
+	{
+		GameData.GetInstance.user.tutorial = 4;
+		List<GameObject> lit = new List<GameObject> { battle.tamer_op };
+		BattleBoard.GetInstance.ChangeMainLight(true, lit);
+		Assert.Equal(LayerMask.NameToLayer("HighLightLayer"), battle.tamer_op.layer);
+		Assert.Equal(new[] { battle.tamer_op }, lit);
+	}
+
 	Control_Popup_ResultGame ResultOf(int level, int exp, int award)
 	{
 		GameData data = GameData.GetInstance;

@@ -78,6 +78,9 @@ public static class Program
 		switch (cmd)
 		{
 		case "tap":
+			Collider[] colliders = go.GetComponents<Collider>();
+			if (colliders.Length > 0 && !colliders[0].enabled)
+				break;
 			Touching(go);
 			if (a2 != null)
 				go.SendMessage(a2, Arg(go, a2, w.Count > 3 ? string.Join(" ", w.Skip(3)) : null));

@@ -150,6 +150,7 @@ public static partial class Scenes
 			selection._checkSelectCard[i] = b.AddComponent<UIToggle>();
 		}
 		Button(selection._ConfirmButton, selection, "OnClickConfirmButton");
+		selection._ConfirmButton.AddComponent<BoxCollider>().enabled = false;
 		TalkconUI talkUI = GameObject.Find("Talkon").AddComponent<TalkconUI>();
 		talkUI.talkconDataCompo = talkUI.gameObject.AddComponent<TalkconData>();
 		foreach (GameObject bubble in new[] { talkUI._myMainBubble, talkUI._opMainBubble })
