@@ -197,7 +197,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		lock (Store.Lock)
 		{
 			acc.missions.RemoveAll(m => m.no == 0);
-			acc.missions.Insert(0, new GameServer.Mission { no = 0, prog = 2, seen = true });
+			acc.missions[0] = new GameServer.Mission { no = 0, prog = 2, seen = true };
 		}
 		Run("tap ManagerGroup/MissionManager RequestMission", "wait 2");
 		Practice();
