@@ -199,7 +199,8 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 			acc.missions.RemoveAll(m => m.no == 0);
 			acc.missions[0] = new GameServer.Mission { no = 0, prog = 2, seen = true };
 		}
-		Run("tap ManagerGroup/MissionManager RequestMission", "wait 2");
+		Run("tap ManagerGroup/MissionManager RequestMission");
+		Assert.True(ServerFixture.Pump(() => MissionManager.GetInstance.MissionList.Any(m => m.MissionIdx == 0 && m.CurCnt == 2)));
 		Practice();
 		Run("tap TalkconObj OnclickTamer", "wait 1", "tap Talkon/_subTalkonGroup/bubble1/background", "wait 1");
 		Assert.Equal(TalkconUI.FindObjectOfType<TalkconData>().talkonText[1], Text("Talkon/_myMainBubble/text"));
@@ -215,11 +216,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 
 		Run("tap TurnManager/_battleExitButton", "wait 1", GiveUp);
 		Assert.True(ServerFixture.Pump(ResultShown, 20));
-		lock (Store.Lock)
-		{
-			Assert.Equal(1, acc.losses.Sum());
-			Assert.Equal(1, acc.missions.Single(m => m.no == 0).state);
-		}
+		Assert.True(ServerFixture.Pump(() => { lock (Store.Lock) return acc.losses.Sum() == 1 && acc.missions.Single(m => m.no == 0).state == 1; }, 5));
 		Run("wait 30 DialogParent/Popup_ResultGame(Clone)/_commitButton", "tap DialogParent/Popup_ResultGame(Clone)/_commitButton",
 			"wait 30 DialogParent/Popup_ResultGame(Clone)/quitButton", "tap DialogParent/Popup_ResultGame(Clone)/quitButton", "wait 8");
 		Assert.Equal("5Lobby", Application.loadedLevelName);

@@ -79,7 +79,7 @@ public static class Program
 		{
 		case "tap":
 			Collider[] colliders = go.GetComponents<Collider>();
-			if (colliders.Length > 0 && !colliders[0].enabled)
+			if (colliders.Length > 0 && !colliders[0].enabled || Covered(go))
 				break;
 			Touching(go);
 			if (a2 != null)
@@ -181,6 +181,24 @@ public static class Program
 	}
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	// NGUI hands a touch to the topmost collider: an open pack popup's full-screen colliders (its own or its block
+	// modal's) take the touches meant for what lies beside it under the same parent.
+	static bool Covered(GameObject go)
+	{
+		foreach (Control_Popup_BoosterPackEffect p in UnityEngine.Object.FindObjectsOfType<Control_Popup_BoosterPackEffect>())
+			if (Within(go.transform, p.transform.parent) && !Within(go.transform, p.transform))
+				return true;
+		return false;
+	}
+
+	static bool Within(Transform t, Transform root)
+	{
+		for (; t != null; t = t.parent)
+			if (t == root)
+				return true;
+		return false;
+	}
 
 	static void Touching(GameObject go)
 	{
