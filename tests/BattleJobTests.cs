@@ -123,6 +123,13 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		for (int turn = 0; turn < 10 && !attacked && ServerFixture.Pump(() => MyTurn() || ResultShown(), 30) && !ResultShown(); turn++)
 		{
 			Run("wait 2");
+			// A creature the turn's mana pays for, drawn from the deck, so the game never hangs on a hand of spells.
+			Card drawn = BattleBoard._myDeckZone._zone.Select(g => g.GetComponent<Card>()).FirstOrDefault(c => c.GetIsCreature() && c.currentCost <= int.Parse(me._thisTurn_Mana));
+			if (drawn != null)
+			{
+				ToHand(drawn);
+				BattleManager.GetInstance.drawHighlight.HandZoneHighLight();
+			}
 			Card card;
 			while ((card = BattleBoard._myHandZone._zone.Select(g => g.GetComponent<Card>()).FirstOrDefault(c => c.GetIsCreature() && BattleManager.GetInstance.drawHighlight._handzoneHighLight.Contains(c.gameObject))) != null)
 			{
@@ -199,6 +206,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 			acc.missions.RemoveAll(m => m.no == 0);
 			acc.missions[0] = new GameServer.Mission { no = 0, prog = 2, seen = true };
 		}
+		MissionManager.GetInstance.MissionList.Clear();
 		Run("tap ManagerGroup/MissionManager RequestMission");
 		Assert.True(ServerFixture.Pump(() => MissionManager.GetInstance.MissionList.Any(m => m.MissionIdx == 0 && m.CurCnt == 2)));
 		Practice();
