@@ -303,29 +303,27 @@ public class LobbySceneManager : Singleton<LobbySceneManager>
 
 	public void OnButtonDown_Battle()
 	{
-		if (!LockClick())
-			return;
-		if (Singleton<TutorialManager>.GetInstance._isTutorialPlay)
-			Singleton<TutorialManager>.GetInstance.tutoUICpmpo.InitTutoriaUI();
-		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_subScene.BattleSet));
+		LeaveLobby(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_subScene.BattleSet));
 	}
 
 	public void OnButtonDown_CardBook()
 	{
-		if (!LockClick())
-			return;
-		if (Singleton<TutorialManager>.GetInstance._isTutorialPlay)
-			Singleton<TutorialManager>.GetInstance.tutoUICpmpo.InitTutoriaUI();
-		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_scene.CardDeck));
+		LeaveLobby(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_scene.CardDeck));
 	}
 
 	public void OnButtonDown_Shop()
+	{
+		LeaveLobby(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_scene.Shop));
+	}
+
+	// The click lock and its sound, the tutorial's UI reset, then the scene load (which runs only when started).
+	private void LeaveLobby(IEnumerator load)
 	{
 		if (!LockClick())
 			return;
 		if (Singleton<TutorialManager>.GetInstance._isTutorialPlay)
 			Singleton<TutorialManager>.GetInstance.tutoUICpmpo.InitTutoriaUI();
-		Singleton<SceneControlManager>.GetInstance.StartCoroutine(Singleton<SceneControlManager>.GetInstance.LoadSceneLevel(GameElements.en_scene.Shop));
+		Singleton<SceneControlManager>.GetInstance.StartCoroutine(load);
 	}
 
 	/// <summary>
