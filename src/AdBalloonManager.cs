@@ -38,8 +38,15 @@ public class AdBalloonManager : MonoBehaviour
             {
                 resultCallback = result =>
                 {
-                    // Runs for every ad result.
-                    EndAds();
+                    // Grants the reward only when the video was watched to the end.
+                    if (result == ShowResult.Finished)
+                    {
+                        EndAds();
+                    }
+                    else
+                    {
+                        SetVisible(false);
+                    }
                 }
             });
         }
