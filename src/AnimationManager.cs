@@ -284,7 +284,7 @@ public class AnimationManager :  Singleton<AnimationManager> {
 		{
 			string[] attackTimeList = attackTime.Split(';');
 			string time = isAttackNo1?attackTimeList[0]:attackTimeList[1];
-			point = float.Parse(time);
+			point = float.Parse(time, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		return point;
 	}
