@@ -795,7 +795,7 @@ public class Card : MonoBehaviour
 			BattleBoard.CardInfo.transform.localScale = Vector3.one;
 			StartCoroutine(BattleBoard.CardInfo.GetComponent<Control_BigCardInfo>().Setdata(GetComponent<Card>(), GetComponent<Card>().evolutionPhase));
 		}
-		else
+		else if(BattleBoard.CardInfo != null)
 		{
 			StartCoroutine(BattleBoard.CardInfo.GetComponent<Control_BigCardInfo>().Setdata(GetComponent<Card>(), GetComponent<Card>().evolutionPhase));
 		}
@@ -938,6 +938,14 @@ public class Card : MonoBehaviour
 		
 		
 		//UI 설정
+		UISprite skillTextBG = Card_Tooltip.transform.FindChild("BG").GetComponent<UISprite>();
+		for(int i=skillTextTable.transform.childCount-1; i>=0; i--)
+		{
+			Transform oldSkillText = skillTextTable.transform.GetChild(i);
+			skillTextBG.height -= oldSkillText.FindChild("Spell").GetComponent<UILabel>().height + 10;
+			oldSkillText.gameObject.SetActive(false);
+			Destroy(oldSkillText.gameObject);
+		}
 		int activePoint = currentActivepoint;
 		InitCardUI();
 		RefreshStatsUI();
