@@ -147,7 +147,7 @@ public class CardBookManager : MonoBehaviour
         {
             // The comma is added only when owned cards came first, so the joined list never begins
             // with a separator. For example, "3,5" plus "7" gives "3,5,7".
-            if (Singleton<GameData>.GetInstance.cards._allCard.Length > 0)
+            if (Singleton<GameData>.GetInstance.cards._allCard != null && Singleton<GameData>.GetInstance.cards._allCard.Length > 0)
             {
                 _wholeCardinfo = _wholeCardinfo + "," + Singleton<GameData>.GetInstance.cards._defaultCard;
             }
@@ -901,6 +901,7 @@ public class CardBookManager : MonoBehaviour
         List<CardInfo> _tempCardInfo = new List<CardInfo>();
         _tempCardInfo = pmydeckCardSortList.SortByTamer(allcardList, _tempSTR);
         allcardFilterList.Clear();
+        allcardFilterList.AddRange(_tempCardInfo);
         _bAllRefresh = true;
         _deckPage = 1;
         StartCoroutine(CardRefresh());
