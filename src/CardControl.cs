@@ -236,6 +236,16 @@ public class CardControl : MonoBehaviour
 
         _arrowLineCompo.SetVisibleArrow( false );
 
+        if ( _isNeedSelectCard )
+        {
+            transform.FindChild( "02_Card_Front" ).gameObject.SetActive( true );
+
+            Singleton<BattleBoard>.GetInstance.ChangeMainLight( false, Singleton<BattleManager>.GetInstance.targetCardList );
+            Singleton<BattleManager>.GetInstance.drawHighlight.DisabledCreatureHighlight( gameObject );
+
+            _isNeedSelectCard = false;
+        }
+
         dropZone = currentHoverZone;
 
         if ( _target != null )
