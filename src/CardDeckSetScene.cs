@@ -267,7 +267,7 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 		cardlist_wholeCard = Singleton<GameData>.GetInstance.characterList[_editTamerIndex].deckList[strdeckidx].card.Trim();
 		
 		string[] cardIndex = null;
-		if( cardlist_wholeCard.Length > 0 )
+		if( cardlist_wholeCard.Length > 0 && cardlist_wholeCard != "null" )
 		{
 			cardlist_wholeCard = cardlist_wholeCard.Trim();
 			cardIndex = cardlist_wholeCard.Split(',');
