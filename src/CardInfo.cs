@@ -116,6 +116,8 @@ public class CardInfo {
         _spine = _cardinfo._spine;
 
         _image = _cardinfo._image;
+        _isCreature = _cardinfo._isCreature;
+        _material = _cardinfo._material;
 
         _limit = _cardinfo._limit;
         _comment = _cardinfo._comment;
