@@ -595,6 +595,7 @@ internal class ClientCommandProc : ClientCommandLib {
 
 		}
 
+		if(selectCard != null){
 		yield return StartCoroutine(BattleManager.GetInstance.ExtinctionProc(selectCard));
 
 
@@ -610,6 +611,7 @@ internal class ClientCommandProc : ClientCommandLib {
 
 		yield return StartCoroutine(BattleManager.GetInstance.GenerateEvolutionEvent(selectCard, EvolutionTable.en_condition.minionAttack, SkillTable.en_owner.both));
 		yield return StartCoroutine(BattleManager.GetInstance.ExtinctionProc(selectCard));
+		}
 
 		TurnManager.GetInstance.IsDoneActive();
 
@@ -1683,12 +1685,12 @@ internal class ClientCommandProc : ClientCommandLib {
 			}
 			
 			
-			if(status != 1) {
+			if(status != 1 && GameObject.Find("BattleSettingScene") != null) {
 				GameObject.Find("BattleSettingScene").GetComponent<Control_PopUp_CardBattleSetting>().HideModal();
 			}
 			
 		}
-		else {
+		else if(GameObject.Find("BattleSettingScene") != null) {
 			
 			GameObject.Find("BattleSettingScene").GetComponent<Control_PopUp_CardBattleSetting>().FailToBattleCancel();
 		}
