@@ -155,6 +155,7 @@ public class Control_BigCardInfo : MonoBehaviour
 		{
 			SetButtonColorInit();
 			_levelUpCondition.transform.parent.gameObject.SetActive(true);
+			button_meta01.SetActive(true);
 			HighlightButton(sub_seq);
 		}
 		else
