@@ -119,6 +119,7 @@ public class Control_Boosterpack_Card : MonoBehaviour {
         else
         {
             // The number in the sprite name is the attribute enum's integer value.
+            eachTamerimg.gameObject.SetActive(true);
             eachTamerimg.spriteName = "character" + (int)_attribute + "_face";
         }
 
@@ -361,6 +362,10 @@ public class Control_Boosterpack_Card : MonoBehaviour {
             if (GameObject.Find("Popup_BoosterPackEffectObj") != null)
             {
                 GameObject.Find("Popup_BoosterPackEffectObj").GetComponent<Control_Popup_BoosterPackEffect>().bDrag = true;
+            }
+            else if (GameObject.Find("Popup_BoosterPackEffectObj(Clone)") != null)
+            {
+                GameObject.Find("Popup_BoosterPackEffectObj(Clone)").GetComponent<Control_Popup_BoosterPackEffect>().bDrag = true;
             }
         }
     }
