@@ -48,8 +48,8 @@ public class Control_Door : MonoBehaviour
 
     private IEnumerator AddProgress()
     {
-        // The fill grows by one unit per second of frame time; the coroutine yields only once the
-        // target is reached, so each step before that runs within the same frame.
+        // The fill grows by one unit per second of frame time; the coroutine yields after each
+        // step, so the bar fills over successive frames.
         while (pProgressBar.value < Value)
         {
             elapsedTime = Time.deltaTime * 1f;
@@ -67,6 +67,7 @@ public class Control_Door : MonoBehaviour
                     ProgressFinish();
                 }
             }
+            yield return null;
         }
     }
 
