@@ -102,8 +102,8 @@ public class Control_LobbyTutorial : MonoBehaviour
 			_commentPocketObj.transform.localPosition = new Vector3(-410.0f,-85.0f,0.0f);
 			
 			_pocketArrow.transform.localPosition = new Vector3(-115.0f, -77.5f,0.0f);
-			// An all-zero quaternion is used here to put the arrow back to its step 1 facing.
-			_pocketArrow.transform.localRotation = new Quaternion(0.0f,0.0f,0.0f,0.0f);
+			// The identity rotation puts the arrow back to its step 1 facing.
+			_pocketArrow.transform.localRotation = Quaternion.identity;
 			break;
 		case 4:
 			_shopButton.SetActive(false);
