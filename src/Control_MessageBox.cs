@@ -32,6 +32,7 @@ public class Control_MessageBox : MonoBehaviour {
     {	
 		bLoadPicture = true;
 		
+		pMessageInfo = _messageInfo;
         index = pMessageInfo._index;
 		 
 		_number = _itemnumber;
