@@ -542,6 +542,7 @@ public class Control_Popup_BoosterPackEffect : MonoBehaviour
 		
 		if(_bMoveGemGold)
 		{
+			_bMoveGemGold = false;
 			isClick = false;
 			Singleton<ShopUI>.GetInstance.GotoGemGoldTab();
 		}
