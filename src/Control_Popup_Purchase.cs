@@ -111,6 +111,11 @@ public class Control_Popup_Purchase : MonoBehaviour
             closeButton.SetActive(false);
             blockBG.GetComponent<UIButton>().enabled = false;
         }
+        else
+        {
+            closeButton.SetActive(true);
+            blockBG.GetComponent<UIButton>().enabled = true;
+        }
     }
 
     /// <summary>
