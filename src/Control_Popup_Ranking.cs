@@ -100,6 +100,8 @@ public class Control_Popup_Ranking : MonoBehaviour
 	{
 		
 		_bFirst = true;
+		_finishLine = false;
+		_linebottom = -1;
         Singleton<DialogManager>.GetInstance.EnabledLoadingDialog(0);
 
 		// Refresh Ritem Lists.
