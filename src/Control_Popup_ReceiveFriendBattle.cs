@@ -248,6 +248,9 @@ public class Control_Popup_ReceiveFriendBattle : MonoBehaviour
 
 		if( _leftTime < 0  )
 		{
+			// A choice already sent by a button stands; the timeout does not replace it.
+			if( bClick )
+				yield break;
 			// Timeout counts as a decline (2) and is sent without the click guard or loading
 			// dialog.
 			_statusidx = 2;
