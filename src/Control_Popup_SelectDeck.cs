@@ -69,23 +69,23 @@ public class Control_Popup_SelectDeck : MonoBehaviour {
         {
             case "01_Deck_1":
                 buttonName[0].color = _ColorSelectDeck;
-                // The caption is "create deck" when deckList already has at least as many entries
-                // as the button's position, and "enter" otherwise.
+                // The caption is "enter" when deckList already has at least as many entries
+                // as the button's position, and "create deck" otherwise.
                 if (Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].deckList.Count >= 1)
-                    CompltetButton.text = _btn_createCardDeck;
-                else CompltetButton.text = _btn_joinColosseum;
+                    CompltetButton.text = _btn_joinColosseum;
+                else CompltetButton.text = _btn_createCardDeck;
                 break;
             case "02_Deck_2":
                 buttonName[1].color = _ColorSelectDeck;
                 if (Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].deckList.Count >= 2)
-                    CompltetButton.text = _btn_createCardDeck;
-                else CompltetButton.text = _btn_joinColosseum;
+                    CompltetButton.text = _btn_joinColosseum;
+                else CompltetButton.text = _btn_createCardDeck;
                 break;
             case "03_Deck_3":
                 buttonName[2].color = _ColorSelectDeck;
                 if (Singleton<GameData>.GetInstance.characterList[(int)Singleton<GameData>.GetInstance.tamerIndex].deckList.Count >= 3)
-                    CompltetButton.text = _btn_createCardDeck;
-                else CompltetButton.text = _btn_joinColosseum;
+                    CompltetButton.text = _btn_joinColosseum;
+                else CompltetButton.text = _btn_createCardDeck;
                 break;
         }
     }
