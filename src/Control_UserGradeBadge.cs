@@ -449,10 +449,12 @@ public class Control_UserGradeBadge : MonoBehaviour
                     if (tempGradePoint < point + pointCount) {
                         // On loss, the grade is the index before the first range holding
                         // tempGradePoint, and chargePoint is the offset into that range.
+                        if (tempGrade != i - 1) {
+                            bClassDown = true;
+                        }
                         tempGrade = i - 1;
                         chargePoint = tempGradePoint - point;
                         effectgradeUp.SetActive(false);
-                        bClassDown = true;
                         break;
                     }
                 }
