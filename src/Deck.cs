@@ -37,6 +37,10 @@ public class Deck {
     {
         // A deck is usable only with exactly 30 comma-separated entries; a trailing comma adds an
         // empty entry that is still counted.
+        if (card == null)
+        {
+            return false;
+        }
         string[] tempcard = card.Split(new char[] { ',' });
         if (tempcard.Length == 30)
         {
