@@ -53,14 +53,17 @@ public class DrawShieldMark : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Plays the break effect on each guardian without sound; a card that lacks the clone throws
-	/// and stops the loop before Clear.
+	/// Plays the break effect on each guardian without sound; a card that lacks the clone is
+	/// skipped.
 	/// </summary>
 	public void DisableGuardian()
 	{
 		for (int i = 0; i < _guardianList.Count; i++)
 		{
-			GameObject.Destroy(_guardianList[i].transform.FindChild("04_Card_Creature/02_status/18_Guardian(Clone)").gameObject);
+			Transform guardianEffect = _guardianList[i].transform.FindChild("04_Card_Creature/02_status/18_Guardian(Clone)");
+			if (guardianEffect == null)
+				continue;
+			GameObject.Destroy(guardianEffect.gameObject);
 			Transform particleParent = _guardianList[i].transform.FindChild("04_Card_Creature/02_status/").transform;
 			AssetManager.GetInstance.LoadEffect("18_Guardian_Break", particleParent, Vector3.down * 77, false, true, true, GameUtiles.en_layer.none);
 		}       
