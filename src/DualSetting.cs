@@ -99,10 +99,9 @@ public class DualSetting : Singleton<DualSetting>{
 	public void ToggleSFX(){
 		GameData.GetInstance.on_off_Snd = toggleSFX.value;
 
-		if(toggleSFX.value){
-			// The Count - 1 bound leaves the last entry unstopped, yet Clear removes it from the
-			// list. While BGM is on, Pawn sounds keep playing.
-			for(int i=0;i<AudioManager.SFXList.Count - 1;i++){
+		if(!toggleSFX.value){
+			// Every entry is stopped and the list cleared. While BGM is on, Pawn sounds keep playing.
+			for(int i=0;i<AudioManager.SFXList.Count;i++){
 				if(GameData.GetInstance.on_off_BGM){
 					if(AudioManager.SFXList[i].type != AudioManager.en_SFX.Pawn){
 						AudioManager.SFXList[i].Stop();
