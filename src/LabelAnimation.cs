@@ -10,6 +10,7 @@ public class LabelAnimation : MonoBehaviour
 		// empty text and unchanged text.
 		if (!this.GetComponent<UILabel>().text.Equals(text) && this.gameObject.activeInHierarchy && !text.Equals(string.Empty))
 		{
+			StopAllCoroutines();
 			StartCoroutine(StartCountAnimation(this.GetComponent<UILabel>().text, text));
 		}
 	}
