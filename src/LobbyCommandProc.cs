@@ -1105,12 +1105,12 @@ internal class LobbyCommandProc : LobbyCommandLib
                     custom_fail.AddButton(Singleton<LocalizationManager>.GetInstance.GetLanguageValue("BtnConfirm"), ButtonColorType.GRAY);
             }
 
-            if (status != 1)
+            if (status != 1 && Singleton<BattleSetSceneAniMnager>.GetInstance.BattleSettingScene != null)
             {
                 Singleton<BattleSetSceneAniMnager>.GetInstance.BattleSettingScene.GetComponent<Control_PopUp_CardBattleSetting>().HideModal();
             }
         }
-        else
+        else if (Singleton<BattleSetSceneAniMnager>.GetInstance.BattleSettingScene != null)
         {
             Singleton<BattleSetSceneAniMnager>.GetInstance.BattleSettingScene.GetComponent<Control_PopUp_CardBattleSetting>().FailToBattleCancel();
         }
