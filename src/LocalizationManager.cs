@@ -52,6 +52,9 @@ public class LocalizationManager : Singleton<LocalizationManager> {
 
 		//CSV 라인별로 Dict에 저장
 		foreach(string lineString in lines) {
+			if (lineString.Trim().Length == 0) {
+				continue;
+			}
 			string[] cell = lineString.Split(new[] { ","[0] });
 			// [0]:header(key), header[ko]:value, [1]:eng, [2]:ch, [3]:jp 
 			_UILocalizationDictionary.Add(cell[0], cell[(int)GameData.GetInstance._languageEnum+1]);
