@@ -98,8 +98,8 @@ public class MissionManager : Singleton<MissionManager>
 					temp_list.Add(temp_MissionInfo);					
 				}
 				
-				// Entries are appended, not replaced, so a second reply adds duplicates; lookups
-				// below then act on the first match only.
+				// The list is replaced with this reply's entries, so a second reply adds no duplicates.
+				MissionList.Clear();
 				for (int i = 0; i < temp_list.Count; i++)
 				{
 					MissionList.Add(temp_list[i]);
@@ -264,9 +264,10 @@ public class MissionManager : Singleton<MissionManager>
 				}
 			}
 
-			// The loading dialog is closed only on success; a failed reply leaves it shown.
-			Singleton<DialogManager>.GetInstance.DisabledLoadingDialog();
 		}
+
+		// The loading dialog is closed for any reply.
+		Singleton<DialogManager>.GetInstance.DisabledLoadingDialog();
 	}
 
 	/// <summary>
