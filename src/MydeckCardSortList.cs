@@ -265,7 +265,7 @@ public class MydeckCardSortList : MonoBehaviour
 	public void CompareTamer(CardElements.en_attribute _comparetype)
 	{
 		var file  = from AllDeckitem in AllDeck
-					where AllDeckitem._attribute == _comparetype
+					where AllDeckitem._attribute == _comparetype && AllDeckitem._type != CardElements.en_type.monster
 					select AllDeckitem;
 		foreach(CardInfo item in file)
 		{
