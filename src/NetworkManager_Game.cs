@@ -80,15 +80,15 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 		}
 		else if(cmd.Equals(BattleData.en_packetType.battle.ToString()))
 		{
-			q_Receive.Enqueue(message.Data);
+			lock (q_Receive) { q_Receive.Enqueue(message.Data); }
 		}
 		else if(cmd.Equals(BattleData.en_packetType.system.ToString()))
 		{
-			q_ReceiveBattleTimerTick.Enqueue(message.Data);
+			lock (q_ReceiveBattleTimerTick) { q_ReceiveBattleTimerTick.Enqueue(message.Data); }
 		}
 		else
 		{
-			q_Receive.Enqueue(message.Data);
+			lock (q_Receive) { q_Receive.Enqueue(message.Data); }
 		}
 	}
 
@@ -123,7 +123,7 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 		}
 		else if(cmd.Equals("battle"))
 		{
-			q_Receive.Enqueue(message);
+			lock (q_Receive) { q_Receive.Enqueue(message); }
 		}
 		else
 		{
@@ -146,7 +146,8 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 				// so the next message waits until something sets it back to true.
 				if(q_Receive.Count > 0 && isNextDo)
 				{
-					string getData = q_Receive.Dequeue();
+					string getData;
+					lock (q_Receive) { getData = q_Receive.Dequeue(); }
 
 					// 배틀 패킷
 					string dataJson = GetValueFromJson(getData, "subcmd");
@@ -182,7 +183,7 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 			}
 			catch(Exception e)
 			{
-
+				isNextDo = true;
 			}
 			yield return null;
 		}
@@ -200,7 +201,8 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 				// Timer ticks bypass isNextDo, so several handlers may run at the same time.
 				if(q_ReceiveBattleTimerTick.Count > 0)
 				{
-					string getData = q_ReceiveBattleTimerTick.Dequeue();
+					string getData;
+					lock (q_ReceiveBattleTimerTick) { getData = q_ReceiveBattleTimerTick.Dequeue(); }
 					
 					// 배틀 패킷
 					string dataJson = GetValueFromJson(getData, "subcmd");
@@ -295,6 +297,8 @@ public class NetworkManager_Game : Singleton<NetworkManager_Game>
 
 		SendLoginPacket();
 		isRunHeartBeat = true;
+		if (this.co_heartBeatGame != null)
+			StopCoroutine(this.co_heartBeatGame);
 		this.co_heartBeatGame = StartCoroutine(HeartBeat_Game());
 
 	}
