@@ -8,6 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class RefreashDia : Singleton<RefreashDia>
 {
+    private bool _retried;
 
     void OnLevelWasLoaded(int level)
     {
@@ -56,12 +57,21 @@ public class RefreashDia : Singleton<RefreashDia>
 
         int rs = Convert.ToInt32(data["rs"]);
 
-        // Any nonzero result resends the request right away, with no limit on retries.
+        // A nonzero result resends the request once; a second failure in a row stops until the next request.
         if (rs != 0)
         {
-            RequestDiaGet();
+            if (!_retried)
+            {
+                _retried = true;
+                RequestDiaGet();
+            }
+            else
+            {
+                _retried = false;
+            }
             return;
         }
+        _retried = false;
 
         Dictionary<string, object> param = data["param"] as Dictionary<string, object>;
 
