@@ -874,11 +874,12 @@ public class Skill : MonoBehaviour
 		}
 
 		// A linked skill that waits on the extinction of the last target runs at once if that
-		// target is already dying or at 0 HP. This needs beforeSkillTargetList to hold at least
-		// one Card.
+		// target is already dying or at 0 HP. With no target in beforeSkillTargetList, it waits.
 		if(_skill.linkSkill != null
 			&& _skill.linkSkill._skill.castCondition.timing == SkillElements.en_timing.extinction
-			&& _skill.linkSkill._skill.castCondition.target == SkillElements.en_target.beforeTargetCard)
+			&& _skill.linkSkill._skill.castCondition.target == SkillElements.en_target.beforeTargetCard
+			&& _cardComponent.beforeSkillTargetList != null
+			&& _cardComponent.beforeSkillTargetList.Count > 0)
 		{
 			if(BattleData.preExtinctionList.Contains(_cardComponent.beforeSkillTargetList[0]) || (_cardComponent.beforeSkillTargetList[0].GetComponent<Card>().currentHealthPoint <= 0))
 			{
