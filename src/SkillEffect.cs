@@ -205,7 +205,8 @@ public class SkillEffect : MonoBehaviour {
     }
     protected void LockEvolution()
     {
-        cardComponent._evolutionCondition._isLock = true;
+        if (cardComponent._evolutionCondition != null)
+            cardComponent._evolutionCondition._isLock = true;
         cardComponent.SetVisibleEvolutionLock(true);
     }
     public IEnumerator Amnesia()
@@ -514,7 +515,8 @@ public class SkillEffect : MonoBehaviour {
     }
     IEnumerator DeEffect_LockEvolution()
     {
-        cardComponent._evolutionCondition._isLock = false;
+        if (cardComponent._evolutionCondition != null)
+            cardComponent._evolutionCondition._isLock = false;
         cardComponent.SetVisibleEvolutionLock(false);
         yield return null;
     }
@@ -548,10 +550,13 @@ public class SkillEffect : MonoBehaviour {
         {
             SkillEffect skill = cardComponent.skillEffectList[i];
             if (skill.effect == en_SkillEffect.IncreaseHP ||
-                skill.effect == en_SkillEffect.DecreaseHP ||
-                skill.effect == en_SkillEffect.ATK_HP)
+                skill.effect == en_SkillEffect.DecreaseHP)
             {
                 yield return StartCoroutine(skill.RegSkillEffect(false));
+            }
+            if (skill.effect == en_SkillEffect.ATK_HP)
+            {
+                yield return StartCoroutine(skill.changeATK_HP_JUST_HP());
             }
         }
         if (beforeHP < cardComponent.currentHealthPoint)
@@ -616,8 +621,8 @@ public class SkillEffect : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Here ATK_HP effects are replayed in full during both passes, so each pass also rewrites the
-    /// other stat. The caps then only limit the stat of that pass.
+    /// Here ATK_HP effects replay only the stat of each pass, so neither pass rewrites the other
+    /// stat. Each cap limits the stat of that pass.
     /// </summary>
     IEnumerator DeEffect_ATK_HP()
     {
@@ -628,10 +633,13 @@ public class SkillEffect : MonoBehaviour {
         {
             SkillEffect skill = cardComponent.skillEffectList[i];
             if (skill.effect == en_SkillEffect.IncreaseATK ||
-                skill.effect == en_SkillEffect.DecreaseATK ||
-                skill.effect == en_SkillEffect.ATK_HP)
+                skill.effect == en_SkillEffect.DecreaseATK)
             {
                 yield return StartCoroutine(skill.RegSkillEffect(false));
+            }
+            if (skill.effect == en_SkillEffect.ATK_HP)
+            {
+                yield return StartCoroutine(skill.changeATK_HP_JUST_ATK());
             }
         }
 
@@ -648,10 +656,13 @@ public class SkillEffect : MonoBehaviour {
         {
             SkillEffect skill = cardComponent.skillEffectList[i];
             if (skill.effect == en_SkillEffect.IncreaseHP ||
-                skill.effect == en_SkillEffect.DecreaseHP ||
-                skill.effect == en_SkillEffect.ATK_HP)
+                skill.effect == en_SkillEffect.DecreaseHP)
             {
                 yield return StartCoroutine(skill.RegSkillEffect(false));
+            }
+            if (skill.effect == en_SkillEffect.ATK_HP)
+            {
+                yield return StartCoroutine(skill.changeATK_HP_JUST_HP());
             }
         }
 
