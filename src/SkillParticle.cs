@@ -38,8 +38,8 @@ public class SkillParticle : Singleton<SkillParticle> {
         }
         else if(proprietor.CompareTag(BattleManager.en_tag.tamer.ToString()))
         {
-            proprietorCompo = proprietor.GetComponent<Tamer>();
-            StartCoroutine(Singleton<AnimationManager>.GetInstance.TamerAction(proprietorCompo.creature3D[proprietorCompo.evolutionPhase].transform, AnimationManager.en_tamerAction.attack03));
+            Tamer tamerCompo = proprietor.GetComponent<Tamer>();
+            StartCoroutine(Singleton<AnimationManager>.GetInstance.TamerAction(tamerCompo.tamerModel, AnimationManager.en_tamerAction.attack03));
         }
 
         // This delay lets the attack animation start before any effect is spawned.
@@ -267,9 +267,15 @@ public class SkillParticle : Singleton<SkillParticle> {
                     break;
 
                 case SkillElements.en_Skill_Particle_position.targetZone:
+                    Card targetCompo = target.GetComponent<Card>();
+                    if (targetCompo.owner == BattleManager.en_tamer.myTamer) // 1p.
+                        targetTransform = BattleBoard._myBattleZone.gameObject.transform;
+                    else if (targetCompo.owner == BattleManager.en_tamer.opponentTamer) // 2p.
+                        targetTransform = BattleBoard._opponentBattleZone.gameObject.transform;
                     break;
 
                 case SkillElements.en_Skill_Particle_position.zoneCenter:
+                    targetTransform = Singleton<BattleBoard>.GetInstance.centerObject;
                     break;
             }
 
