@@ -194,7 +194,7 @@ public class TamerSetSceneManager : MonoBehaviour
 		
 		if(GameObject.Find("MainLobbyUI") != null)
 		{
-			StartCoroutine(Singleton<LobbySceneManager>.GetInstance.ClosePopup());
+			Singleton<LobbySceneManager>.GetInstance.StartCoroutine(Singleton<LobbySceneManager>.GetInstance.ClosePopup());
 		}
 		
 		// Guards against this component having already been destroyed by Unity before the final
