@@ -249,9 +249,8 @@ public class TipControl : MonoBehaviour
 	{
 		this.buttonClose.gameObject.SetActive(true);
 
-		// The button is activated and then the whole panel is hidden, so the button shows only
-		// once the panel is reopened.
-		this.gameObject.SetActive(false);
+		// The button is activated and the whole panel is kept visible, so the button shows at once.
+		this.gameObject.SetActive(true);
 	}
 
 
