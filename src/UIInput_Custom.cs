@@ -14,13 +14,13 @@ public class UIInput_Custom : UIInput
 	}
 
 	/// <summary>
-	/// The text is appended straight to the label, and mValue then holds only the newly inserted
-	/// piece rather than the whole field.
+	/// The text is appended straight to the label, and mValue is extended by the newly inserted
+	/// piece so it holds the whole field.
 	/// </summary>
 	protected override void Insert (string text)
 	{
 		label.text += text;
-		mValue = text;
+		mValue += text;
 		UpdateLabel();
 		ExecuteOnChange();
 	}
