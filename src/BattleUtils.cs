@@ -433,17 +433,17 @@ public class BattleUtils : Singleton<BattleUtils>
 				GameUtiles.ParseEnum<SkillElements.en_Skill_Particle_flow> (particleInfo [2]), (particleInfo [3]),
 				GameUtiles.ParseEnum<SkillElements.en_Skill_Particle_position> (particleInfo [4]),
 				GameUtiles.ParseEnum<SkillElements.en_Skill_Particle_subPosition> (particleInfo [5]),
-				System.Convert.ToSingle(particleInfo[6]),
+				System.Convert.ToSingle(particleInfo[6], System.Globalization.CultureInfo.InvariantCulture),
 				(particleInfo [7]),
 				GameUtiles.ParseEnum<SkillElements.en_Skill_Particle_flow> (particleInfo [8]), (particleInfo [9]),
 				GameUtiles.ParseEnum<SkillElements.en_Skill_Particle_position> (particleInfo [10]),
 				GameUtiles.ParseEnum<SkillElements.en_Skill_Particle_subPosition> (particleInfo [11]),
-				System.Convert.ToSingle(particleInfo[12]),
+				System.Convert.ToSingle(particleInfo[12], System.Globalization.CultureInfo.InvariantCulture),
 				(particleInfo [13]),
 				GameUtiles.ParseEnum<SkillElements.en_Skill_Particle_flow> (particleInfo [14]), (particleInfo [15]),
 				GameUtiles.ParseEnum<SkillElements.en_Skill_Particle_position> (particleInfo [16]),
 				GameUtiles.ParseEnum<SkillElements.en_Skill_Particle_subPosition> (particleInfo [17]),
-				System.Convert.ToSingle(particleInfo[18]),
+				System.Convert.ToSingle(particleInfo[18], System.Globalization.CultureInfo.InvariantCulture),
 				(particleInfo [19]))
 			;
 		return returnParticleInfo;
