@@ -374,7 +374,7 @@ public class NetworkManager : Singleton<NetworkManager>
 			obj.Add("packetCount",packetCount++);
 			// Unhandled battle messages are discarded and the next handler is unblocked, so the
 			// result exchange is not stuck behind old commands.
-			this.compo_Game.q_Receive.Clear();
+			lock (this.compo_Game.q_Receive) { this.compo_Game.q_Receive.Clear(); }
 			this.compo_Game.isNextDo=true;
 			this.compo_Game.Send (Json.Serialize (obj).ToString ());
 		}
