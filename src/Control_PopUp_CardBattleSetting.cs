@@ -637,7 +637,7 @@ public class Control_PopUp_CardBattleSetting : MonoBehaviour {
 	bool CheckDeckEnable()
 	{
 		int _tameridx = (int)Singleton<GameData>.GetInstance.tamerIndex;
-		var _deckcard = Singleton<GameData>.GetInstance.characterList[_tameridx].deckList[_usedDeckIdx].card.Trim().Split(','); 
+		var _deckcard = (Singleton<GameData>.GetInstance.characterList[_tameridx].deckList[_usedDeckIdx].card ?? string.Empty).Trim().Split(','); 
 		
 		if(_deckcard.Length != 30)
 		{
