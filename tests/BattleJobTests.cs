@@ -303,10 +303,25 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 	public void Shapeshift_makes_its_creature_a_copy_of_the_target_with_the_copy_s_models()
 	{
 		PracticeTurn();
-		Card shifter = Play(c => c.GetIsCreature() && c.information.Length == 1);
+		Card shifter = Play(c => c.GetIsCreature() && c.information.Length == 1 && c.information[0].skills != "-1");
 		Card target = Play(c => c.GetIsCreature() && c.information.Length > 1 && !BattleBoard._myBattleZone._zone.Contains(c.gameObject));
 		shifter.skillList.Add(Cast(24, shifter.gameObject, target));
 		Assert.True(ServerFixture.Pump(() => shifter.creature3D.Length == target.information.Length && shifter.creature3D.All(m => m != null), 10));
 		Assert.Equal(target.information[0].seq, shifter.GetSequence());
+		Assert.Equal(target.skillTextTable.transform.childCount, shifter.skillTextTable.transform.childCount);
+	}
+
+	[Fact]
+	public void A_one_target_spell_held_and_let_go_without_a_drag_shows_its_face_in_the_hand_again()
+	{
+		PracticeTurn();
+		Card spell = BattleBoard._myHandZone._zone.Concat(BattleBoard._myDeckZone._zone).Select(g => g.GetComponent<Card>())
+			.First(c => c.information[0].type == CardElements.en_type.magic && BattleManager.GetInstance.cardUtilsCompo.HasSKillOneTarget(c) != null);
+		if (!BattleBoard._myHandZone._zone.Contains(spell.gameObject))
+			ToHand(spell);
+		BattleManager.GetInstance.myTamerCompo._thisTurn_Mana = "10";
+		BattleManager.GetInstance.drawHighlight.HandZoneHighLight();
+		Run("press " + PathOf(spell.gameObject) + " 2", "wait 1");
+		Assert.True(spell.transform.Find("02_Card_Front").gameObject.activeSelf);
 	}
 }
