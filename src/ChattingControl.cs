@@ -217,7 +217,7 @@ public class ChattingControl : MonoBehaviour
 
                 // The scene name compared is the digit 6 followed by the Battle enum name; system
                 // and notice messages are also shown as a red on-screen label there.
-                if (Application.loadedLevelName.Equals(6 + GameElements.en_scene.Battle.ToString()))
+                if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Battle + GameElements.en_scene.Battle.ToString()))
                 {
                     LabelMessage.GetInstance.AddLabelMessage("[FF3333]" + message);
                 }
@@ -239,7 +239,7 @@ public class ChattingControl : MonoBehaviour
                 break;
             case ChattingManager.chatType.notice:
 
-                if (Application.loadedLevelName.Equals(6 + GameElements.en_scene.Battle.ToString()))
+                if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Battle + GameElements.en_scene.Battle.ToString()))
                 {
                     LabelMessage.GetInstance.AddLabelMessage("[FF3333]" + message);
                 }

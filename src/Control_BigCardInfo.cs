@@ -384,7 +384,7 @@ public class Control_BigCardInfo : MonoBehaviour
 			_creatrueDrag._cardInfo = _cardInfo[subSeq];
 			// The battle scene places the model at its own x and closer in z. Other scenes use a
 			// fixed position.
-			if (Application.loadedLevelName.Equals((6).ToString() + GameElements.en_scene.Battle.ToString()))
+			if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Battle + GameElements.en_scene.Battle.ToString()))
 			{
 				creature.transform.position = new Vector3(GameObject.Find("01_Card_Creature").transform.position.x, -0.3f, -6.5f);
 			}
@@ -398,7 +398,7 @@ public class Control_BigCardInfo : MonoBehaviour
 	public void ShowCardInfoPanel()
 	{
 		//CardInfo show char zoom func.
-		if (Application.loadedLevelName.Equals((6).ToString() + GameElements.en_scene.Battle.ToString()))
+		if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Battle + GameElements.en_scene.Battle.ToString()))
 		{
 			transform.position = new Vector3(15f, 0f, -5f);
 		}
@@ -427,7 +427,7 @@ public class Control_BigCardInfo : MonoBehaviour
 			}
 		}
 		// In the shop scene, the booster pack effect popup closes this view itself instead.
-		if (Application.loadedLevelName.Equals((8).ToString() + GameElements.en_scene.Shop.ToString()))
+		if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Shop + GameElements.en_scene.Shop.ToString()))
 		{
 			GameObject.Find("Popup_BoosterPackEffectObj").GetComponent<Control_Popup_BoosterPackEffect>().CloseBigInfo();
 		}

@@ -412,7 +412,7 @@ public class Control_Popup_BoosterPackEffect : MonoBehaviour
 			tAlpha.callWhenFinished = "DisableObject";
 			
 			//poppack씬은 이상한 짓 하지 않기
-			if(Application.loadedLevelName.Equals(8 + GameElements.en_scene.Shop.ToString()))
+			if(Application.loadedLevelName.Equals((int)GameElements.en_scene.Shop + GameElements.en_scene.Shop.ToString()))
 			{
 				Singleton<SceneControlManager>.GetInstance.shop_status = SceneControlManager.en_shop_status.main;
 				if(Singleton<GameData>.GetInstance.user.tutorial < 5)
@@ -478,7 +478,7 @@ public class Control_Popup_BoosterPackEffect : MonoBehaviour
 	private void TryToRepurchase()
 	{
 		//poppack씬은 이상한 짓 하지 않기
-		if(Application.loadedLevelName.Equals(8 + GameElements.en_scene.Shop.ToString()))
+		if(Application.loadedLevelName.Equals((int)GameElements.en_scene.Shop + GameElements.en_scene.Shop.ToString()))
 		{
 			Singleton<SceneControlManager>.GetInstance.shop_status = SceneControlManager.en_shop_status.packOpenNow;
 		}
@@ -644,7 +644,7 @@ public class Control_Popup_BoosterPackEffect : MonoBehaviour
 					_shakeRange = 0f;
 					_isShake = false;
 
-					if(Application.loadedLevelName.Equals(8 + GameElements.en_scene.Shop.ToString()))
+					if(Application.loadedLevelName.Equals((int)GameElements.en_scene.Shop + GameElements.en_scene.Shop.ToString()))
 						 Singleton<SceneControlManager>.GetInstance.shop_status = SceneControlManager.en_shop_status.packOpenFinish;
 
 					ShowButtons();

@@ -76,7 +76,7 @@ public class Control_Prologue : MonoBehaviour {
 
 		// The panel is drawn above the lobby UI at depth 100 unless the current scene is the intro
 		// scene, where depth 1 is used.
-		if(!Application.loadedLevelName.Equals(2+GameElements.en_scene.Intro.ToString()))
+		if(!Application.loadedLevelName.Equals((int)GameElements.en_scene.Intro + GameElements.en_scene.Intro.ToString()))
 			gameObject.GetComponent<UIPanel>().depth = 100;
 		else
 			gameObject.GetComponent<UIPanel>().depth = 1;

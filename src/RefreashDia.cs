@@ -14,11 +14,11 @@ public class RefreashDia : Singleton<RefreashDia>
     {
         // Scene names carry a numeric prefix, so the comparison is against e.g. "5Lobby" and
         // "8Shop".
-        if (Application.loadedLevelName.Equals(5 + GameElements.en_scene.Lobby.ToString()))//메인로비
+        if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Lobby + GameElements.en_scene.Lobby.ToString()))//메인로비
         {
             RequestDiaGet();
         }
-        else if (Application.loadedLevelName.Equals(8 + GameElements.en_scene.Shop.ToString()))//상점
+        else if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Shop + GameElements.en_scene.Shop.ToString()))//상점
         {
             RequestDiaGet();
         }
@@ -29,11 +29,11 @@ public class RefreashDia : Singleton<RefreashDia>
         // Only a resume (pauseStatus false) triggers a refresh; going to background does nothing.
         if (!pauseStatus)
         {
-            if (Application.loadedLevelName.Equals(5 + GameElements.en_scene.Lobby.ToString()))//메인로비
+            if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Lobby + GameElements.en_scene.Lobby.ToString()))//메인로비
             {
                 RequestDiaGet();
             }
-            else if (Application.loadedLevelName.Equals(8 + GameElements.en_scene.Shop.ToString()))//상점
+            else if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Shop + GameElements.en_scene.Shop.ToString()))//상점
             {
                 RequestDiaGet();
             }
@@ -82,11 +82,11 @@ public class RefreashDia : Singleton<RefreashDia>
 
             Dictionary<string, object> wallet = param["wallet"] as Dictionary<string, object>;
             Singleton<GameData>.GetInstance.wallet.SetWallet(wallet);
-            if (Application.loadedLevelName.Equals(5 + GameElements.en_scene.Lobby.ToString()))
+            if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Lobby + GameElements.en_scene.Lobby.ToString()))
             {
                 Singleton<LobbySceneManager>.GetInstance.RefreshUI();
             }
-            else if (Application.loadedLevelName.Equals(8 + GameElements.en_scene.Shop.ToString()))
+            else if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Shop + GameElements.en_scene.Shop.ToString()))
             {
                 Singleton<ShopUI>.GetInstance.RefreashMoneyUI();
             }

@@ -84,7 +84,7 @@ public class SceneControlManager : Singleton<SceneControlManager>
         // Scene names are the enum's int value followed by its name. The hard-coded 5 must match
         // (int)en_scene.Lobby as built below, or this check never matches "5Lobby". The same rule
         // applies to the 6 to 9 prefixes in CheckSceneStatus.
-        if (Application.loadedLevelName.Equals(5 + GameElements.en_scene.Lobby.ToString()) )
+        if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Lobby + GameElements.en_scene.Lobby.ToString()) )
         {
             // Runs only when leaving the lobby scene, not when entering it.
             LobbySceneManager.GetInstance.ResetOwl();
@@ -318,23 +318,23 @@ public class SceneControlManager : Singleton<SceneControlManager>
             return ;
 
         // 자식 창
-        if (Application.loadedLevelName.Equals(5 + GameElements.en_scene.Lobby.ToString()))
+        if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Lobby + GameElements.en_scene.Lobby.ToString()))
         {
             CheckLobby();
         }
-        else if (Application.loadedLevelName.Equals(8 + GameElements.en_scene.Shop.ToString()))
+        else if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Shop + GameElements.en_scene.Shop.ToString()))
         {
             CheckShop();
         }
-        else if (Application.loadedLevelName.Equals(6 + GameElements.en_scene.Battle.ToString()))
+        else if (Application.loadedLevelName.Equals((int)GameElements.en_scene.Battle + GameElements.en_scene.Battle.ToString()))
         {
             CheckBattle();
         }
-        else if (Application.loadedLevelName.Equals(7 + GameElements.en_scene.CardDeck.ToString()))
+        else if (Application.loadedLevelName.Equals((int)GameElements.en_scene.CardDeck + GameElements.en_scene.CardDeck.ToString()))
         {
             CheckCardbook();
         }
-        else if(Application.loadedLevelName.Equals(9 + GameElements.en_scene.Adventure.ToString()))
+        else if(Application.loadedLevelName.Equals((int)GameElements.en_scene.Adventure + GameElements.en_scene.Adventure.ToString()))
         {
             CheckAdventure();
         }
