@@ -655,10 +655,10 @@ public class Control_PopUp_CardBattleSetting : MonoBehaviour {
 	
 	public void AppearTamerSetting()
 	{
-		GameObject zz = Instantiate(Resources.Load("Prefabs/BattleSetting/Popup_TamerSetting"), Vector3.zero, Quaternion.identity) as GameObject;
-		zz.transform.parent = transform;
-		zz.transform.localScale = transform.localScale;
-		zz.GetComponent<TamerSetSceneManager>().Initialized(0);
+		GameObject tamerSetting = Instantiate(Resources.Load("Prefabs/BattleSetting/Popup_TamerSetting"), Vector3.zero, Quaternion.identity) as GameObject;
+		tamerSetting.transform.parent = transform;
+		tamerSetting.transform.localScale = transform.localScale;
+		tamerSetting.GetComponent<TamerSetSceneManager>().Initialized(0);
 	}
 	#endregion
 
