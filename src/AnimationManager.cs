@@ -97,9 +97,9 @@ public class AnimationManager :  Singleton<AnimationManager> {
 		yield return new WaitForSeconds(1f);
 		
 		Singleton<AssetManager>.GetInstance.LoadEffect("00_Dump_Card",null, selectCardObj.transform.position, false,true, true, GameUtiles.en_layer.UI);
-		((TweenAlpha)(selectCardObj.transform.FindChild("02_Card_Front/01_image").GetComponent<TweenAlpha>())).enabled = true;
-		((TweenAlpha)(selectCardObj.transform.FindChild("02_Card_Front/02_card_attribute").GetComponent<TweenAlpha>())).enabled = true;
-		((TweenAlpha)(selectCardObj.transform.FindChild("02_Card_Front/03_ap_hp_bg").GetComponent<TweenAlpha>())).enabled = true;
+		selectCardObj.transform.FindChild("02_Card_Front/01_image").GetComponent<TweenAlpha>().enabled = true;
+		selectCardObj.transform.FindChild("02_Card_Front/02_card_attribute").GetComponent<TweenAlpha>().enabled = true;
+		selectCardObj.transform.FindChild("02_Card_Front/03_ap_hp_bg").GetComponent<TweenAlpha>().enabled = true;
 		// Waits for the alpha tweens before hiding the card, otherwise it would vanish mid-fade.
 		yield return new WaitForSeconds(1.5f);
 		selectCardObj.SetActive(false);

@@ -777,7 +777,7 @@ public class Card : MonoBehaviour
 		
 		Singleton<LabelMessage>.GetInstance.AddLabelMessage(DialogMessages.message_trapActive);
 		
-		((UIGrid)transform.parent.GetComponent<UIGrid>()).repositionNow = true;
+		transform.parent.GetComponent<UIGrid>().repositionNow = true;
 		
 		yield return null;
 	}

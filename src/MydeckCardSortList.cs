@@ -194,7 +194,7 @@ public class MydeckCardSortList : MonoBehaviour
 			// Column 9 must parse as an integer; for example "0" gives false and "1" gives true.
 			if(Convert.ToBoolean(Convert.ToInt32(item.Value[0][9])))
 			{
-				int _seq =  (int)item.Key;
+				int _seq =  item.Key;
 				CompareList.Add(_seq);
 			}
 		}
