@@ -10,7 +10,7 @@ using static PlayerDriver;
 using Account = GameServer.Account;
 using Store = GameServer.Store;
 
-// Jobs 6-17 (the lobby and its popups) driven through the player against the server stand-in; a second player is a raw
+// The lobby and its popups, driven through the player against the server stand-in; a second player is a raw
 // websocket client of the lobby (and chat) endpoint.
 [Collection("engine")]
 public class LobbyJobTests : IClassFixture<ServerFixture>
@@ -69,7 +69,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	const string Yes = "tap DialogParent/UIPopup_Cast(Clone)/ButtonWidget/UIPopup_Button(Clone)[1]";
 
 	[Fact]
-	public void Job06_lobby_shows_player_wallet_counts_turns_the_carousel_and_answers_touches()
+	public void Lobby_shows_player_wallet_counts_turns_the_carousel_and_answers_touches()
 	{
 		Account hero = Lobby("Lob");
 		string screen = Run("show MainLobbyUI");
@@ -100,7 +100,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job07_friend_request_is_accepted_gifted_and_deleted()
+	public void Friend_request_is_accepted_gifted_and_deleted()
 	{
 		Account hero = Lobby("Fr");
 		using (Pal pal = new Pal())
@@ -125,7 +125,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job07_search_asks_and_requests_are_rejected_one_and_all()
+	public void Search_asks_and_requests_are_rejected_one_and_all()
 	{
 		Account hero = Lobby("Rj");
 		using (Pal a = new Pal())
@@ -157,7 +157,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	const string Mail = "PopUp_Post(Clone)/pScrollView/pWrapContent/Messageitem_Post(Clone)";
 
 	[Fact]
-	public void Job09_mail_claim_adds_its_reward_and_a_failed_claim_keeps_the_mail()
+	public void Mail_claim_adds_its_reward_and_a_failed_claim_keeps_the_mail()
 	{
 		Account hero = Lobby("Ml");
 		lock (Store.Lock)
@@ -184,7 +184,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job10_rankings_weekly_and_total_follow_the_points()
+	public void Rankings_weekly_and_total_follow_the_points()
 	{
 		Account hero = Lobby("Rk");
 		Account other;
@@ -206,7 +206,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job11_mission_given_up_shows_passed_and_the_server_drops_it()
+	public void Mission_given_up_shows_passed_and_the_server_drops_it()
 	{
 		Account hero = Lobby("Ms");
 		Run("tap MainLobbyUI/Button_Mission", "wait 3", "tap Popup_Mission(Clone)/_missionItemsPanel/missionBox OnButtonDown_CancelMission", "wait 1", Yes, "wait 3");
@@ -216,7 +216,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job12_daily_gift_roulette_gives_the_server_amount_once_a_day()
+	public void Daily_gift_roulette_gives_the_server_amount_once_a_day()
 	{
 		Account hero = Lobby("Dg", true);
 		Run("tap MainLobbyUI/Popup_Notice(Clone) OnButtonDown_Close", "wait 2", "tap MainLobbyUI/Popup_Mission(Clone) OnButtonDown_Close", "wait 2",
@@ -233,7 +233,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job13_settings_save_options_push_coupon_and_language_restart()
+	public void Settings_save_options_push_coupon_and_language_restart()
 	{
 		Account hero = Lobby("St");
 		Run("tap MainLobbyUI/Button_Setting", "wait 1", "tap _settingPanel/01_BGM", "tap _settingPanel/04_PUSH", "wait 1");
@@ -260,7 +260,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job14_chat_sends_receives_switches_channel_and_adds_a_friend_from_a_line()
+	public void Chat_sends_receives_switches_channel_and_adds_a_friend_from_a_line()
 	{
 		Account hero = Lobby("Ch");
 		using (Pal pal = new Pal())
@@ -285,7 +285,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job15_video_balloon_shows_and_stays_since_ads_are_never_ready()
+	public void Video_balloon_shows_and_stays_since_ads_are_never_ready()
 	{
 		Account hero = Lobby("Ad");
 		Run("wait 1");
@@ -297,7 +297,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job16_notices_season_end_class_ladder_and_grade_badge()
+	public void Notices_season_end_class_ladder_and_grade_badge()
 	{
 		Account hero = Lobby("Nt", true);
 		Assert.Contains("Test server", Run("show MainLobbyUI/Popup_Notice(Clone)"));
@@ -323,7 +323,7 @@ public class LobbyJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job17_back_key_closes_each_lobby_screen()
+	public void Back_key_closes_each_lobby_screen()
 	{
 		Lobby("Bk");
 		foreach (string[] screen in new[]

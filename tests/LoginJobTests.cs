@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Store = GameServer.Store;
 
-// Jobs 1-5: the start, the prologue, the version and token checks, a new player's registration and a
+// The start, the prologue, the version and token checks, a new player's registration and a
 // returning player's login, driven through the player against the server stand-in.
 [Collection("engine")]
 public class LoginJobTests : IClassFixture<ServerFixture>

@@ -10,7 +10,7 @@ using static PlayerDriver;
 using Account = GameServer.Account;
 using Store = GameServer.Store;
 
-// Jobs 8 and 20 (battles between two players): one side is the player, the other a raw websocket client speaking the
+// Battles between two players: one side is the player, the other a raw websocket client speaking the
 // lobby and battle protocol to the server stand-in, pumping the player's frames while it waits.
 [Collection("engine")]
 public class OnlineJobTests : IClassFixture<ServerFixture>
@@ -110,7 +110,7 @@ public class OnlineJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job08_friend_invitations_are_cancelled_declined_and_accepted_into_a_battle()
+	public void Friend_invitations_are_cancelled_declined_and_accepted_into_a_battle()
 	{
 		Account me = Player("Friendly");
 		Run("tap MainLobbyUI/Button_DailyGift", "wait 3", "tap MainLobbyUI/Popup_DailyGift(Clone) OnButtonDown_Close", "wait 2");
@@ -170,7 +170,7 @@ public class OnlineJobTests : IClassFixture<ServerFixture>
 	}
 
 	[Fact]
-	public void Job20_rank_match_is_paired_played_on_both_sides_and_ended_with_results()
+	public void Rank_match_is_paired_played_on_both_sides_and_ended_with_results()
 	{
 		Account me = Player("Ranker");
 		Run("tap MainLobbyUI/Button_Battle", "wait 3", "tap BattleSetUI/BattleSettingScene/rightButton", "wait 1",
