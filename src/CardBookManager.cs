@@ -898,8 +898,7 @@ public class CardBookManager : MonoBehaviour
         ToggleButton_Filter[_tempSTR].transform.localPosition = new Vector3(0, ToggleButton_Filter[_tempSTR].transform.localPosition.y, 0);
         ToggleButton_Filter[_tempSTR].GetComponentInChildren<UILabel>().color = new Color32(0, 223, 255, 255);
 
-        List<CardInfo> _tempCardInfo = new List<CardInfo>();
-        _tempCardInfo = pmydeckCardSortList.SortByTamer(allcardList, _tempSTR);
+        List<CardInfo> _tempCardInfo = pmydeckCardSortList.SortByTamer(allcardList, _tempSTR);
         allcardFilterList.Clear();
         allcardFilterList.AddRange(_tempCardInfo);
         _bAllRefresh = true;

@@ -1959,8 +1959,7 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 		}
 		allcardFilterList.Clear();
 		
-		List<CardInfo> _cardinfo = new List<CardInfo>();
-		_cardinfo = pmydeckCardSortList.SortByTamer(allcardList, pToggleButtons.GetToogleIndex());
+		List<CardInfo> _cardinfo = pmydeckCardSortList.SortByTamer(allcardList, pToggleButtons.GetToogleIndex());
 		for (int i = 0; i < _cardinfo.Count; i++)
 		{
 			CardInfo pcardinfo = new CardInfo();
@@ -2112,8 +2111,7 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 	void TryToSaveDeck()
 	{
 		tempdeck = string.Empty;
-		List<CardInfo> sendInfo = new List<CardInfo>();
-		sendInfo = mycardList;
+		List<CardInfo> sendInfo = mycardList;
 		
 		for (int i = 0; i < sendInfo.Count; i++)
 		{
@@ -2560,8 +2558,7 @@ public class CardDeckSetScene : Singleton<CardDeckSetScene>
 		
 		
 		allcardFilterList.Clear();
-		List<CardInfo> cardinfo  = new List<CardInfo>();
-		cardinfo = pmydeckCardSortList.SortByMana(allcardList, toggleval);
+		List<CardInfo> cardinfo = pmydeckCardSortList.SortByMana(allcardList, toggleval);
 		for (int i = 0; i < cardinfo.Count; i++)
 		{
 			CardInfo pcardinfo = new CardInfo();

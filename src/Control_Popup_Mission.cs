@@ -154,8 +154,7 @@ public class Control_Popup_Mission : MonoBehaviour {
 		// Stores the daily mission time and checks notices only on the first close, since
 		// missionShow is set true here.
 		if(!Singleton<GameData>.GetInstance.missionShow) {			
-			System.DateTime compareDate = new System.DateTime();
-			compareDate = System.DateTime.Now;	
+			System.DateTime compareDate = System.DateTime.Now;	
 			PlayerPrefs.SetString("DailyMission", compareDate.Ticks.ToString());
 			Singleton<GameData>.GetInstance.missionShow = true;
 			Singleton<LobbySceneManager>.GetInstance.CheckOpenNotice();
