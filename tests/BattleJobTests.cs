@@ -242,13 +242,20 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 		card.setPreviousPosition();
 	}
 
-	static Card Play(Func<Card, bool> which)
+	// The first card of the hand or the deck that which picks, in the hand with the mana to play it.
+	static Card InHand(Func<Card, bool> which)
 	{
 		Card card = BattleBoard._myHandZone._zone.Concat(BattleBoard._myDeckZone._zone).Select(g => g.GetComponent<Card>()).First(which);
 		if (!BattleBoard._myHandZone._zone.Contains(card.gameObject))
 			ToHand(card);
 		BattleManager.GetInstance.myTamerCompo._thisTurn_Mana = "10";
 		BattleManager.GetInstance.drawHighlight.HandZoneHighLight();
+		return card;
+	}
+
+	static Card Play(Func<Card, bool> which)
+	{
+		Card card = InHand(which);
 		Run("drag " + PathOf(card.gameObject) + " Tamer_op/04_Card_Creature", "wait 4");
 		Assert.Contains(card.gameObject, BattleBoard._myBattleZone._zone);
 		return card;
@@ -315,12 +322,7 @@ public class BattleJobTests : IClassFixture<ServerFixture>
 	public void A_one_target_spell_held_and_let_go_without_a_drag_shows_its_face_in_the_hand_again()
 	{
 		PracticeTurn();
-		Card spell = BattleBoard._myHandZone._zone.Concat(BattleBoard._myDeckZone._zone).Select(g => g.GetComponent<Card>())
-			.First(c => c.information[0].type == CardElements.en_type.magic && BattleManager.GetInstance.cardUtilsCompo.HasSKillOneTarget(c) != null);
-		if (!BattleBoard._myHandZone._zone.Contains(spell.gameObject))
-			ToHand(spell);
-		BattleManager.GetInstance.myTamerCompo._thisTurn_Mana = "10";
-		BattleManager.GetInstance.drawHighlight.HandZoneHighLight();
+		Card spell = InHand(c => c.information[0].type == CardElements.en_type.magic && BattleManager.GetInstance.cardUtilsCompo.HasSKillOneTarget(c) != null);
 		Run("press " + PathOf(spell.gameObject) + " 2", "wait 1");
 		Assert.True(spell.transform.Find("02_Card_Front").gameObject.activeSelf);
 	}
