@@ -33,6 +33,11 @@ public class Popup_DetailSortSetting : MonoBehaviour
 	bool isTypeShow;
 	bool isShow;
 	
+	void Awake()
+	{
+		pCardBookManager = FindObjectOfType(typeof(CardBookManager)) as CardBookManager;
+	}
+	
 	void Start()
 	{
 		isTypeShow = false;
@@ -43,9 +48,8 @@ public class Popup_DetailSortSetting : MonoBehaviour
 
 	public void InitializeFilter()
 	{
-		// The deck scene is checked before the card book; with neither present, the toggles keep
-		// the values set in the scene file.
-		if(CardDeckSetScene.GetInstance != null)
+		// Without a card book the deck scene's list is read.
+		if(pCardBookManager == null)
 		{
 			btn_isTamer_fire.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._isTamer_fire;
 			btn_isTamer_water.value = CardDeckSetScene.GetInstance.pmydeckCardSortList._isTamer_water;
@@ -109,7 +113,7 @@ public class Popup_DetailSortSetting : MonoBehaviour
 	
 	void MoveToBottom()
 	{
-		if(CardDeckSetScene.GetInstance != null)
+		if(pCardBookManager == null)
 		{
 			CardDeckSetScene.GetInstance.Remove_FilterObj();
 		}
@@ -160,9 +164,8 @@ public class Popup_DetailSortSetting : MonoBehaviour
 						+btn_ismonster.value.ToString() + ";"
 						+btn_ismagic.value.ToString() + ";"
 						+btn_istrap.value.ToString();
-		// The deck scene takes priority; the card-book manager is used only when there is no deck
-		// scene.
-		if(CardDeckSetScene.GetInstance != null) 	CardDeckSetScene.GetInstance.pmydeckCardSortList.ApplySetting(str);
+		// The card-book manager's list is used when there is one, else the deck scene's.
+		if(pCardBookManager == null) 	CardDeckSetScene.GetInstance.pmydeckCardSortList.ApplySetting(str);
 		else if(pCardBookManager)					pCardBookManager.pmydeckCardSortList.ApplySetting(str);
 		
 		// Closes the popup with the same tween and cleanup as Cancel.

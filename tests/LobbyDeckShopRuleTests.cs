@@ -223,12 +223,17 @@ public class LobbyDeckShopRuleTests : IDisposable
 
 	// Card deck
 
-	[Fact]
-	public void DetailSortKeepsEarthAndWindLeadersApart()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void DetailSortKeepsEarthAndWindLeadersApart(bool cardBook)
 	{
 		PlayerPrefs.SetString("Detailsort", string.Empty);
-		CardDeckSetScene scene = Inactive<CardDeckSetScene>("DeckUi");
-		MydeckCardSortList sort = scene.pmydeckCardSortList = new GameObject("SortList").AddComponent<MydeckCardSortList>();
+		MydeckCardSortList sort = new GameObject("SortList").AddComponent<MydeckCardSortList>();
+		if (cardBook)
+			new GameObject("DeckUi").AddComponent<CardBookManager>().pmydeckCardSortList = sort;
+		else
+			Inactive<CardDeckSetScene>("DeckUi").pmydeckCardSortList = sort;
 		sort._isTamer_earth = false;
 		Popup_DetailSortSetting popup = new GameObject("Popup_DetailSortSetting").AddComponent<Popup_DetailSortSetting>();
 
